@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Text))]
+public class RankingSelectDifficultyTitleTextView : ViewTextBase<RankingSelectMenuViewModel>
+{
+    protected override bool IsView
+    {
+        get
+        {
+            return isView;
+        }
+        set
+        {
+            isView = value;
+        }
+    }
+
+    protected override void UpdateView(object data)
+    {
+        // The title string is loaded from "Ranking/DifficultyTitle" on every open of the select
+        // menu.
+        TextString = ViewModelObject.ViewReference.DifficultyTitle;
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the title of the mission that comes next.
+/// </summary>
+[RequireComponent(typeof(Text))]
+public class ResultMenuNextMissionTextView : ViewTextBase<ResultMenuViewModel>
+{
+	protected override bool IsView
+	{
+        get { return isView; }
+        set
+        {
+			isView = value;
+		}
+	}
+
+    protected override void UpdateView(object data)
+    {
+		TextString = ViewModelObject.ViewReference.NextMissionTitle;
+    }
+}

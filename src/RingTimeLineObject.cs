@@ -1,0 +1,10 @@
+using ShootingEngine;
+using UnityEngine;
+
+/// <summary>
+/// Timeline entry for rings; it adds no members to TimeLineObject.
+/// </summary>
+public class RingTimeLineObject : TimeLineObject
+{
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace ShootingEngine
+{
+    /// <summary>
+    /// ステージオブジェクト
+    /// </summary>
+    [DisallowMultipleComponent]
+    public class StageObject : MoveObject
+    {
+    }
+}
