@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Background panel. It shows or hides the child "ViewPanel" in response to menu events.

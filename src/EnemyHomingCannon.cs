@@ -363,7 +363,7 @@ public class EnemyHomingCannon : ShotBase
 
         RaycastHit hit2;
 
-        if (Physics.Raycast(transform.position, nextDir.normalized, out hit2, distance, CollisionUtil.playerMask))
+        if (Physics.Raycast(transform.position, nextDir.normalized, out hit2, distance, CollisionUtil.PlayerMask))
         {
             Hit(hit2.transform, hit2.point, hit2.normal);
         }

@@ -300,7 +300,7 @@ public class EnemyHomingThunder : ShotBase
 
                 // Each projected segment is raycast against the player, so touching any part of
                 // the trail counts as a hit.
-                if (Physics.Raycast(prevPos, dist.normalized, out hit, dist.magnitude, CollisionUtil.playerMask))
+                if (Physics.Raycast(prevPos, dist.normalized, out hit, dist.magnitude, CollisionUtil.PlayerMask))
                 {
                     Hit(hit.collider.transform, hit.point, hit.normal);
                 }

@@ -207,7 +207,7 @@ public class EnemyLaserBeam : ShotBase
         RaycastHit raycastHit;
 
         // The whole beam, tail to head, is tested against the player each frame.
-        if (Physics.Raycast(positions[0], dist.normalized, out raycastHit, dist.magnitude, CollisionUtil.playerMask))
+        if (Physics.Raycast(positions[0], dist.normalized, out raycastHit, dist.magnitude, CollisionUtil.PlayerMask))
         {
             Hit(raycastHit.collider.transform, raycastHit.point, raycastHit.normal);
         }

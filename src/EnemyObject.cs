@@ -291,7 +291,7 @@ public abstract class EnemyObject : MoveObject {
     /// <param name="rotation"></param>
     /// <param name="localTime"></param>
     /// <param name="time"></param>
-    protected void Shot(Transform transform, int presetId, Vector3 shotPosition, Quaternion rotation, int localTime, int time) {
+    protected void Shot(Transform transform, int presetId, Vector3 shotPosition, Quaternion rotation, int localTime, int time = 0) {
         enemyShotManager.Shot(transform, presetId, shotPosition, rotation, localTime, time);
     }
 

@@ -137,7 +137,7 @@ public class EnemyShotManager : MonoBehaviour, IBossPhaseChangedEvent {
     /// <param name="shotPosition"></param>
     /// <param name="rotation"></param>
     /// <param name="time"></param>
-    public void Shot(Transform transform, int presetId, Vector3 shotPosition, Quaternion rotation, int localTime, int time) {
+    public void Shot(Transform transform, int presetId, Vector3 shotPosition, Quaternion rotation, int localTime = 0, int time = 0) {
         Debug.LogFormat("Shot {0}", presetId);
         // Shots are dropped during ShootUp when ShootUpTimeShot is false, and also for ids not in
         // the master data.

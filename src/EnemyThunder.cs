@@ -184,7 +184,7 @@ public class EnemyThunder : ShotBase
 				{
 					Vector3 a = point2 - point;
 					RaycastHit raycastHit;
-					if (Physics.Raycast(point, a.normalized, out raycastHit, a.magnitude, CollisionUtil.playerMask))
+					if (Physics.Raycast(point, a.normalized, out raycastHit, a.magnitude, CollisionUtil.PlayerMask))
 					{
 						this.Hit(raycastHit.collider.transform, raycastHit.point, raycastHit.normal);
 					}
@@ -197,7 +197,7 @@ public class EnemyThunder : ShotBase
 			this.lineRenderer.material.mainTextureScale = new Vector2(-0.1f * num2 / this.shot.Scale, 1f);
 			Vector3 a2 = array[array.Length - 1] - array[0];
 			RaycastHit raycastHit2;
-			if (Physics.Raycast(array[0], a2.normalized, out raycastHit2, a2.magnitude, CollisionUtil.stageMask))
+			if (Physics.Raycast(array[0], a2.normalized, out raycastHit2, a2.magnitude, CollisionUtil.StageMask))
 			{
 				this.Hit(raycastHit2.collider.transform, raycastHit2.point, raycastHit2.normal);
 			}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ShootingEngine;
 
 public class EnemyThunderManager : EnemyShotManagerBase<EnemyThunder>
 {

@@ -196,7 +196,7 @@ public class ErginusObject : GiantAntObject, IBossPhaseChangedEvent
 	{
 		int localFromTime = fromTime - tlo.StartTime;
 		int localToTime = toTime - tlo.StartTime;
-		for (int i = 0; i < tlo.Points.Length; i++)
+		for (int i = 0; i < tlo.Points.Count; i++)
 		{
 			TimeObject to = tlo.Points[i];
 			if (to.StartTime >= localFromTime && to.StartTime <= localToTime && to is MotionObject)
@@ -338,7 +338,7 @@ public class ErginusObject : GiantAntObject, IBossPhaseChangedEvent
 		// water beneath a foot that sits slightly below the surface.
 		if (Physics.Raycast(node.position + Vector3.up * 10f, Vector3.down, out var hitInfo, 30f, CollisionUtil.StageMask | CollisionUtil.WaterMask))
 		{
-			if (hitInfo.collider.gameObject.layer == CollisionUtil.stageLayer)
+			if (hitInfo.collider.gameObject.layer == CollisionUtil.StageLayer)
 			{
 				dustParticle.transform.position = hitInfo.point;
 				dustParticle.transform.localScale = Vector3.one * scale;

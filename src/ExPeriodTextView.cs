@@ -20,4 +20,8 @@ public class ExPeriodTextView : ViewTextBase<MissionSelectViewModel>
             isView = value;
         }
     }
+
+    protected override void UpdateView(object data)
+    {
+    }
 }

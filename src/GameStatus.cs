@@ -733,7 +733,7 @@ public class GameStatus : MonoBehaviour
 	public int GetShootUpTimeBonus(int killCount) {
 		// Index 0 of the ShootupTime task is used as a per-kill bonus, even when that state is not
 		// the active one.
-		int bonus = (int)(gameStateTask[(int)GameStates.ShootupTime].GetValue (this, 0));
+		int bonus = (int)(gameStateTask[(int)GameStates.ShootUp].GetValue (this, 0));
 		return killCount * bonus;
 	}
 
@@ -1253,7 +1253,7 @@ public class GameStatus : MonoBehaviour
     /// </summary>
     /// <param name="nextState">次のゲームステート</param>
     /// <param name="param">ステートの引数</param>
-    public void ChageGameStatus(GameStates newState, int param) {
+    public void ChageGameStatus(GameStates newState, int param = 0) {
         if (state != newState) {
 			var oldState = state;
 			// End runs on the old task before state changes, and Start runs on the new one
@@ -1287,6 +1287,13 @@ public class GameStatus : MonoBehaviour
 	/// <param name="index">Index.</param>
 	public object GetGameStateTaskValue(GameStates state, int index) {
 		return gameStateTask [(int)state].GetValue(this, index);
+	}
+
+	/// <summary>
+	/// The same value converted, not unboxed: a boss life is a boxed float and may be read as int.
+	/// </summary>
+	public T GetGameStateTaskValue<T>(GameStates state, int index) {
+		return (T)System.Convert.ChangeType(GetGameStateTaskValue(state, index), typeof(T));
 	}
 
 	#endregion

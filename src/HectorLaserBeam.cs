@@ -68,7 +68,7 @@ public class HectorLaserBeam : EnemyLaserBeam
         var dir = positions[1] - positions[0];
         RaycastHit hitInfo;
         // Only the span between origin and tip is tested against the player.
-        if(Physics.Raycast(positions[0], dir.normalized, out hitInfo, dir.magnitude, CollisionUtil.playerMask))
+        if(Physics.Raycast(positions[0], dir.normalized, out hitInfo, dir.magnitude, CollisionUtil.PlayerMask))
         {
             Hit(hitInfo.collider.transform, hitInfo.point, hitInfo.normal);
         }

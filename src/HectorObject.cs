@@ -424,7 +424,7 @@ public class HectorObject : GiantAntObject
             return Vector3.zero;
         }
         int curPoint, nextPoint;
-        tlo.GetNearstPoints(posPoints, localTime, out curPoint, out nextPoint, considerStayPoint: true);
+        tlo.GetNearstPoints(posPoints, localTime, out curPoint, out nextPoint, forceToGetTwo: true);
         // Without a bracketing pair of position points, this falls back to the plain interpolated
         // position with identity rotation.
         if (curPoint == -1 || nextPoint == -1)

@@ -4,12 +4,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 
-using IP.CommonDialog;
 using MoivePlay;
 
 using Debug = UnityEngine.Debug;
-using LogType = IP.CommonDialog.LogType;
-using SystemInfo = IP.CommonDialog.SystemInfo;
 
 
 /// <summary>

@@ -275,6 +275,10 @@ public enum MenuEvent
 	OnEventLast,	///< イベント終了.
 	OnEventTotal = (OnEventLast - OnEventFirst),
 	/// <summary>
+	/// Base of the headquarters entry events: the selected entry's index is added to it.
+	/// </summary>
+	OnEventOperationsHeadquartersMenuSelectedEnter = 9000,
+	/// <summary>
 	/// 5 + 8 + 28 + 16 + 157 = 214, excluding TargetInvalidFirst and the marker members. It is a
 	/// count, not a bound: values reach 18015, so it cannot size an array indexed by raw value.
 	/// </summary>

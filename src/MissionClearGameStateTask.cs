@@ -160,8 +160,8 @@ public class MissionClearGameStateTask : IGameStateTask
 			var msg = (MissionClearStateTaskMessages)param[0];
 			switch(msg)
             {
-				case MissionClearStateTaskMessages.Clear:
-					// Clear pauses the game and allows Submit to end the state.
+				case MissionClearStateTaskMessages.MissionEnd:
+					// MissionEnd pauses the game and allows Submit to end the state.
 					Pauser.Pause();
 					status.Execute<IMissionClearEvent>((recieveTarget, y) => recieveTarget.OnMissionEnd());
 					end = true;

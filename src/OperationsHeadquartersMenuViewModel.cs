@@ -493,7 +493,7 @@ public class OperationsHeadquartersMenuViewModel : ViewModelBase
 		// The flag is set before the error is read, so an error causes at most one popup per open.
 		IsCheckRankingError = true;
 		RankingErrorType error = SystemManager.Instance.RankingManager.RankingError;
-		if (error != RankingErrorType.None) {
+		if (error != RankingErrorType.SUCSESS) {
 			IsActive = false;
 			IsInput = false;
 

@@ -6,6 +6,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class PeriodSelectMenuViewManager : MenuManagerBase
 {
+    protected override bool IsView { get; set; }
+
     public override void OnNotify(MenuEvent eventType, object data)
     {
 

@@ -233,7 +233,7 @@ public class QuestGameStatus : MonoBehaviour {
 	/// </summary>
 	/// <param name="newState">New state.</param>
 	/// <param name="param">Parameter.</param>
-	public void ChageGameStatus (QuestStates newState, int param)
+	public void ChageGameStatus (QuestStates newState, int param = 0)
 	{
 		// A change runs End on the old task before Start on the new one; the same state only
 		// passes the new param along.
@@ -266,6 +266,11 @@ public class QuestGameStatus : MonoBehaviour {
 		}
 	}
 
+
+	public void Execute<T>(System.Action<T> functor) where T : IEventSystemHandler
+	{
+		Execute<T>((target, eventData) => functor(target));
+	}
 
 	public void Execute<T>(	ExecuteEvents.EventFunction<T> functor)
 		where T : IEventSystemHandler

@@ -1,5 +1,4 @@
 using System;
-using DarkTonic.MasterAudio;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1294,7 +1293,7 @@ public class QuestSelectMenuViewModel : ViewModelBase
 	void LevelClear(int level)
 	{
 		// 武器を持っていたらクリア演出しない.
-		if (SaveData.Instance.GetWeaponState(ViewModel.ViewReference.QuestInfomationList[level].GetWeaponID) != SaveData.WeaponState.Unusable)
+		if (SaveData.Instance.GetWeaponState(ViewModel.ViewReference.QuestInfomationList[level].GetWeaponID) != SaveData.WeaponStates.Locked)
 		{
 			return;
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Direct3D9Wrapper;
 
 
 //リザルト画面メニュー画像

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Direct3D9Wrapper;
 
 /// <summary>
 /// 研究室実績リストで参照される実績の達成状況を判定する

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Direct3D9Wrapper;
 
 /// <summary>
 ///研究室画面の現在の難易度を表示する

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Direct3D9Wrapper;
 
 /// <summary>
 /// 研究室画面の現在表示している画面のタイトルを表示する

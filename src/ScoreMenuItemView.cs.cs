@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Direct3D9Wrapper;
 
 
 /// <summary>

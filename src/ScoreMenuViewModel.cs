@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDatabase.DataModel;
 using System.Xml.Serialization;
 using System;
 using System.Collections;

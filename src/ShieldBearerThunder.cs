@@ -66,7 +66,7 @@ public class ShieldBearerThunder : EnemyLaserBeam {
         var dir = positions[1] - positions[0];
         RaycastHit dinfo;
         // Only the player layer is tested along the visible segment.
-        if (Physics.Raycast(positions[0], dir.normalized, out dinfo, dir.magnitude, CollisionUtil.playerMask)) {
+        if (Physics.Raycast(positions[0], dir.normalized, out dinfo, dir.magnitude, CollisionUtil.PlayerMask)) {
             Hit(dinfo.collider.transform, dinfo.point, dinfo.normal);
         }
         lineRenderer.positionCount = 2;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using SonyPS4CommonDialog;
 using UnityEngine.Audio;
 
 /// <summary>
@@ -10,7 +9,7 @@ using UnityEngine.Audio;
 /// the object needs at least four.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
-public class SoundManager : SingletonMonoBehaviour<SoundManager>
+public partial class SoundManager : SingletonMonoBehaviour<SoundManager>
 {
 	public SoundMaster soundMaster;
 

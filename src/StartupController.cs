@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using SonyPS4CommonDialog;
 using Steamworks;
 
 public class StartupController : MonoBehaviour

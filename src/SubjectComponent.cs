@@ -21,7 +21,7 @@ public class SubjectComponent
     }
 
     // 各ビューを動かす
-    public void Notify(MenuEvent eventType, object data)
+    public void Notify(MenuEvent eventType, object data = null)
     {
         // With no observers the delegate is null, so notifying does nothing.
         if (ObserverList_ != null)

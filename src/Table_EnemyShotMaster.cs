@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// One shot pattern row, keyed by ID. ID 0 is never indexed by SpreadSheet.MakeIndex, so Find

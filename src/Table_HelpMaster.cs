@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// One help page entry. It holds text IDs and one image ID per language, rather than the text or

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Item description row. The name and text fields are text IDs, and there is an image ID for each

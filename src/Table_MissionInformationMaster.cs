@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Mission summary row. It ties an ID and a stage number to text IDs and a stage image.

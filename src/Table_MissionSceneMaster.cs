@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Maps a mission number to the scene path that is loaded for it.

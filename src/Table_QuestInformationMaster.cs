@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Full definition of one quest. It covers display, medal thresholds, behaviour tree paths, type,

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Recovery amounts for each difficulty, keyed by the Difficulties enum itself.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// One timed shoot-up stage: time limit, enemy count, end label and score bonus, for one

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// A reward for a timed stage. It gives the item type earned after KillCount kills in a mission.

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
-using Rewired.Integration.UnityUI;
 
 /// <summary>
 /// One sound entry. It holds the clip asset, its type, verb, group and volume.

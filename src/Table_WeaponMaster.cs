@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// Weapon stats row. It covers energy cost, attack power, firing pattern, projectile behaviour,

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Dralatia;
-using Dralatia.Common;
 
 /// <summary>
 /// One dialogue line. It gives the speaker's face, name, text, how long it is displayed and a sound

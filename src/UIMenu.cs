@@ -62,7 +62,7 @@ public class UIMenu
     {
 
         // Only types in the menu range load, and the scene name must equal the enum name.
-        if (MenuType.MenuType_First <= menuType && menuType <= MenuType.MenuType_Last)
+        if (MenuType.TargetFirst <= menuType && menuType <= MenuType.TargetLast)
         {
             // シーンを追加でロードする
             SceneManager.LoadScene(menuType.ToString(), LoadSceneMode.Additive);
@@ -87,7 +87,7 @@ public class UIMenu
     public bool UnLoadMenu()
     {
         // Returns false when no menu scene is loaded.
-        if (MenuType.MenuType_First <= this.NowMenu && this.NowMenu <= MenuType.MenuType_Last)
+        if (MenuType.TargetFirst <= this.NowMenu && this.NowMenu <= MenuType.TargetLast)
         {
             SceneManager.UnloadSceneAsync(this.NowMenu.ToString());
             SceneManager.sceneUnloaded += this.OnSceneUnloaded;

@@ -65,7 +65,7 @@ public class WeaponSelectViewModel : ViewModelBase
 	/// <summary>
 	/// 武器種ごとの武器配列リスト
 	/// </summary>
-	public ArrayList GenreWeapons = new ArrayList();
+	public List<ItemPanelWeapon[]> GenreWeapons = new List<ItemPanelWeapon[]>();
 	/// <summary>
 	/// 武器種リスト
 	/// </summary>
@@ -457,10 +457,10 @@ public class WeaponSelectViewModel : ViewModelBase
 					case SourceType.Quest:
 						// In quest mode the level limit is passed back so the next menu applies
 						// the same restriction.
-						QuestWeaponData data = new QuestWeaponData();
-						data.Type = ViewReference.MenuMode;
-						data.LimitWeaponLevel = ViewReference.LimitLevel;
-						Subject.Notify (MenuEvent.OnEventEquipmentPlaceOpen, data);
+						QuestWeaponData weaponData = new QuestWeaponData();
+						weaponData.Type = ViewReference.MenuMode;
+						weaponData.LimitWeaponLevel = ViewReference.LimitLevel;
+						Subject.Notify (MenuEvent.OnEventEquipmentPlaceOpen, weaponData);
 						break;
 					}
 
@@ -479,10 +479,10 @@ public class WeaponSelectViewModel : ViewModelBase
 					Subject.Notify (MenuEvent.OnEventEquipmentPlaceOpen);
 					break;
 				case SourceType.Quest:
-					QuestWeaponData data = new QuestWeaponData();
-					data.Type = ViewReference.MenuMode;
-					data.LimitWeaponLevel = ViewReference.LimitLevel;
-					Subject.Notify (MenuEvent.OnEventEquipmentPlaceOpen, data);
+					QuestWeaponData weaponData = new QuestWeaponData();
+					weaponData.Type = ViewReference.MenuMode;
+					weaponData.LimitWeaponLevel = ViewReference.LimitLevel;
+					Subject.Notify (MenuEvent.OnEventEquipmentPlaceOpen, weaponData);
 					break;
 				}
 

@@ -6,7 +6,7 @@ using Rewired;
 /// ItemPanelのWeapon変数
 /// 1QestWeaponDataとセット
 /// </summary>
-class ItemPanelWeapon
+public class ItemPanelWeapon
 {
     /// <summary>
     /// WeaponのID

@@ -6,14 +6,6 @@ using UnityEngine.EventSystems;
 namespace  MoivePlay
 {
     /// <summary>
-    /// Receives the end-of-movie notification through the EventSystem.
-    /// </summary>
-    public interface IMoviePlayerEvent : IEventSystemHandler
-    {
-        void OnStopMovie();
-    }
-
-    /// <summary>
     /// MoviePlayのコンポーネント
     /// 各ムービー生成
     /// 再生までの流れ

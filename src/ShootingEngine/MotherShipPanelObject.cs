@@ -215,7 +215,7 @@ namespace ShootingEngine
 			{
 				SingletonMonoBehaviour<SoundManager>.Instance.Play(enemyInfo.SoundGroup, SoundVerbs.Die);
 				Transform panel = transform.GetChild(0);
-				parts.CreateParts(panel.position, panel.rotation, panel.localScale, normal * 0.001f);
+				parts.CreateParts(panel.position, panel.rotation, panel.localScale, normal * 0.001f, null, 0.0f, 1.0f);
 
 				// UserData 1 to 4 selects an item to drop on death.
 				if (currentTimeLineObject != null && currentTimeLineObject.UserData >= 1 && currentTimeLineObject.UserData <= 4)

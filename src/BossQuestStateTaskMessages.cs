@@ -1,0 +1,7 @@
+/// <summary>
+/// Messages for BossQuestStateTask.
+/// </summary>
+public enum BossQuestStateTaskMessages
+{
+	BossEvent,
+}

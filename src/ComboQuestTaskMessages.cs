@@ -1,0 +1,9 @@
+/// <summary>
+/// Messages for ComboQuestStateTask.
+/// </summary>
+public enum ComboQuestTaskMessages
+{
+	AddCount,
+	ComboCount,
+	TimeStart,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Messages for CountQuestStateTask.
+/// </summary>
+public enum CountQuestTaskMessages
+{
+	AddCount,
+	TimeStart,
+	OneShotCount,
+	FastShooting,
+	End,
+}

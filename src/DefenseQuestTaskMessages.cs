@@ -1,0 +1,8 @@
+/// <summary>
+/// Messages for DefenseQuestStateTask.
+/// </summary>
+public enum DefenseQuestTaskMessages
+{
+	RemoveCount,
+	TimeStart,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a view that shows volume meters.
+/// </summary>
+public interface IMeterManager
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives menu events from a subject.
+/// </summary>
+public interface IObserver
+{
+	void OnNotify(MenuEvent eventType, object data);
+}

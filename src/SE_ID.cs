@@ -1,0 +1,8 @@
+/// <summary>
+/// Sound ids named in code. The scripts do not give the number; this one is chosen outside every
+/// id the scripts use, so it must be matched by a row of the sound table.
+/// </summary>
+public static class SE_ID
+{
+	public const int ENEMY_WAVE_SHOT = 62190;
+}

@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine (headless): LayerMask with the project's fixed layer table.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct LayerMask
+    {
+        [SerializeField] int m_Mask;
+
+        static readonly string[] names = BuildNames();
+
+        static string[] BuildNames()
+        {
+            var n = new string[32];
+            n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
+            string[] user = { "Player", "PlayerPart", "PlayerCollision", "Enemy", "EnemyPart", "Part", "Shield", "Stage", "Item", "Blind" };
+            for (int i = 0; i < user.Length; i++) n[8 + i] = user[i];
+            return n;
+        }
+
+        public int value { get => m_Mask; set => m_Mask = value; }
+
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+
+        /// <summary>Layer index of a name, or -1 if no layer has that name.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            if (layerName == null) return -1;
+            for (int i = 0; i < names.Length; i++) if (names[i] == layerName) return i;
+            return -1;
+        }
+
+        /// <summary>Name of a layer, or "" for an unnamed or out-of-range layer.</summary>
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+
+        /// <summary>Mask with a bit for each named layer (unknown names add nothing).</summary>
+        public static int GetMask(params string[] layerNames)
+        {
+            if (layerNames == null) throw new ArgumentNullException(nameof(layerNames));
+            int mask = 0;
+            foreach (string name in layerNames)
+            {
+                int layer = NameToLayer(name);
+                if (layer != -1) mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+}

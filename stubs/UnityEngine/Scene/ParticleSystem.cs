@@ -1,0 +1,326 @@
+// Stand-in for the Unity engine (headless): particle systems that keep their settings, count their particles and run for their duration.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
+    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
+    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
+    public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
+    public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
+    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, Edge = 12 }
+
+    public class ParticleSystem : Component
+    {
+        enum State { Stopped, Playing, Paused }
+
+        public struct MinMaxCurve
+        {
+            public ParticleSystemCurveMode mode { get; set; }
+            public float constant { get => constantMax; set { constantMin = constantMax = value; } }
+            public float constantMin { get; set; }
+            public float constantMax { get; set; }
+            public float curveMultiplier { get; set; }
+            public AnimationCurve curve { get; set; }
+            public AnimationCurve curveMin { get; set; }
+            public AnimationCurve curveMax { get; set; }
+
+            public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMin = constantMax = constant; }
+            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; }
+            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; this.curve = curve; }
+
+            /// <summary>The value at a normalised time (0..1); two constants give their middle.</summary>
+            public float Evaluate(float time)
+            {
+                switch (mode)
+                {
+                    case ParticleSystemCurveMode.TwoConstants: return (constantMin + constantMax) * 0.5f;
+                    case ParticleSystemCurveMode.Curve: return curve != null ? curve.Evaluate(time) * curveMultiplier : 0f;
+                    case ParticleSystemCurveMode.TwoCurves: return ((curveMin != null ? curveMin.Evaluate(time) : 0f) + (curveMax != null ? curveMax.Evaluate(time) : 0f)) * 0.5f * curveMultiplier;
+                    default: return constantMax;
+                }
+            }
+            internal float Max => mode == ParticleSystemCurveMode.TwoConstants ? Mathf.Max(constantMin, constantMax) : Evaluate(0f);
+
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+
+        public struct MinMaxGradient
+        {
+            public ParticleSystemGradientMode mode { get; set; }
+            public Color color { get => colorMax; set { colorMin = colorMax = value; } }
+            public Color colorMin { get; set; }
+            public Color colorMax { get; set; }
+            public Gradient gradient { get; set; }
+            public Gradient gradientMin { get; set; }
+            public Gradient gradientMax { get; set; }
+
+            public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
+            public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
+            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; }
+
+            public Color Evaluate(float time)
+            {
+                switch (mode)
+                {
+                    case ParticleSystemGradientMode.Gradient: return gradient != null ? gradient.Evaluate(time) : Color.white;
+                    case ParticleSystemGradientMode.TwoColors: return Color.Lerp(colorMin, colorMax, 0.5f);
+                    default: return colorMax;
+                }
+            }
+
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
+        }
+
+
+        /// <summary>One live particle: what was given when it was emitted, and its remaining life.</summary>
+        internal struct Live
+        {
+            public Vector3 position, velocity, rotation3D; public Color32 color; public float size, remaining, lifetime;
+        }
+
+        public struct EmitParams
+        {
+            internal bool m_Pos, m_Vel, m_Rot, m_Col, m_Size, m_Life;
+            Vector3 m_Position, m_Velocity, m_Rotation3D; Color32 m_Color; float m_StartSize, m_StartLifetime;
+            public Vector3 position { get => m_Position; set { m_Position = value; m_Pos = true; } }
+            public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Vel = true; } }
+            public Vector3 rotation3D { get => m_Rotation3D; set { m_Rotation3D = value; m_Rot = true; } }
+            public float rotation { get => m_Rotation3D.z; set => rotation3D = new Vector3(0f, 0f, value); }
+            public Color32 startColor { get => m_Color; set { m_Color = value; m_Col = true; } }
+            public float startSize { get => m_StartSize; set { m_StartSize = value; m_Size = true; } }
+            public float startLifetime { get => m_StartLifetime; set { m_StartLifetime = value; m_Life = true; } }
+            public bool applyShapeToPosition { get; set; }
+            public void ResetPosition() => m_Pos = false;
+            public void ResetVelocity() => m_Vel = false;
+            public void ResetRotation() => m_Rot = false;
+            public void ResetStartColor() => m_Col = false;
+            public void ResetStartSize() => m_Size = false;
+            public void ResetStartLifetime() => m_Life = false;
+        }
+
+        // settings (the modules are views on these, as in the engine)
+        internal float m_Duration = 5f, m_StartDelay, m_SimulationSpeed = 1f, m_GravityModifier;
+        internal bool m_Loop = true, m_PlayOnAwake = true;
+        internal int m_MaxParticles = 1000;
+        internal MinMaxCurve m_StartLifetime = 5f, m_StartSpeed = 5f, m_StartSize = 1f, m_StartRotation = 0f;
+        internal MinMaxGradient m_StartColor = Color.white;
+        internal ParticleSystemSimulationSpace m_SimulationSpace;
+        internal ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
+        internal bool m_EmissionEnabled = true; internal MinMaxCurve m_RateOverTime = 10f, m_RateOverDistance = 0f;
+        internal bool m_LightsEnabled; internal float m_LightsRatio, m_LightsIntensity = 1f, m_LightsRange = 1f; internal Light m_LightsLight; internal int m_LightsMax = 20;
+        internal bool m_ShapeEnabled = true; internal ParticleSystemShapeType m_ShapeType = ParticleSystemShapeType.Cone; internal float m_ShapeRadius = 1f, m_ShapeAngle = 25f;
+
+        State m_State = State.Stopped;
+        float m_Time, m_Emitted;
+        bool m_Emitting;
+        List<Live> m_Particles = new List<Live>();
+
+        internal override void OnEngineCopied() { base.OnEngineCopied(); m_Particles = new List<Live>(); m_State = State.Stopped; m_Emitting = false; m_Time = m_Emitted = 0f; }
+
+        /// <summary>Plays when its GameObject becomes active if playOnAwake; deactivation stops and clears it.</summary>
+        internal override void OnEngineActiveChanged(bool live)
+        {
+            if (live) { if (m_PlayOnAwake && gameObject.m_Scene != null) Play(false); }
+            else { m_State = State.Stopped; m_Emitting = false; m_Particles.Clear(); m_Time = 0f; }
+        }
+
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+        public LightsModule lights => new LightsModule(this);
+        public ShapeModule shape => new ShapeModule(this);
+
+        public bool isPlaying => m_State == State.Playing;
+        public bool isPaused => m_State == State.Paused;
+        public bool isStopped => m_State == State.Stopped;
+        public bool isEmitting => m_State == State.Playing && m_Emitting;
+        public int particleCount => m_Particles.Count;
+        public float time { get => m_Time; set => m_Time = Mathf.Max(0f, value); }
+        public float totalTime => m_Time;
+        public uint randomSeed { get; set; }
+        public bool useAutoRandomSeed { get; set; } = true;
+
+        IEnumerable<ParticleSystem> Targets(bool withChildren)
+        {
+            if (!withChildren) { yield return this; yield break; }
+            foreach (var ps in GetComponentsInChildren<ParticleSystem>(true)) yield return ps;
+        }
+
+        public void Play() => Play(true);
+        public void Play(bool withChildren) { foreach (var ps in Targets(withChildren)) ps.PlayOne(); }
+        void PlayOne()
+        {
+            if (m_State == State.Stopped) { m_Time = 0f; m_Emitted = 0f; }
+            m_State = State.Playing; m_Emitting = true;
+        }
+
+        public void Pause() => Pause(true);
+        public void Pause(bool withChildren) { foreach (var ps in Targets(withChildren)) if (ps.m_State == State.Playing) ps.m_State = State.Paused; }
+
+        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
+        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
+        {
+            foreach (var ps in Targets(withChildren))
+            {
+                ps.m_Emitting = false;
+                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.m_Particles.Clear();
+                // the system stays playing until its last particle dies, as the engine does
+                if (ps.m_Particles.Count == 0 || ps.m_State == State.Paused) { ps.m_State = State.Stopped; ps.m_Time = 0f; }
+            }
+        }
+
+        public void Clear() => Clear(true);
+        public void Clear(bool withChildren) { foreach (var ps in Targets(withChildren)) ps.m_Particles.Clear(); }
+
+        public bool IsAlive() => IsAlive(true);
+        public bool IsAlive(bool withChildren)
+        {
+            foreach (var ps in Targets(withChildren)) if ((ps.m_State == State.Playing && ps.m_Emitting) || ps.m_Particles.Count > 0) return true;
+            return false;
+        }
+
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count; i++) AddParticle(new EmitParams());
+        }
+        public void Emit(EmitParams emitParams, int count)
+        {
+            for (int i = 0; i < count; i++) AddParticle(emitParams);
+        }
+
+        void AddParticle(EmitParams p)
+        {
+            if (m_Particles.Count >= m_MaxParticles) return;
+            float t = m_Duration > 0f ? Mathf.Clamp01(m_Time / m_Duration) : 0f;
+            float life = p.m_Life ? p.startLifetime : m_StartLifetime.Evaluate(t);
+            Vector3 pos = p.m_Pos ? p.position : (m_SimulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero);
+            m_Particles.Add(new Live
+            {
+                position = pos,
+                velocity = p.m_Vel ? p.velocity : transform.forward * m_StartSpeed.Evaluate(t),
+                rotation3D = p.m_Rot ? p.rotation3D : Vector3.zero,
+                color = p.m_Col ? p.startColor : (Color32)m_StartColor.Evaluate(t),
+                size = p.m_Size ? p.startSize : m_StartSize.Evaluate(t),
+                remaining = life, lifetime = life,
+            });
+        }
+
+        /// <summary>Advances the system by t seconds (from the start when restart).</summary>
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        {
+            foreach (var ps in Targets(withChildren))
+            {
+                if (restart) { ps.m_Particles.Clear(); ps.m_Time = 0f; ps.m_Emitted = 0f; ps.m_Emitting = true; }
+                ps.Advance(t);
+                ps.m_State = State.Paused;
+            }
+        }
+
+        internal override void OnEngineFrame(float dt)
+        {
+            if (m_State != State.Playing) return;
+            Advance(dt * m_SimulationSpeed);
+        }
+
+        void Advance(float dt)
+        {
+            if (dt <= 0f) return;
+            for (int i = m_Particles.Count - 1; i >= 0; i--)
+            {
+                var p = m_Particles[i];
+                p.remaining -= dt;
+                if (p.remaining <= 0f) { m_Particles.RemoveAt(i); continue; }
+                p.position += p.velocity * dt;
+                m_Particles[i] = p;
+            }
+            if (m_Emitting)
+            {
+                float before = m_Time;
+                m_Time += dt;
+                float active = Mathf.Max(0f, m_Time - m_StartDelay) - Mathf.Max(0f, before - m_StartDelay);
+                if (m_EmissionEnabled && active > 0f)
+                {
+                    m_Emitted += m_RateOverTime.Evaluate(m_Duration > 0f ? Mathf.Repeat(m_Time, m_Duration) / m_Duration : 0f) * active;
+                    int n = (int)m_Emitted;
+                    if (n > 0) { m_Emitted -= n; Emit(n); }
+                }
+                if (m_Time >= m_Duration + m_StartDelay)
+                {
+                    if (m_Loop) m_Time -= m_Duration;
+                    else m_Emitting = false;
+                }
+            }
+            if (!m_Emitting && m_Particles.Count == 0 && m_State == State.Playing) { m_State = State.Stopped; m_Time = 0f; }
+        }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem s;
+            internal MainModule(ParticleSystem s) { this.s = s; }
+            public float duration { get => s.m_Duration; set => s.m_Duration = value; }
+            public bool loop { get => s.m_Loop; set => s.m_Loop = value; }
+            public bool playOnAwake { get => s.m_PlayOnAwake; set => s.m_PlayOnAwake = value; }
+            public int maxParticles { get => s.m_MaxParticles; set => s.m_MaxParticles = value; }
+            public MinMaxCurve startDelay { get => s.m_StartDelay; set => s.m_StartDelay = value.constant; }
+            public MinMaxCurve startLifetime { get => s.m_StartLifetime; set => s.m_StartLifetime = value; }
+            public float startLifetimeMultiplier { get => s.m_StartLifetime.constant; set { var c = s.m_StartLifetime; c.constant = value; s.m_StartLifetime = c; } }
+            public MinMaxCurve startSpeed { get => s.m_StartSpeed; set => s.m_StartSpeed = value; }
+            public float startSpeedMultiplier { get => s.m_StartSpeed.constant; set { var c = s.m_StartSpeed; c.constant = value; s.m_StartSpeed = c; } }
+            public MinMaxCurve startSize { get => s.m_StartSize; set => s.m_StartSize = value; }
+            public float startSizeMultiplier { get => s.m_StartSize.constant; set { var c = s.m_StartSize; c.constant = value; s.m_StartSize = c; } }
+            public MinMaxCurve startRotation { get => s.m_StartRotation; set => s.m_StartRotation = value; }
+            public MinMaxGradient startColor { get => s.m_StartColor; set => s.m_StartColor = value; }
+            public float simulationSpeed { get => s.m_SimulationSpeed; set => s.m_SimulationSpeed = value; }
+            public MinMaxCurve gravityModifier { get => s.m_GravityModifier; set => s.m_GravityModifier = value.constant; }
+            public ParticleSystemSimulationSpace simulationSpace { get => s.m_SimulationSpace; set => s.m_SimulationSpace = value; }
+            public ParticleSystemScalingMode scalingMode { get => s.m_ScalingMode; set => s.m_ScalingMode = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem s;
+            internal EmissionModule(ParticleSystem s) { this.s = s; }
+            public bool enabled { get => s.m_EmissionEnabled; set => s.m_EmissionEnabled = value; }
+            public MinMaxCurve rateOverTime { get => s.m_RateOverTime; set => s.m_RateOverTime = value; }
+            public float rateOverTimeMultiplier { get => s.m_RateOverTime.constant; set { var c = s.m_RateOverTime; c.constant = value; s.m_RateOverTime = c; } }
+            public MinMaxCurve rateOverDistance { get => s.m_RateOverDistance; set => s.m_RateOverDistance = value; }
+        }
+
+        public struct LightsModule
+        {
+            readonly ParticleSystem s;
+            internal LightsModule(ParticleSystem s) { this.s = s; }
+            public bool enabled { get => s.m_LightsEnabled; set => s.m_LightsEnabled = value; }
+            public float ratio { get => s.m_LightsRatio; set => s.m_LightsRatio = value; }
+            public Light light { get => s.m_LightsLight; set => s.m_LightsLight = value; }
+            public float intensityMultiplier { get => s.m_LightsIntensity; set => s.m_LightsIntensity = value; }
+            public float rangeMultiplier { get => s.m_LightsRange; set => s.m_LightsRange = value; }
+            public int maxLights { get => s.m_LightsMax; set => s.m_LightsMax = value; }
+        }
+
+        public struct ShapeModule
+        {
+            readonly ParticleSystem s;
+            internal ShapeModule(ParticleSystem s) { this.s = s; }
+            public bool enabled { get => s.m_ShapeEnabled; set => s.m_ShapeEnabled = value; }
+            public ParticleSystemShapeType shapeType { get => s.m_ShapeType; set => s.m_ShapeType = value; }
+            public float radius { get => s.m_ShapeRadius; set => s.m_ShapeRadius = value; }
+            public float angle { get => s.m_ShapeAngle; set => s.m_ShapeAngle = value; }
+        }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public ParticleSystemRenderMode renderMode { get; set; }
+        public Mesh mesh { get; set; }
+        public float lengthScale { get; set; } = 2f;
+        public float velocityScale { get; set; }
+        public float minParticleSize { get; set; }
+        public float maxParticleSize { get; set; } = 0.5f;
+        public Material trailMaterial { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine, with save data and preferences under a fresh folder.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string DataPath;
+
+	protected EngineTest()
+	{
+		EngineLoop.Reset();
+		DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		Application.SetPersistentDataPath(DataPath);
+		Singleton<SaveData>.Instance.InitAll();
+	}
+
+	public virtual void Dispose()
+	{
+		EngineLoop.Reset();
+		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+	}
+
+	/// <summary>Holds a key (an engine key name) for one frame, then lets it go.</summary>
+	protected static void Tap(string key)
+	{
+		Input.Press(key);
+		EngineLoop.Step();
+		Input.Release(key);
+		EngineLoop.Step();
+	}
+
+	protected static void StepUntil(Func<bool> done, int maxFrames = 60 * 60)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) { EngineLoop.Step(); }
+		Assert.True(done(), "condition not reached in " + maxFrames + " frames");
+	}
+}
