@@ -1,5 +1,5 @@
 using System;
-using MoivePlay;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -14,29 +14,26 @@ public static class Program
 	const int FrameLimit = 60 * 60;
 	const int IdleFrames = 60;
 
-	public static void BuildLogo()
+	/// <summary>
+	/// Every public static method of Scenes (host/Scenes) builds the scene of its name.
+	/// </summary>
+	public static void RegisterScenes()
 	{
-		var camera = new GameObject("Main Camera").AddComponent<Camera>();
-		camera.tag = "MainCamera";
-		new GameObject("GameInput").AddComponent<GameInputStgInput>();
-
-		var root = GameData.Inactive("LogoController");
-		var movie = GameData.Inactive("MoviePlayer", root.transform);
-		var manager = movie.AddComponent<MoviePlayerManager>();
-		manager.Set("TargetCamera", camera).Set("renderTextuer", new RenderTexture(1920, 1080, 0)).Set("eventReciever", root);
-		movie.SetActive(true);
-		root.AddComponent<LogoController>()
-			.Set("moviePlayer", manager)
-			.Set("cloudsLogo", GameData.Animation("cloudsLogo", "cloudsLogo", 3f, root.transform))
-			.Set("unityLogo", GameData.Animation("unityLogo", "unityLogo", 3f, root.transform));
-		root.SetActive(true);
+		foreach (var method in typeof(Scenes).GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+		{
+			if (method.GetParameters().Length == 0)
+			{
+				var build = (Action)Delegate.CreateDelegate(typeof(Action), method);
+				SceneManager.SetSceneBuilder(method.Name, build);
+			}
+		}
 	}
 
-	public static int Main()
+	public static int Main(string[] args)
 	{
 		Application.logMessageReceived += (message, trace, type) => Console.WriteLine("[" + type + "] " + message);
-		SceneManager.SetSceneBuilder("Logo", BuildLogo);
-		SceneManager.LoadScene("Logo");
+		RegisterScenes();
+		SceneManager.LoadScene(args.Length > 0 ? args[0] : "Logo");
 		EngineLoop.Step();
 
 		string line;

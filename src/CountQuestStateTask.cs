@@ -161,6 +161,7 @@ public class CountQuestStateTask : IQuestGameStateTask
                 // later frames.
                 status.ChageGameStatus(QuestStates.QuestClear);
                 status.SendGameStateTaskMessage(QuestClearStateTaskMessages.QuestEnd);
+                return;
             }
 
             if (data.SubType != QuestType.None)

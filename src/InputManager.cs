@@ -27,6 +27,7 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 	private bool[] pressed;
 	private bool[] down;
 	private bool[] up;
+	private bool[] padGroups;
 
 	[Serializable]
 	private class SavedAssign
@@ -69,10 +70,14 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 	protected abstract int KeyToIndex(TKey key);
 	protected abstract int GroupToIndex(TGroup grp);
 
-	/// <summary>Whether the group is a pad read through Rewired.</summary>
+	/// <summary>
+	/// Whether the group is a pad read through Rewired. By default the groups named "GamePad…" are
+	/// (pad element names are assigned to them); the others are keyboard and mouse.
+	/// </summary>
 	protected virtual bool IsGroupRewired(int grp)
 	{
-		return false;
+		Prepare();
+		return grp >= 0 && grp < padGroups.Length && padGroups[grp];
 	}
 
 	protected override void Awake()
@@ -308,6 +313,15 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 		foreach (TGroup g in Enum.GetValues(typeof(TGroup)))
 		{
 			groups = Math.Max(groups, GroupToIndex(g) + 1);
+		}
+		padGroups = new bool[groups];
+		foreach (TGroup g in Enum.GetValues(typeof(TGroup)))
+		{
+			int index = GroupToIndex(g);
+			if (index >= 0)
+			{
+				padGroups[index] = g.ToString().StartsWith("GamePad", StringComparison.Ordinal);
+			}
 		}
 		int keys = 0;
 		foreach (TKey k in Enum.GetValues(typeof(TKey)))

@@ -105,11 +105,11 @@ public class KeyInputWindowViewModel : ViewModelBase
         if (!IsInput) return;
         string code = SystemManager.Instance.GamePad.GetAnyGamePadKey();
         Debug.Log("code / " + code);
-        // Nothing is captured until one frame reports no pad key held; only then is capture
-        // allowed.
+        // Nothing is captured until one frame reports no pad or keyboard key held; only then is
+        // capture allowed.
         if (waitingForAllKeysReleased)
         {
-            if (code == null)
+            if (code == null && (SystemManager.Instance.GamePad as GameInputStgInput).GetAnyKeyboardKey() == null)
             {
                 waitingForAllKeysReleased = false;
             }

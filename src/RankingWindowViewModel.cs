@@ -324,6 +324,11 @@ public class RankingWindowViewModel : ViewModelBase
 		{
 			ViewReference.RankingTypeText = GetText("Ranking/SearchType/FrendsRanking");
 		}
+		else if( ModelObject.ViewModelReference.SearchType == RankingSelectMenuViewModel.ViewReferenceData.SearchType.Top100)
+		{
+			// Top100 shares its value with First, and the enum prints "First", so its key is named here.
+			ViewReference.RankingTypeText = GetText("Ranking/SearchType/Top100");
+		}
 		else
 		{
 			ViewReference.RankingTypeText = GetText("Ranking/SearchType/" + ModelObject.ViewModelReference.SearchType);

@@ -215,6 +215,7 @@ public partial class SaveData : Singleton<SaveData>
 	/// </summary>
 	public void LoadAll()
 	{
+		UseDataPath();
 		if (Directory.Exists(SaveDataUtility.saveDataPath))
 		{
 			SaveDataUtility.BackupSaveData();
@@ -230,6 +231,7 @@ public partial class SaveData : Singleton<SaveData>
 
 	public void SaveAll()
 	{
+		UseDataPath();
 		common.keyAssigns = KeyAssignRow.FromTable(keyAssigns);
 		SaveDataUtility.SteamSave(common, CommonVersion, CommonId, AesIV, AesKey);
 		SaveUser();
@@ -237,6 +239,7 @@ public partial class SaveData : Singleton<SaveData>
 
 	public void SaveUser()
 	{
+		UseDataPath();
 		SaveDataUtility.SteamSave(user, UserVersion, UserId, AesIV, AesKey);
 	}
 
@@ -291,6 +294,16 @@ public partial class SaveData : Singleton<SaveData>
 	#endregion
 
 	#region Defaults and helpers
+
+	/// <summary>
+	/// SaveDataUtility fixes its folders when first touched; they follow persistentDataPath here,
+	/// which the host or a test may have pointed elsewhere since.
+	/// </summary>
+	private static void UseDataPath()
+	{
+		SaveDataUtility.saveDataPath = Application.persistentDataPath + "/SaveData";
+		SaveDataUtility.backupPath = SaveDataUtility.saveDataPath + "/Backup";
+	}
 
 	private static CommonFile NewCommon()
 	{

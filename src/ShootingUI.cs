@@ -520,10 +520,9 @@ public class ShootingUI : MonoBehaviour, IScoreChangedEvent, IRecoverArmorEvent,
         this.damageFlash.gameObject.SetActive(true);
         if (this.damageFlashTweener != null)
         {
-            // The flash is restarted from white, and completing the old tween would deactivate the
-            // object. SetActive(true) is run above it, but the kill's completion then turns the
-            // object off, so a repeated hit depends on this order.
-            DOTween.Kill(this.damageFlashTweener.id, true);
+            // The flash is restarted from white. The old tween is killed without completing, as
+            // its completion would deactivate the object mid-flash.
+            this.damageFlashTweener.Kill();
         }
         this.damageFlash.color = Color.white;
         this.damageFlashTweener = this.damageFlash.DOFade(0.0f, 0.5f)

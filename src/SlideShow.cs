@@ -26,6 +26,7 @@ public class SlideShow : MoveObject
                 prevTlo = tlo;
                 slideshowImage.count = 0;
                 slideshowImage.CaptureImages = tlo.images;
+                slideshowImage.chain = tlo.ChainFlag;
                 // Integer division: a TimeLength of 630 with 3 images gives 630 / 60 = 10, then 10
                 // / 3 = 3 seconds per image.
                 slideshowImage.waitTime = tlo.TimeLength / 60 / tlo.images.Length;

@@ -38,7 +38,7 @@ public class StaffRollController : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		textManager.Language = Singleton<SaveData>.Instance.VoiceLanguage;
+		textManager.Language = Singleton<SaveData>.Instance.TextLanguage;
 		SoundManager.Instance.Play(10002);
 
 		MakeStaffRoll();
@@ -152,10 +152,10 @@ public class StaffRollController : MonoBehaviour
 	public void MakeStaffRoll()
 	{
 		// Keeps the first two children; child 0 is used as the row prefab.
-		for (int i = 2; i < transform.childCount; i++)
+		for (int i = transform.childCount - 1; i >= 2; i--)
 		{
 			var destroy = transform.GetChild(i);
-			DestroyImmediate(destroy);
+			DestroyImmediate(destroy.gameObject);
 		}
 
 		var prefab = transform.GetChild(0).gameObject;

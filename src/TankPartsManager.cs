@@ -29,10 +29,10 @@ public class TankPartsManager : MonoBehaviour
 
     public void DestroyPart(TankPart part)
     {
-        // The part's own pool is not tracked, so every pool is asked to release it.
+        // Only the pool that handed the part out takes it back.
         foreach (var item in objectManagers)
         {
-            item.DestroyObject(part);
+            if (item.ActiveList.Contains(part)) item.DestroyObject(part);
         }
     }
 

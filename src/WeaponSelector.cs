@@ -196,8 +196,10 @@ public class WeaponSelector : MonoBehaviour
     private void SelectWeapon()
     {
         // 3004 gives index 2 and weapon 3. 11011 would give index 10, so it is matched first.
+        // 8004-8009 would give 7; they sit in row 10 of menus 1-5 (8004 in 1, 8006 in 2 ...).
         int index = (status.CurrWeaponID - 1001) / 1000;
         int weapon = (status.CurrWeaponID - 1001) % 1000;
+        if (status.CurrWeaponID >= 8004 && status.CurrWeaponID <= 8009) index = Mathf.Max(1, status.CurrWeaponID - 8004);
         if (status.CurrWeaponID == 11011)
         {
             index = 0;

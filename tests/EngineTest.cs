@@ -10,12 +10,15 @@ using Xunit;
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
-	protected readonly string DataPath;
+	/// <summary>
+	/// One folder for the run: SaveDataUtility reads the path once, in a static initializer.
+	/// </summary>
+	protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
 
 	protected EngineTest()
 	{
 		EngineLoop.Reset();
-		DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		if (Directory.Exists(DataPath)) { Directory.Delete(DataPath, true); }
 		Directory.CreateDirectory(DataPath);
 		Application.SetPersistentDataPath(DataPath);
 		Singleton<SaveData>.Instance.InitAll();

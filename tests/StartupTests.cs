@@ -8,7 +8,7 @@ public class StartupTests : EngineTest
 	[Fact]
 	public void LogoPlaysThenAsksForTitle()
 	{
-		SceneManager.SetSceneBuilder("Logo", Program.BuildLogo);
+		Program.RegisterScenes();
 		SceneManager.LoadScene("Logo");
 		EngineLoop.Step();
 		Assert.True(File.Exists(Path.Combine(DataPath, "SaveData", "CommonData.json")));
@@ -20,7 +20,7 @@ public class StartupTests : EngineTest
 	[Fact]
 	public void SubmitSkipsTheLogoHold()
 	{
-		SceneManager.SetSceneBuilder("Logo", Program.BuildLogo);
+		Program.RegisterScenes();
 		SceneManager.LoadScene("Logo");
 		EngineLoop.Step(5);
 		Tap("Return");

@@ -661,14 +661,15 @@ namespace GameUtilities
 			var decryptor = rijndael.CreateDecryptor();
 			var encrypted = Convert.FromBase64String(cryptText);
 			// The output buffer is the ciphertext length, which is never shorter than the
-			// plaintext under PKCS7; the bytes past the plaintext stay zero and end up in the
-			// returned string.
+			// plaintext under PKCS7. Read may return part of the data, so it is read to the end
+			// and only the bytes read are decoded.
 			var decrypted = new byte[encrypted.Length];
 			var stream = new MemoryStream(encrypted);
 			var withDecryption = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
 			// ここで復号できずに 複合しきれないデータがありますってエラーが出たらpersistentDataPathの場所を気にしていく
-			withDecryption.Read(decrypted, 0, decrypted.Length);
-			return Encoding.UTF8.GetString(decrypted);
+			int read = 0, n;
+			while ((n = withDecryption.Read(decrypted, read, decrypted.Length - read)) > 0) { read += n; }
+			return Encoding.UTF8.GetString(decrypted, 0, read);
 		}
 
 		[Serializable]

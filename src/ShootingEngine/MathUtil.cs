@@ -79,12 +79,15 @@ namespace ShootingEngine
 		}
 
 		/// <summary>
-		/// Angle in degrees of the direction (x, z) on the horizontal plane, 0 along +z and 90 along
-		/// +x: the inverse of (sin a, 0, cos a).
+		/// Angle in degrees of the direction (x, z) on the horizontal plane, measured from -z
+		/// (straight down the screen): -180 along +z, -90 along +x, 0 along -z. So (sin a, 0, cos a)
+		/// of the result points the opposite way, and the callers add 180 to face the direction
+		/// itself (Player.GetYRotationAngle, GiantAntObject's aim clamped to ±45), or pass a vector
+		/// from the target to the shooter (enemy shots) or a muzzle's back axis (lasers).
 		/// </summary>
 		public static float Get2DAngle(float x, float z)
 		{
-			return Mathf.Atan2(x, z) * Mathf.Rad2Deg;
+			return Mathf.Atan2(x, z) * Mathf.Rad2Deg - 180f;
 		}
 
 		/// <summary>

@@ -25,6 +25,7 @@ namespace UnityEngine
                 var map0 = new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { [so] = copy };
                 Remap(copy, map0);
                 copy.SetEngineName(so.GetEngineName() + "(Clone)");
+                copy.OnEngineCopied();
                 Registry.AddScriptable(copy);
                 Messaging.InvokeByName(copy, "Awake", null, false);
                 Messaging.InvokeByName(copy, "OnEnable", null, false);
@@ -35,7 +36,9 @@ namespace UnityEngine
             {
                 var plain = original.EngineMemberwiseClone();
                 Fresh(plain);
+                Remap(plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { [original] = plain });
                 plain.SetEngineName(original.GetEngineName() + "(Clone)");
+                plain.OnEngineCopied();
                 return plain;
             }
 

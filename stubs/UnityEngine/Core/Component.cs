@@ -52,8 +52,6 @@ namespace UnityEngine
         // Engine hooks for built-in components (other stand-in parts override these).
         /// <summary>Called every frame on every enabled built-in component of an active GameObject.</summary>
         internal virtual void OnEngineFrame(float dt) { }
-        /// <summary>Called on the copy after Instantiate has remapped its fields.</summary>
-        internal virtual void OnEngineCopied() { }
         /// <summary>Called once the component is attached to its GameObject.</summary>
         internal virtual void OnEngineAttached() { }
         /// <summary>Called when the component (or its GameObject) is destroyed.</summary>

@@ -51,6 +51,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.ResetAll();
+            GUI.BeginPass(); GUI.EndPass();
             Screen.Reset();
             Application.Reset();
             Debug.Clear();
@@ -111,6 +112,10 @@ namespace UnityEngine
                     var m = mb.m_Info.LateUpdate;
                     if (m != null && mb.m_Live && mb.m_Started) Lifecycle.Call(mb, m);
                 }
+                GUI.BeginPass();
+                foreach (var mb in Registry.Behaviours)
+                    if (mb.m_Info.OnGUI != null && mb.m_Live && mb.m_Started) Lifecycle.Call(mb, mb.m_Info.OnGUI);
+                GUI.EndPass();
                 Coroutines.Run(1);
                 RunDestroys();
                 SceneManager.ProcessPending();

@@ -11,7 +11,7 @@ namespace UnityEngine
     /// <summary>Life-cycle methods of a script type, found by name on the most-derived type and up its bases.</summary>
     internal sealed class ScriptInfo
     {
-        public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
+        public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDisable, OnDestroy;
         public int Order;
         static readonly Dictionary<Type, ScriptInfo> s_Cache = new Dictionary<Type, ScriptInfo>();
 
@@ -23,7 +23,7 @@ namespace UnityEngine
                 i = new ScriptInfo
                 {
                     Awake = Find(t, "Awake"), OnEnable = Find(t, "OnEnable"), Start = Find(t, "Start"),
-                    Update = Find(t, "Update"), FixedUpdate = Find(t, "FixedUpdate"), LateUpdate = Find(t, "LateUpdate"),
+                    Update = Find(t, "Update"), FixedUpdate = Find(t, "FixedUpdate"), LateUpdate = Find(t, "LateUpdate"), OnGUI = Find(t, "OnGUI"),
                     OnDisable = Find(t, "OnDisable"), OnDestroy = Find(t, "OnDestroy"),
                     Order = t.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0,
                 };
@@ -132,7 +132,7 @@ namespace UnityEngine
         /// <summary>Brings a component's Awake/OnEnable/OnDisable state in line with its GameObject's active state and its enabled flag.</summary>
         internal static void Refresh(Component c)
         {
-            if (c.m_Destroyed || c.m_GameObject == null) return;
+            if (c.m_Destroyed || c.m_Dying || c.m_GameObject == null) return;
             if (s_Defer > 0) { s_Deferred.Add(c); return; }
             var go = c.m_GameObject;
             if (c is MonoBehaviour mb)

@@ -48,6 +48,8 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) => !(x == y);
 
         internal Object EngineMemberwiseClone() => (Object)MemberwiseClone();
+        /// <summary>Called on an Instantiate copy after its fields were remapped (built-in types deepen their own state here).</summary>
+        internal virtual void OnEngineCopied() { }
 
         // ---- Instantiate ----
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);

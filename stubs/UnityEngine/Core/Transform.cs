@@ -41,9 +41,7 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
             if (wasActive != go.activeInHierarchy) Lifecycle.HierarchyActiveChanged(go);
-            OnParentChanged();
         }
-        internal virtual void OnParentChanged() { }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }

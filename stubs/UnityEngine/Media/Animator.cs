@@ -195,7 +195,17 @@ namespace UnityEngine
         /// <summary>Steps the animator by deltaTime seconds (scaled by speed).</summary>
         public void Update(float deltaTime) => Step(deltaTime);
 
-        internal override void OnEngineFrame(float dt) => Step(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : dt);
+        internal override void OnEngineFrame(float dt) { Step(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : dt); Pose(); }
+
+        // A state with a scale pose moves localScale from where it was on entry to the pose over the state's length.
+        RuntimeAnimatorController.State posed;
+        Vector3 posedFrom;
+        void Pose()
+        {
+            if (cur.scale == null) { posed = null; return; }
+            if (posed != cur) { posed = cur; posedFrom = transform.localScale; }
+            transform.localScale = Vector3.Lerp(posedFrom, cur.scale.Value, Norm(cur, curTime));
+        }
 
         void Step(float dt)
         {

@@ -46,7 +46,8 @@ namespace UnityEngine
         public void Play() { Begin(0f); }
         public void Play(ulong delaySamples) { Begin(clip != null ? delaySamples / (float)clip.frequency : 0f); }
         public void PlayDelayed(float delay) { Begin(delay); }
-        void Begin(float wait) { playing = true; paused = false; pos = 0f; delay = wait; startFrame = Time.frameCount; }
+        /// <summary>Without a clip there is nothing to play, as in the engine.</summary>
+        void Begin(float wait) { playing = clip != null; paused = false; pos = 0f; delay = wait; startFrame = Time.frameCount; }
 
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShots.Add((clip.length, Time.frameCount)); }

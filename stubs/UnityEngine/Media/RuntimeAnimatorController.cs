@@ -16,6 +16,7 @@ namespace UnityEngine
     ///                   { "name": "IsOpen", "type": "Bool", "default": false } ],
     ///   "defaultState": "Hide",                     // optional: the first state otherwise
     ///   "states": [ { "name": "Hide", "length": 0.5, "loop": false, "speed": 1, "tag": "" } ],
+    ///   // a state may carry "scale": [x, y, z], a pose of the transform's localScale reached over its length (a clip curve)
     ///   "transitions": [
     ///     { "from": "Any", "to": "Open", "when": [ "GoOpen" ], "duration": 0 },
     ///     { "from": "Open", "to": "Hide", "when": [ "!IsOpen", "Speed > 0.5", "IdleNo == 2" ] },
@@ -36,6 +37,7 @@ namespace UnityEngine
             public string name, tag;
             public float length = 1f, speed = 1f;
             public bool loop;
+            public Vector3? scale;
             internal int FullHash, ShortHash, TagHash;
             internal List<Transition> transitions = new List<Transition>();
 
@@ -75,7 +77,7 @@ namespace UnityEngine
 
         // ---- the file as written ----
         sealed class FileParam { public string name, type; public JsonElement @default; }
-        sealed class FileState { public string name, tag; public float length = 1f, speed = 1f; public bool loop; }
+        sealed class FileState { public string name, tag; public float length = 1f, speed = 1f; public bool loop; public float[] scale; }
         sealed class FileTransition { public string from, to; public List<string> when; public float? exitTime; public float duration, offset; public bool toSelf; }
         sealed class FileDesc { public bool unscaledTime; public string layer, defaultState; public List<FileParam> parameters; public List<FileState> states; public List<FileTransition> transitions; }
 
@@ -134,6 +136,7 @@ namespace UnityEngine
             foreach (var s in f.states ?? new List<FileState>())
             {
                 var st = State.Make(s.name, s.length, s.loop, layer, s.speed, s.tag);
+                if (s.scale != null) st.scale = new Vector3(s.scale[0], s.scale[1], s.scale[2]);
                 c.states.Add(st); c.byHash[st.ShortHash] = st; c.byHash[st.FullHash] = st;
             }
             if (c.states.Count == 0) throw new FormatException("Animator controller '" + name + "' has no states");

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     [Flags]
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -31,10 +30,9 @@ namespace UnityEngine
                 return null;
             }
         }
-        /// <summary>Set while a camera renders; nothing renders here, so it is null unless a host sets it.</summary>
-        public static Camera current { get; set; }
+        /// <summary>Set while a camera renders; nothing renders here, so it stays null.</summary>
+        public static Camera current { get; internal set; }
         public static Camera[] allCameras { get { var l = Enabled(); l.Sort((a, b) => a.depth.CompareTo(b.depth)); return l.ToArray(); } }
-        public static int allCamerasCount => Enabled().Count;
 
         float m_Aspect = -1f;
 
@@ -48,11 +46,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
-        public bool useOcclusionCulling { get; set; } = true;
 
         float TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
         float TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -60,7 +53,6 @@ namespace UnityEngine
         public Rect pixelRect
         {
             get { Rect r = rect; return new Rect(r.x * TargetWidth, r.y * TargetHeight, r.width * TargetWidth, r.height * TargetHeight); }
-            set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
         }
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
@@ -69,7 +61,6 @@ namespace UnityEngine
             get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
             set => m_Aspect = value;
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // camera space: x right, y up, z forward (distance in front of the camera)
         Vector3 ToCamera(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
@@ -115,7 +106,6 @@ namespace UnityEngine
                 return flip * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
             }
         }
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
 
         public Matrix4x4 projectionMatrix
         {
@@ -136,7 +126,5 @@ namespace UnityEngine
                 return m;
             }
         }
-
-        public void Render() { }
     }
 }

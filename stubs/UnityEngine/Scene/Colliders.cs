@@ -42,9 +42,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
 
         public Rigidbody attachedRigidbody
         {
@@ -64,26 +61,8 @@ namespace UnityEngine
 
         public Bounds bounds => m_Enabled && gameObject.activeInHierarchy ? WorldShape().GetBounds() : new Bounds(Vector3.zero, Vector3.zero);
         public Vector3 ClosestPoint(Vector3 position) => ClosestPointInternal(position);
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default(RaycastHit);
-            if (this is MeshCollider) return false;
-            float len = ray.direction.magnitude;
-            if (len < 1e-12f) return false;
-            Vector3 d = ray.direction / len;
-            if (!WorldShape().Cast(ray.origin, d, 0f, out float t, out Vector3 n) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { m_Collider = this, point = ray.origin + d * t, normal = n, distance = t };
-            return true;
-        }
 
         internal static float MaxAbs(float a, float b) => Mathf.Max(Mathf.Abs(a), Mathf.Abs(b));
-    }
-
-    public class PhysicMaterial : Object
-    {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
     }
 
     public class SphereCollider : Collider

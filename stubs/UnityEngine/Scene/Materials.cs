@@ -4,23 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
-
     public class Shader : Object
     {
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         static readonly List<string> s_Names = new List<string>();
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, float> s_GlobalFloats = new Dictionary<string, float>();
-        static readonly Dictionary<string, Color> s_GlobalColors = new Dictionary<string, Color>();
 
         /// <summary>Names of the properties this shader declares (the standard shader's usual ones, or what the host adds).</summary>
         internal readonly HashSet<string> m_Properties = new HashSet<string>();
         public int renderQueue { get; internal set; } = 2000;
-        public bool isSupported => true;
 
         /// <summary>Stable name-to-id table: the first name asked gets 1, the next 2, and so on.</summary>
         public static int PropertyToID(string name)
@@ -49,20 +41,12 @@ namespace UnityEngine
 
         /// <summary>Host/test side: declares properties on a shader.</summary>
         public void DeclareProperties(params string[] names) { foreach (var n in names) m_Properties.Add(n); }
-
-        public static void SetGlobalFloat(string name, float value) => s_GlobalFloats[name] = value;
-        public static void SetGlobalFloat(int nameID, float value) => SetGlobalFloat(IdToName(nameID), value);
-        public static float GetGlobalFloat(string name) => s_GlobalFloats.TryGetValue(name, out var v) ? v : 0f;
-        public static void SetGlobalColor(string name, Color value) => s_GlobalColors[name] = value;
-        public static void SetGlobalColor(int nameID, Color value) => SetGlobalColor(IdToName(nameID), value);
-        public static Color GetGlobalColor(string name) => s_GlobalColors.TryGetValue(name, out var v) ? v : default(Color);
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
         readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
@@ -77,7 +61,6 @@ namespace UnityEngine
             m_RenderQueue = source.m_RenderQueue;
             foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
             foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Vectors) m_Vectors[kv.Key] = kv.Value;
             foreach (var kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
             foreach (var kv in source.m_Offsets) m_Offsets[kv.Key] = kv.Value;
             foreach (var kv in source.m_Scales) m_Scales[kv.Key] = kv.Value;
@@ -88,12 +71,11 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public int renderQueue { get => m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); set => m_RenderQueue = value; }
-        public int passCount => 1;
 
         static string N(int id) => Shader.IdToName(id);
 
         public bool HasProperty(string name) =>
-            m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Vectors.ContainsKey(name) || m_Textures.ContainsKey(name)
+            m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Textures.ContainsKey(name)
             || (shader != null && shader.m_Properties.Contains(name));
         public bool HasProperty(int nameID) => HasProperty(N(nameID));
 
@@ -101,10 +83,6 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) => SetFloat(N(nameID), value);
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
         public float GetFloat(int nameID) => GetFloat(N(nameID));
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public void SetInt(int nameID, int value) => SetFloat(nameID, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int nameID) => (int)GetFloat(nameID);
 
         public void SetColor(string name, Color value) => m_Colors[name] = value;
         public void SetColor(int nameID, Color value) => SetColor(N(nameID), value);
@@ -112,10 +90,6 @@ namespace UnityEngine
         public Color GetColor(int nameID) => GetColor(N(nameID));
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
-        public void SetVector(string name, Vector4 value) => m_Vectors[name] = value;
-        public void SetVector(int nameID, Vector4 value) => SetVector(N(nameID), value);
-        public Vector4 GetVector(string name) => m_Vectors.TryGetValue(name, out var v) ? v : default(Vector4);
-        public Vector4 GetVector(int nameID) => GetVector(N(nameID));
 
         public void SetTexture(string name, Texture value) => m_Textures[name] = value;
         public void SetTexture(int nameID, Texture value) => SetTexture(N(nameID), value);
@@ -135,65 +109,22 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
-        public string[] shaderKeywords
-        {
-            get { var a = new string[m_Keywords.Count]; m_Keywords.CopyTo(a); return a; }
-            set { m_Keywords.Clear(); if (value != null) foreach (var k in value) m_Keywords.Add(k); }
-        }
 
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat == null) return;
-            foreach (var kv in mat.m_Floats) m_Floats[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Vectors) m_Vectors[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Textures) m_Textures[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Offsets) m_Offsets[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Scales) m_Scales[kv.Key] = kv.Value;
-        }
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
     }
 
     public class Texture2D : Texture
     {
-        Color[] m_Pixels;
-        /// <summary>A placeholder asset made by the engine (Resources.Load and the like): 2x2 blank pixels.</summary>
+        /// <summary>A placeholder asset made by the engine (Resources.Load and the like).</summary>
         Texture2D() : this(2, 2) { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-        {
-            this.width = width; this.height = height; format = textureFormat;
-            m_Pixels = new Color[Math.Max(0, width) * Math.Max(0, height)];
-        }
-        public TextureFormat format { get; private set; }
-
-        static Texture2D Solid(string name, Color c)
-        {
-            var t = new Texture2D(4, 4) { name = name };
-            for (int i = 0; i < t.m_Pixels.Length; i++) t.m_Pixels[i] = c;
-            return t;
-        }
-        static Texture2D s_White, s_Black;
-        public static Texture2D whiteTexture => s_White ?? (s_White = Solid("UnityWhite", Color.white));
-        public static Texture2D blackTexture => s_Black ?? (s_Black = Solid("UnityBlack", new Color(0f, 0f, 0f, 0f)));
-
-        int Index(int x, int y) => Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1);
-        public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? default(Color) : m_Pixels[Index(x, y)];
-        public void SetPixel(int x, int y, Color color) { if (m_Pixels.Length > 0) m_Pixels[Index(x, y)] = color; }
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int width, int height) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; return true; }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        static Texture2D s_White;
+        public static Texture2D whiteTexture => s_White ?? (s_White = new Texture2D(4, 4) { name = "UnityWhite" });
     }
 
     public class RenderTexture : Texture
@@ -201,22 +132,12 @@ namespace UnityEngine
         bool m_Created;
         /// <summary>A placeholder asset made by the engine (Resources.Load and the like).</summary>
         RenderTexture() : this(256, 256, 24) { }
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
-        { this.width = width; this.height = height; this.depth = depth; this.format = format; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public static RenderTexture active { get; set; }
 
         public bool Create() { m_Created = true; return true; }
         public void Release() { m_Created = false; }
         public bool IsCreated() => m_Created;
-        public void DiscardContents() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-        { var r = new RenderTexture(width, height, depthBuffer, format); r.Create(); return r; }
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     public class Sprite : Object
@@ -245,24 +166,13 @@ namespace UnityEngine
         internal static RenderTexture LastBlitTarget;
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
-
     public static class RenderSettings
     {
         public static float ambientIntensity { get; set; } = 1f;
         public static float reflectionIntensity { get; set; } = 1f;
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Color ambientSkyColor { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Color ambientEquatorColor { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Color ambientGroundColor { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static bool fog { get; set; }
         public static float fogDensity { get; set; } = 0.01f;
         public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
-        public static Material skybox { get; set; }
-        public static Light sun { get; set; }
     }
 }

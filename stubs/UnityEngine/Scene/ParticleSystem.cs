@@ -5,12 +5,9 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
-    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
     public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
-    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, Edge = 12 }
 
     public class ParticleSystem : Component
     {
@@ -103,16 +100,13 @@ namespace UnityEngine
         }
 
         // settings (the modules are views on these, as in the engine)
-        internal float m_Duration = 5f, m_StartDelay, m_SimulationSpeed = 1f, m_GravityModifier;
+        internal float m_Duration = 5f, m_StartDelay, m_SimulationSpeed = 1f;
         internal bool m_Loop = true, m_PlayOnAwake = true;
         internal int m_MaxParticles = 1000;
-        internal MinMaxCurve m_StartLifetime = 5f, m_StartSpeed = 5f, m_StartSize = 1f, m_StartRotation = 0f;
+        internal MinMaxCurve m_StartLifetime = 5f, m_StartSpeed = 5f, m_StartSize = 1f;
         internal MinMaxGradient m_StartColor = Color.white;
-        internal ParticleSystemSimulationSpace m_SimulationSpace;
-        internal ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
-        internal bool m_EmissionEnabled = true; internal MinMaxCurve m_RateOverTime = 10f, m_RateOverDistance = 0f;
-        internal bool m_LightsEnabled; internal float m_LightsRatio, m_LightsIntensity = 1f, m_LightsRange = 1f; internal Light m_LightsLight; internal int m_LightsMax = 20;
-        internal bool m_ShapeEnabled = true; internal ParticleSystemShapeType m_ShapeType = ParticleSystemShapeType.Cone; internal float m_ShapeRadius = 1f, m_ShapeAngle = 25f;
+        internal bool m_EmissionEnabled = true; internal MinMaxCurve m_RateOverTime = 10f;
+        internal bool m_LightsEnabled; internal float m_LightsRatio; internal Light m_LightsLight;
 
         State m_State = State.Stopped;
         float m_Time, m_Emitted;
@@ -131,7 +125,6 @@ namespace UnityEngine
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
         public LightsModule lights => new LightsModule(this);
-        public ShapeModule shape => new ShapeModule(this);
 
         public bool isPlaying => m_State == State.Playing;
         public bool isPaused => m_State == State.Paused;
@@ -139,9 +132,6 @@ namespace UnityEngine
         public bool isEmitting => m_State == State.Playing && m_Emitting;
         public int particleCount => m_Particles.Count;
         public float time { get => m_Time; set => m_Time = Mathf.Max(0f, value); }
-        public float totalTime => m_Time;
-        public uint randomSeed { get; set; }
-        public bool useAutoRandomSeed { get; set; } = true;
 
         IEnumerable<ParticleSystem> Targets(bool withChildren)
         {
@@ -197,7 +187,7 @@ namespace UnityEngine
             if (m_Particles.Count >= m_MaxParticles) return;
             float t = m_Duration > 0f ? Mathf.Clamp01(m_Time / m_Duration) : 0f;
             float life = p.m_Life ? p.startLifetime : m_StartLifetime.Evaluate(t);
-            Vector3 pos = p.m_Pos ? p.position : (m_SimulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero);
+            Vector3 pos = p.m_Pos ? p.position : transform.position;
             m_Particles.Add(new Live
             {
                 position = pos,
@@ -272,12 +262,8 @@ namespace UnityEngine
             public float startSpeedMultiplier { get => s.m_StartSpeed.constant; set { var c = s.m_StartSpeed; c.constant = value; s.m_StartSpeed = c; } }
             public MinMaxCurve startSize { get => s.m_StartSize; set => s.m_StartSize = value; }
             public float startSizeMultiplier { get => s.m_StartSize.constant; set { var c = s.m_StartSize; c.constant = value; s.m_StartSize = c; } }
-            public MinMaxCurve startRotation { get => s.m_StartRotation; set => s.m_StartRotation = value; }
             public MinMaxGradient startColor { get => s.m_StartColor; set => s.m_StartColor = value; }
             public float simulationSpeed { get => s.m_SimulationSpeed; set => s.m_SimulationSpeed = value; }
-            public MinMaxCurve gravityModifier { get => s.m_GravityModifier; set => s.m_GravityModifier = value.constant; }
-            public ParticleSystemSimulationSpace simulationSpace { get => s.m_SimulationSpace; set => s.m_SimulationSpace = value; }
-            public ParticleSystemScalingMode scalingMode { get => s.m_ScalingMode; set => s.m_ScalingMode = value; }
         }
 
         public struct EmissionModule
@@ -287,7 +273,6 @@ namespace UnityEngine
             public bool enabled { get => s.m_EmissionEnabled; set => s.m_EmissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => s.m_RateOverTime; set => s.m_RateOverTime = value; }
             public float rateOverTimeMultiplier { get => s.m_RateOverTime.constant; set { var c = s.m_RateOverTime; c.constant = value; s.m_RateOverTime = c; } }
-            public MinMaxCurve rateOverDistance { get => s.m_RateOverDistance; set => s.m_RateOverDistance = value; }
         }
 
         public struct LightsModule
@@ -297,19 +282,6 @@ namespace UnityEngine
             public bool enabled { get => s.m_LightsEnabled; set => s.m_LightsEnabled = value; }
             public float ratio { get => s.m_LightsRatio; set => s.m_LightsRatio = value; }
             public Light light { get => s.m_LightsLight; set => s.m_LightsLight = value; }
-            public float intensityMultiplier { get => s.m_LightsIntensity; set => s.m_LightsIntensity = value; }
-            public float rangeMultiplier { get => s.m_LightsRange; set => s.m_LightsRange = value; }
-            public int maxLights { get => s.m_LightsMax; set => s.m_LightsMax = value; }
-        }
-
-        public struct ShapeModule
-        {
-            readonly ParticleSystem s;
-            internal ShapeModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.m_ShapeEnabled; set => s.m_ShapeEnabled = value; }
-            public ParticleSystemShapeType shapeType { get => s.m_ShapeType; set => s.m_ShapeType = value; }
-            public float radius { get => s.m_ShapeRadius; set => s.m_ShapeRadius = value; }
-            public float angle { get => s.m_ShapeAngle; set => s.m_ShapeAngle = value; }
         }
     }
 
@@ -317,10 +289,5 @@ namespace UnityEngine
     {
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
-        public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
-        public Material trailMaterial { get; set; }
     }
 }

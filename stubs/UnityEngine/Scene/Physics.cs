@@ -48,7 +48,6 @@ namespace UnityEngine
         public ContactPoint[] contacts => m_Contacts;
         public int contactCount => m_Contacts.Length;
         public ContactPoint GetContact(int index) => m_Contacts[index];
-        public Vector3 impulse => Vector3.zero;
     }
 
     public static class Physics
@@ -59,7 +58,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
         public static bool autoSimulation = true;
-        static readonly HashSet<long> s_IgnoredLayers = new HashSet<long>();
 
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Register() { EngineLoop.PhysicsStep += dt => { if (autoSimulation) Simulate(dt); }; }
@@ -111,14 +109,6 @@ namespace UnityEngine
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            long key = LayerKey(layer1, layer2);
-            if (ignore) s_IgnoredLayers.Add(key); else s_IgnoredLayers.Remove(key);
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_IgnoredLayers.Contains(LayerKey(layer1, layer2));
-        static long LayerKey(int a, int b) => a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
-
         // ---- query core ----
         static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
         {
@@ -166,8 +156,6 @@ namespace UnityEngine
         struct PairState { public Collider A, B; public bool Trigger; }
         static Dictionary<(int, int), PairState> s_Pairs = new Dictionary<(int, int), PairState>();
 
-        internal static void ResetState() { s_Pairs.Clear(); }
-
         public static void Simulate(float step)
         {
             foreach (var rb in Rigidbody.Live()) rb.Integrate(step);
@@ -190,7 +178,6 @@ namespace UnityEngine
                     if (ra != null && (object)ra == (object)rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
-                    if (s_IgnoredLayers.Count > 0 && GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (!WShape.Overlap(shapes[i], shapes[j])) continue;
                     int ia = a.GetInstanceID(), ib = b.GetInstanceID();
                     var key = ia < ib ? (ia, ib) : (ib, ia);

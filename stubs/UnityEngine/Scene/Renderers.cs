@@ -6,18 +6,10 @@ using UnityEngine.Rendering;
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum LightShadowResolution { FromQualitySettings = -1, Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
-    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
-    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
 }
 
 namespace UnityEngine
 {
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-    public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
-    public enum LineAlignment { View, Local, TransformZ = 1 }
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
 
     public class Renderer : Component
     {
@@ -36,12 +28,7 @@ namespace UnityEngine
         /// <summary>Nothing is drawn here: a renderer counts as visible when it is enabled on an active GameObject.</summary>
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
-        public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
 
         public Material sharedMaterial
         {
@@ -97,29 +84,17 @@ namespace UnityEngine
                 return new Bounds((min + max) * 0.5f, max - min);
             }
         }
-        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
-        public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
     }
 
-    public class MeshRenderer : Renderer
-    {
-        public Mesh additionalVertexStreams { get; set; }
-    }
+
+    public class MeshRenderer : Renderer { }
 
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-        public Bounds localBounds { get; set; }
         internal override Mesh BoundsMesh => sharedMesh;
-
-        readonly Dictionary<int, float> m_Weights = new Dictionary<int, float>();
-        public float GetBlendShapeWeight(int index) => m_Weights.TryGetValue(index, out var w) ? w : 0f;
-        public void SetBlendShapeWeight(int index, float value) => m_Weights[index] = value;
-        /// <summary>Copies the mesh as it stands (no skinning here).</summary>
-        public void BakeMesh(Mesh mesh) { if (mesh != null && sharedMesh != null) mesh.CopyFrom(sharedMesh); }
     }
 
     public class MeshFilter : Component
@@ -147,83 +122,59 @@ namespace UnityEngine
     public class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
-        Vector4[] m_Tangents = new Vector4[0];
-        Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0];
+        Vector2[] m_Uv = new Vector2[0];
         Color[] m_Colors = new Color[0];
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
-        List<MeshTopology> m_Topology = new List<MeshTopology> { MeshTopology.Triangles };
 
         public Mesh() { }
 
         internal void CopyFrom(Mesh src)
         {
             m_Vertices = (Vector3[])src.m_Vertices.Clone(); m_Normals = (Vector3[])src.m_Normals.Clone();
-            m_Tangents = (Vector4[])src.m_Tangents.Clone(); m_Uv = (Vector2[])src.m_Uv.Clone(); m_Uv2 = (Vector2[])src.m_Uv2.Clone();
-            m_Colors = (Color[])src.m_Colors.Clone();
+            m_Uv = (Vector2[])src.m_Uv.Clone(); m_Colors = (Color[])src.m_Colors.Clone();
             m_SubMeshes = src.m_SubMeshes.ConvertAll(a => (int[])a.Clone());
-            m_Topology = new List<MeshTopology>(src.m_Topology);
             bounds = src.bounds;
         }
 
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; RecalculateBounds(); } }
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        public Vector4[] tangents { get => (Vector4[])m_Tangents.Clone(); set => m_Tangents = value != null ? (Vector4[])value.Clone() : new Vector4[0]; }
         public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        public Vector2[] uv2 { get => (Vector2[])m_Uv2.Clone(); set => m_Uv2 = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
         public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; }
         public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; }
-        public bool isReadable => true;
 
         public int subMeshCount
         {
             get => m_SubMeshes.Count;
             set
             {
-                while (m_SubMeshes.Count < value) { m_SubMeshes.Add(new int[0]); m_Topology.Add(MeshTopology.Triangles); }
-                if (value >= 0 && m_SubMeshes.Count > value) { m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value); m_Topology.RemoveRange(value, m_Topology.Count - value); }
+                while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]);
+                if (value >= 0 && m_SubMeshes.Count > value) m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value);
             }
         }
 
         /// <summary>All triangle indices of every sub-mesh, in order.</summary>
         public int[] triangles
         {
-            get
-            {
-                var all = new List<int>();
-                for (int i = 0; i < m_SubMeshes.Count; i++) if (m_Topology[i] == MeshTopology.Triangles) all.AddRange(m_SubMeshes[i]);
-                return all.ToArray();
-            }
-            set { subMeshCount = 1; m_SubMeshes[0] = value != null ? (int[])value.Clone() : new int[0]; m_Topology[0] = MeshTopology.Triangles; }
+            get { var all = new List<int>(); foreach (var s in m_SubMeshes) all.AddRange(s); return all.ToArray(); }
+            set { subMeshCount = 1; m_SubMeshes[0] = value != null ? (int[])value.Clone() : new int[0]; }
         }
 
         void CheckSub(int submesh) { if (submesh < 0 || submesh >= m_SubMeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds."); }
-        public int[] GetTriangles(int submesh) { CheckSub(submesh); return m_Topology[submesh] == MeshTopology.Triangles ? (int[])m_SubMeshes[submesh].Clone() : new int[0]; }
-        public int[] GetIndices(int submesh) { CheckSub(submesh); return (int[])m_SubMeshes[submesh].Clone(); }
-        public MeshTopology GetTopology(int submesh) { CheckSub(submesh); return m_Topology[submesh]; }
-        public void SetTriangles(int[] triangles, int submesh) => SetIndices(triangles, MeshTopology.Triangles, submesh);
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetTriangles(triangles, submesh);
-        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh);
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh)
+        public int[] GetTriangles(int submesh) { CheckSub(submesh); return (int[])m_SubMeshes[submesh].Clone(); }
+        public int[] GetIndices(int submesh) => GetTriangles(submesh);
+        public void SetTriangles(int[] triangles, int submesh)
         {
             if (submesh >= m_SubMeshes.Count) subMeshCount = submesh + 1;
             CheckSub(submesh);
-            m_SubMeshes[submesh] = indices != null ? (int[])indices.Clone() : new int[0];
-            m_Topology[submesh] = topology;
+            m_SubMeshes[submesh] = triangles != null ? (int[])triangles.Clone() : new int[0];
         }
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh, bool calculateBounds) => SetIndices(indices, topology, submesh);
+        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetTriangles(triangles, submesh);
 
-        public void GetVertices(List<Vector3> list) { list.Clear(); list.AddRange(m_Vertices); }
-        public void SetVertices(List<Vector3> list) => vertices = list.ToArray();
-        public void GetNormals(List<Vector3> list) { list.Clear(); list.AddRange(m_Normals); }
-        public void SetNormals(List<Vector3> list) => normals = list.ToArray();
-
-        public void Clear() => Clear(true);
-        public void Clear(bool keepVertexLayout)
+        public void Clear()
         {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0];
-            m_Uv = new Vector2[0]; m_Uv2 = new Vector2[0]; m_Colors = new Color[0];
-            m_SubMeshes = new List<int[]> { new int[0] }; m_Topology = new List<MeshTopology> { MeshTopology.Triangles };
+            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Colors = new Color[0];
+            m_SubMeshes = new List<int[]> { new int[0] };
             bounds = default(Bounds);
         }
 
@@ -239,10 +190,7 @@ namespace UnityEngine
         public void RecalculateNormals()
         {
             var n = new Vector3[m_Vertices.Length];
-            for (int s = 0; s < m_SubMeshes.Count; s++)
-            {
-                if (m_Topology[s] != MeshTopology.Triangles) continue;
-                int[] t = m_SubMeshes[s];
+            foreach (var t in m_SubMeshes)
                 for (int i = 0; i + 2 < t.Length; i += 3)
                 {
                     int a = t[i], b = t[i + 1], c = t[i + 2];
@@ -250,14 +198,9 @@ namespace UnityEngine
                     Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
                     n[a] += f; n[b] += f; n[c] += f;
                 }
-            }
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             m_Normals = n;
         }
-        public void RecalculateTangents() { }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void Optimize() { }
     }
 
     public class SpriteRenderer : Renderer
@@ -287,23 +230,13 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => index >= 0 && index < m_Positions.Length ? m_Positions[index] : Vector3.zero;
         public void SetPositions(Vector3[] positions) { if (positions == null) return; for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
         public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, m_Positions.Length); Array.Copy(m_Positions, positions, n); return n; }
-        [Obsolete] public void SetVertexCount(int count) => positionCount = count;
-        [Obsolete] public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; }
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public Gradient colorGradient { get; set; }
         public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public int numCapVertices { get; set; }
-        public int numCornerVertices { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public LineAlignment alignment { get; set; }
     }
 
     /// <summary>Keeps its settings as data; no trail points are recorded.</summary>
@@ -313,29 +246,18 @@ namespace UnityEngine
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; }
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public Gradient colorGradient { get; set; }
-        public float minVertexDistance { get; set; } = 0.1f;
         public bool emitting { get; set; } = true;
-        public bool autodestruct { get; set; }
         public int positionCount => 0;
-        public int ClearCount { get; private set; }
-        public void Clear() { ClearCount++; }
+        public void Clear() { }
     }
 
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1f;
         public Color color { get; set; } = Color.white;
         public float range { get; set; } = 10f;
         public float spotAngle { get; set; } = 30f;
-        public float bounceIntensity { get; set; } = 1f;
-        public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
-        public int cullingMask { get; set; } = -1;
-        public float colorTemperature { get; set; } = 6570f;
     }
 }

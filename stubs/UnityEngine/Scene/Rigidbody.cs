@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-
     public class Rigidbody : Component
     {
         static readonly ComponentSet<Rigidbody> s_All = new ComponentSet<Rigidbody>();
@@ -23,13 +20,8 @@ namespace UnityEngine
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public bool freezeRotation { get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
         public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
-        public float sleepThreshold { get; set; } = 0.005f;
 
         public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Sleeping = false; } }
         /// <summary>Radians per second.</summary>
@@ -54,8 +46,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: m_Velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 
         /// <summary>The inertia is taken as the mass about every axis.</summary>
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
@@ -69,7 +59,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: angularVelocity = m_AngularVelocity + torque; break;
             }
         }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(torque), mode);
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
@@ -90,8 +79,6 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position) { m_MovePos = position; m_HasMovePos = true; }
         public void MoveRotation(Quaternion rot) { m_MoveRot = rot; m_HasMoveRot = true; }
-
-        public Vector3 GetPointVelocity(Vector3 worldPoint) => m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
 
         internal void Integrate(float dt)
         {

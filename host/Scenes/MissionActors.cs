@@ -1,0 +1,93 @@
+using ShootingEngine;
+using UnityEngine;
+
+/// <summary>
+/// Timeline actors as their prefabs would be, placed under a scene's time manager with their
+/// timeline: enemies of any GiantAntObject kind (targets, bosses), a holder of commands, voices.
+/// </summary>
+public static class Actors
+{
+	/// <summary>An enemy of kind T (model with renderer, damage flash and animator, shot point) on its timeline.</summary>
+	public static T Enemy<T>(MissionScene s, string name, int characterId, int start, params TimeObject[] points) where T : GiantAntObject
+	{
+		var go = new GameObject(name);
+		go.layer = Mission.LayerOf("Enemy");
+		go.SetActive(false);
+		int index = s.Child(go);
+		go.AddComponent<SphereCollider>().radius = 1.5f;
+		var model = Mission.Child("Model", go.transform);
+		model.AddComponent<SkinnedMeshRenderer>();
+		model.AddComponent<Animator>();
+		var flash = model.AddComponent<DamageFlash>().Set("flashMaterials", new[] { new Material() }).Set("flashMaterials2", new[] { new Material() });
+		var shotPoint = Mission.Child("ShotPoint", go.transform).transform;
+		shotPoint.localPosition = new Vector3(0, 1, 1);
+		var enemy = go.AddComponent<T>();
+		enemy.Set("damageFlash", flash).Set("shotPoint", shotPoint);
+		s.Timeline(index, start, points).CharacterID = characterId;
+		return enemy;
+	}
+
+	/// <summary>A training target standing at (field) position at from start for length frames.</summary>
+	public static TargetObject Target(MissionScene s, string name, int start, Vector3 at, int length)
+	{
+		var target = Enemy<TargetObject>(s, name, 1100, start, Mission.Point(0, at, Vector3.zero), Mission.Point(length, at, Vector3.zero));
+		return target.Set("anim", target.GetComponentInChildren<Animator>(true));
+	}
+
+	/// <summary>A stage object whose timeline holds commands (from start, local times).</summary>
+	public static TimeLineObject Commands(MissionScene s, int start, params TimeObject[] commands)
+	{
+		var go = new GameObject("Commands");
+		go.AddComponent<StageObject>();
+		return s.Timeline(s.Child(go), start, commands);
+	}
+
+	/// <summary>A voice (VoiceObject) speaking the text ids at start; each line stays wait seconds.</summary>
+	public static VoiceTimeLineObject Voice(MissionScene s, int start, float wait, params string[] textIds)
+	{
+		var go = new GameObject("Voice");
+		go.AddComponent<VoiceObject>();
+		var tlo = ScriptableObject.CreateInstance<VoiceTimeLineObject>();
+		tlo.Awake();
+		foreach (var id in textIds) { tlo.VoiceInfo.Add(new VoiceInfo(id, wait)); }
+		tlo.ObjectIndex = s.Child(go);
+		tlo.StartTime = start;
+		s.Timelines.Add(tlo);
+		return tlo;
+	}
+
+	/// <summary>A tank (TankObject) on its timeline: body with collider, model with animator, its part to hide, the explosion.</summary>
+	public static TankObject Tank(MissionScene s, string name, TankPartsManager parts, int start, params TimeObject[] points)
+	{
+		var go = new GameObject(name);
+		go.layer = Mission.LayerOf("Enemy");
+		go.SetActive(false);
+		int index = s.Child(go);
+		go.AddComponent<BoxCollider>();
+		Mission.Child("Model", go.transform).AddComponent<Animator>();
+		var body = Mission.Child("TankHead", go.transform);
+		body.AddComponent<MeshRenderer>().material = new Material { name = name };
+		var tank = go.AddComponent<TankObject>();
+		tank.Set("particle", Mission.Particles("Explosion", go.transform)).Set("tankPart", body).Set("partsManager", parts);
+		s.Timeline(index, start, points);
+		return tank;
+	}
+
+	/// <summary>TankParts: one pool of broken pieces a kind (a part with a piece that has a renderer and a rigidbody).</summary>
+	public static TankPartsManager TankParts(GameObject go, params string[] kinds)
+	{
+		var pools = new Transform[kinds.Length];
+		var partNo = new int[kinds.Length];
+		for (int k = 0; k < kinds.Length; k++)
+		{
+			pools[k] = Mission.Child(kinds[k], go.transform).transform;
+			partNo[k] = k;
+			var part = Mission.Child(kinds[k] + "Part", pools[k]);
+			var piece = Mission.Child("Piece", part.transform);
+			piece.AddComponent<MeshRenderer>();
+			piece.AddComponent<Rigidbody>();
+			part.AddComponent<TankPart>();
+		}
+		return go.AddComponent<TankPartsManager>().Set("parts", pools).Set("partsList", new[] { new PartList { partNo = partNo } });
+	}
+}

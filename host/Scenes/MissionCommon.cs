@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.IO;
+using ShootingEngine;
+using UnityEngine;
+
+// The "MissionCommon" scene of every mission: game state, cameras, canvas, the player on the
+// field and the enemies of a small timeline. The extension point for other files (MissionParts)
+// and the MissionScene helpers are described at the top of host/Scenes/MissionScene.cs.
+public static partial class Scenes
+{
+	public static void MissionCommon()
+	{
+		var common = SingletonMonoBehaviour<CommonData>.Instance;
+		if (FindOrNull<GameInputStgInput>() == null) { new GameObject("GameInput").AddComponent<GameInputStgInput>(); }
+		if (common == null) { common = new GameObject("CommonData").AddComponent<CommonData>(); }
+		if (FindOrNull<SoundManager>() == null) { Mission.SoundManager(); }
+		if (FindOrNull<TextManager>() == null) { new GameObject("TextManager").AddComponent<TextManager>().TextMaster = (TextMaster)Mission.Table(typeof(TextMaster)); }
+
+		var s = new MissionScene("MissionCommon", common.MissionNo == 0 ? 1 : common.MissionNo);
+		MissionScene.Common = s;
+
+		s.Object("Inactivator").AddComponent<Inactivator>();
+
+		// game state and tables
+		var statusObject = s.Object("GameStatus");
+		s.MasterData = Mission.Tables(statusObject.AddComponent<MasterData>());
+		s.GameStatus = statusObject.AddComponent<GameStatus>();
+		var questObject = s.Object("QuestGameStatus");
+		s.QuestGameStatus = questObject.AddComponent<QuestGameStatus>();
+		s.QuestGameStatus.Set("gameStatus", s.GameStatus).Set("enemyPartsManagers", new EnemyPartsManager[0]);
+
+		// the main camera (follows the field camera)
+		var mainCamera = s.Object("Camera");
+		mainCamera.tag = "MainCamera";
+		s.MainCamera = mainCamera.AddComponent<Camera>();
+		s.MainCamera.fieldOfView = CameraObject.defaultFov;
+
+		// the canvas of the HUD
+		var canvas = s.Object("Canvas");
+		s.Canvas = canvas.AddComponent<Canvas>();
+		s.FullHD = s.Object("FullHD", canvas.transform).AddComponent<RectTransform>();
+		s.Object("Call", s.FullHD);
+		s.Object("Targets", s.FullHD);
+
+		// effects found by path
+		foreach (var effect in new[] { "BloodEffect", "BloodEffectFast", "GreenBloodEffect", "GreenBloodEffectFast", "AuraEffect" })
+		{
+			s.Object(effect).AddComponent<ParticleSystem>();
+		}
+		Mission.Parts(s.Object("AntParts"));
+
+		// the time manager: camera (child 0) with the field, the player and the items
+		var tmObject = s.Object("EnemyTimeManager");
+		s.TimeManager = tmObject.AddComponent<TimeManager>();
+		var cameraObject = new GameObject("Camera");
+		s.Child(cameraObject);
+		cameraObject.AddComponent<Camera>().fieldOfView = CameraObject.defaultFov;
+		s.FieldCamera = cameraObject.AddComponent<CameraObject>();
+		s.FieldCamera.Set("target", mainCamera.transform);
+		var camera2 = new GameObject("Camera2");
+		s.Child(camera2);
+		camera2.AddComponent<Camera>();
+		var eventPlayer = new GameObject("EventPlayer");
+		s.Child(eventPlayer);
+		eventPlayer.SetActive(false);
+
+		s.Field = new GameObject("Field").transform;
+		s.Field.SetParent(cameraObject.transform, false);
+		// the field lies on the ground, Mission.CameraDistance in front of the camera
+		s.Field.localPosition = new Vector3(0, 0, Mission.CameraDistance);
+		s.Field.localRotation = Quaternion.Euler(-Mission.CameraPitch, 0, 0);
+		new GameObject("FieldBox").transform.SetParent(s.Field, false);
+		s.ItemManager = Mission.Items(s.Field);
+		s.Player = Mission.Player(s);
+		s.EnemyShots = Mission.EnemyShots(s, tmObject);
+
+		// the state's wiring
+		s.GameStatus.Set("masterData", s.MasterData).Set("mainTimeManager", s.TimeManager).Set("questGameStatus", s.QuestGameStatus)
+			.Set("comboLevels", new[] { 0, 10, 30, 50, 100 }).Set("comboBonus", new[] { 1, 2, 3, 4, 5 })
+			.Set("eventReciever", new List<GameObject> { s.Player.gameObject, canvas, tmObject, null });
+		s.QuestGameStatus.Set("mainTimeManager", s.TimeManager);
+
+		Mission.Timeline(s);
+		s.Finish();
+	}
+
+	static T FindOrNull<T>() where T : Object
+	{
+		var found = Object.FindObjectOfType<T>();
+		return found != null ? found : null;
+	}
+}

@@ -1,0 +1,153 @@
+using System.IO;
+using System.Reflection;
+using ShootingEngine;
+using UnityEngine;
+
+/// <summary>
+/// The pieces of the mission scenes, as their prefabs would be: the tables on MasterData, the
+/// player with its weapons, the item pool, the enemies and the enemy shot managers.
+/// </summary>
+public static partial class Mission
+{
+	/// <summary>The field camera looks down at this angle onto the field this far ahead.</summary>
+	public const float CameraPitch = 50f, CameraDistance = 30f;
+
+	public static int LayerOf(string name) { return LayerMask.NameToLayer(name); }
+
+	/// <summary>MasterData's tables from data/tables; the materials the rows refer to are placed, as the asset would hold them.</summary>
+	public static MasterData Tables(MasterData master)
+	{
+		foreach (var field in typeof(MasterData).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+		{
+			if (!typeof(ScriptableObject).IsAssignableFrom(field.FieldType)) { continue; }
+			field.SetValue(master, Table(field.FieldType));
+		}
+		foreach (var row in (EnemyMaster)typeof(MasterData).GetField("enemyMaster", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(master))
+		{
+			row.Set("Material_", new Material() { name = row.Name });
+			row.Set("ShotMaterial_", new Material() { name = row.Name + "Shot" });
+		}
+		return master;
+	}
+
+	/// <summary>The table of that type from data/tables/TYPE.json, or an empty one.</summary>
+	public static ScriptableObject Table(System.Type type)
+	{
+		var table = ScriptableObject.CreateInstance(type);
+		var path = Path.Combine(GameData.DataDir, "tables", type.Name + ".json");
+		JsonUtility.FromJsonOverwrite(File.Exists(path) ? File.ReadAllText(path) : "{\"values\":[]}", table);
+		return table;
+	}
+
+	/// <summary>A SoundManager with its four sources and the sound tables (when no scene before placed one).</summary>
+	public static SoundManager SoundManager()
+	{
+		var go = GameData.Inactive("SoundManager");
+		for (int i = 0; i < 4; i++) { go.AddComponent<AudioSource>(); }
+		var sound = go.AddComponent<SoundManager>();
+		sound.soundMaster = (SoundMaster)Table(typeof(SoundMaster));
+		go.SetActive(true);
+		return sound;
+	}
+
+	public static GameObject Child(string name, Transform parent, int layer = 0)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.layer = layer;
+		return go;
+	}
+
+	public static ParticleSystem Particles(string name, Transform parent)
+	{
+		return Child(name, parent).AddComponent<ParticleSystem>();
+	}
+
+	/// <summary>AntParts: one pool of broken-off parts.</summary>
+	public static EnemyPartsManager Parts(GameObject go)
+	{
+		var pool = Child("Pool", go.transform).transform;
+		for (int i = 0; i < 4; i++)
+		{
+			var part = Child("Part", pool);
+			var piece = Child("Piece", part.transform);
+			piece.AddComponent<MeshRenderer>();
+			piece.AddComponent<Rigidbody>();
+			part.AddComponent<EnemyPart>();
+		}
+		return go.AddComponent<EnemyPartsManager>()
+			.Set("parts", new[] { pool }).Set("partsList", new[] { new PartList { partNo = new[] { 0, 0 } } });
+	}
+
+	/// <summary>ItemManager under the field with a pool of item boxes (one child a kind, by ItemTypes).</summary>
+	public static ItemManager Items(Transform field)
+	{
+		var go = Child("ItemManager", field);
+		for (int i = 0; i < 4; i++)
+		{
+			var box = Child("ItemBox", go.transform, LayerOf("Item"));
+			var kinds = new GameObject[5];
+			for (int k = 0; k < kinds.Length; k++)
+			{
+				kinds[k] = Child(((ItemTypes)k).ToString(), box.transform, LayerOf("Item"));
+				kinds[k].AddComponent<SphereCollider>().radius = 1f;
+				kinds[k].AddComponent<MeshRenderer>();
+			}
+			box.AddComponent<Rigidbody>().isKinematic = true;
+			box.AddComponent<ItemBox>().Set("items", kinds);
+		}
+		return go.AddComponent<ItemManager>();
+	}
+
+	/// <summary>The player on the field, with the model parts its code finds and its weapon managers.</summary>
+	public static Player Player(MissionScene s)
+	{
+		var go = Child("Player", s.Field, LayerOf("Player"));
+		go.tag = "Player";
+		go.AddComponent<SphereCollider>().radius = 1f;
+		go.AddComponent<Rigidbody>().useGravity = false;
+		var animator = go.AddComponent<Animator>();
+		var model = Child("WDM002", go.transform).transform;
+		var body = Child("WingDiverBodyMesh", model).AddComponent<SkinnedMeshRenderer>();
+		body.materials = new[] { new Material(), new Material(), new Material() };
+		var unit = Child("WingDiverFlightUnitMesh", model).AddComponent<SkinnedMeshRenderer>();
+		unit.materials = new[] { new Material(), new Material(), new Material() };
+		var flash = body.gameObject.AddComponent<DamageFlash>()
+			.Set("flashMaterials", new[] { new Material() }).Set("flashMaterials2", new[] { new Material() });
+		var mazzleObject = Child("Mazzle", go.transform);
+		mazzleObject.transform.localPosition = new Vector3(0, 0, 1f);
+		mazzleObject.AddComponent<Light>();
+		var mazzle = mazzleObject.AddComponent<Mazzle>();
+		var jets = new[] { Child("JetL", go.transform).transform, Child("JetR", go.transform).transform };
+
+		var player = go.AddComponent<Player>();
+		player.Set("status", s.GameStatus).Set("damageFlash", flash).Set("mazzle", mazzleObject.transform)
+			.Set("tails", new TailEffect[0]).Set("overheatEffect", Particles("Overheat", go.transform))
+			.Set("Jets", jets).Set("boostCurve", AnimationCurve.EaseInOut(0, 0, 1, 1))
+			.Set("boostRipple", Particles("BoostRipple", s.Field)).Set("animator", animator);
+		player.Set("weaponManagers", Weapons.Managers(s, player, mazzle));
+		return player;
+	}
+
+	/// <summary>Pooled children of parent: count objects made by make(i).</summary>
+	public static void Pool(Transform parent, int count, System.Action<GameObject> make, string name = "Bullet")
+	{
+		for (int i = 0; i < count; i++) { make(Child(name, parent)); }
+	}
+
+	/// <summary>The bound a shot sweeps its hit test through (height 8 around the field).</summary>
+	public static Transform Bound(GameObject shot)
+	{
+		var bound = Child("Bound", shot.transform).transform;
+		bound.localScale = new Vector3(1, 8, 1);
+		return bound;
+	}
+
+	/// <summary>The enemy shot manager on the time manager, with a manager a shot kind.</summary>
+	public static EnemyShotManager EnemyShots(MissionScene s, GameObject timeManager)
+	{
+		var manager = timeManager.AddComponent<EnemyShotManager>();
+		manager.Set("masterData", s.MasterData).Set("gameStatus", s.GameStatus);
+		return manager;
+	}
+}

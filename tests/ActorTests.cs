@@ -1,0 +1,82 @@
+using System.Linq;
+using ShootingEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Timeline actors and commands (job 20): voices through the call window, commands, tanks.</summary>
+public class ActorTests : StageTest
+{
+	static T Command<T>(int time) where T : TimeObject { return MissionScene.Point<T>(time); }
+
+	static TankExplosionPoint Explosion(int time)
+	{
+		var p = Command<TankExplosionPoint>(time);
+		p.PositionEnabled = p.RotationEnabled = false;
+		return p;
+	}
+
+	[Fact]
+	public void TheTimelinePlaysItsVoiceAndCommands()
+	{
+		Load(1, s =>
+		{
+			if (s.Name != "MissionCommon") { return; }
+			Mission.Child("Gate", s.Canvas.transform).SetActive(false);
+			var gate = Command<SetActiveObject>(30);
+			gate.Target = "MissionCommon:Canvas/Gate";
+			gate.Active = true;
+			var speed = Command<SpeedControllObject>(60);
+			speed.Speed = 2f;
+			var loop = Command<LoopObject>(120);
+			loop.Label = "Loop";
+			Actors.Commands(s, 0, Mission.State(1, GameStates.Normal), gate, Mission.Label(60, "Loop"), speed, loop);
+			Actors.Voice(s, 30, 2f, "E01_001");
+		});
+		var text = TextManager.Instance;
+		var call = Scene.FullHD.Find("Call");
+		StepUntil(() => Scene.TimeManager.Time > 30, 60);
+		Assert.Equal(GameStates.Normal, Status.State);
+		Assert.True(Scene.Canvas.transform.Find("Gate").gameObject.activeSelf);
+		EngineLoop.Step(2);
+		Assert.Equal(text.GetText("Voice/E01_001"), call.Find("Message").GetComponent<Text>().text);
+		Assert.Equal(text.GetText("VoiceName/None"), call.Find("Name").GetComponent<Text>().text);
+		Assert.True(call.GetComponent<Animation>().IsPlaying("OpenCall"));
+
+		EngineLoop.RunSeconds(3f);
+		Assert.Equal(2f, Scene.TimeManager.PlaySpeed);
+		Assert.InRange(Scene.TimeManager.Time, 60, 120);
+		Assert.True(Hud.IsCallingEmpty());
+		Assert.False(call.GetComponent<Animation>().isPlaying);
+	}
+
+	[Fact]
+	public void TanksDriveEvenlyAndBreakIntoTheirOwnParts()
+	{
+		TankObject first = null;
+		Transform head = null, foundation = null;
+		Load(4, s =>
+		{
+			if (s.Name != "MissionNPC") { return; }
+			var parts = Actors.TankParts(s.Object("TankParts"), "TankHead", "TankFoundation");
+			head = parts.transform.Find("TankHead/TankHeadPart");
+			foundation = parts.transform.Find("TankFoundation/TankFoundationPart");
+			first = Actors.Tank(s, "Tank", parts, 0, Mission.Point(0, new Vector3(10, 0, 0), Vector3.zero), Mission.Point(20, new Vector3(10, 0, 20), Vector3.zero),
+				Mission.Point(60, new Vector3(10, 0, 20), Vector3.zero), Explosion(40));
+			Actors.Tank(s, "Tank (1)", parts, 11 * 60, Mission.Point(0, new Vector3(-10, 0, 0), Vector3.zero), Mission.Point(60, new Vector3(-10, 0, 0), Vector3.zero),
+				Explosion(40));
+		}, "MissionNPC");
+		var tm = first.GetComponentInParent<TimeManager>();
+
+		var z = new float[3];
+		for (int i = 0; i < z.Length; i++) { StepUntil(() => tm.Time >= 6 + i * 3, 60); z[i] = first.transform.position.z; }
+		Assert.Equal(z[1] - z[0], z[2] - z[1], 3);
+		StepUntil(() => head.gameObject.activeSelf, 60);
+		Assert.Equal(new Vector3(10, 0, 20), first.transform.position);
+		Assert.True(foundation.gameObject.activeSelf);
+		Assert.False(first.transform.Find("TankHead").gameObject.activeSelf);
+		StepUntil(() => !head.gameObject.activeSelf && !foundation.gameObject.activeSelf, 60 * 11);
+		StepUntil(() => head.gameObject.activeSelf, 60 * 2);
+		Assert.True(foundation.gameObject.activeSelf);
+	}
+}
