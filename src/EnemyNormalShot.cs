@@ -91,11 +91,11 @@ public class EnemyNormalShot : ShotBase
 
 
     /// <summary>
-    /// 弾（またはエネミー弾）を消去する。
+    /// 弾（またはエネミー弾）を消去する。 The pool is the normal or the energy shot manager.
     /// </summary>
     protected override void DestroyBullet()
     {
-        GetComponentInParent<EnemyNormalShotManager>().DestroyBullet(this);
+        GetComponentInParent<BulleteManagerBase<EnemyNormalShot>>().DestroyBullet(this);
     }
 
     bool worldCoordinates;

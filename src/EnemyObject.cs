@@ -142,7 +142,8 @@ public abstract class EnemyObject : MoveObject {
         }
 
         if (bodyRenderer == null) {
-            bodyRenderer = GetComponentInChildren<Renderer>();
+            // Also found while hidden: an enemy with an Animator is inactive from Awake until SetEnemyID shows it.
+            bodyRenderer = GetComponentInChildren<Renderer>(true);
         }
         _HighlightIntensity = Shader.PropertyToID("_HighlightIntensity");
         _OutlineWidth = Shader.PropertyToID("_OutlineWidth");

@@ -66,6 +66,8 @@ public class EnemyShotManager : MonoBehaviour, IBossPhaseChangedEvent {
     private EnemyNormalShotManager hectorGreenShot;
     [SerializeField]
     private EnemyNormalShotManager shieldBearerShot;
+    [SerializeField]
+    private ShieldBearerThunderManager shieldBearerThunder;
 
     [SerializeField]
     private GameStatus gameStatus;
@@ -93,7 +95,7 @@ public class EnemyShotManager : MonoBehaviour, IBossPhaseChangedEvent {
         // never cleared.
         managers = new List<IWeaponManage> { normalShot, thread, threadShot, needleShot, thunderShot, homingThunderShot, thunderBallShot, energyShot,
             laserBeam, panelShot, homingLaser, genocideLaser, cannonShot, cannonLaser, greenShot, eventNeedle, msCoreShot, msCoreShot2, hectorThunderShot, hectorLaserBeam, homingCannon, vehicleLaserShot, vehicleThunderShot,
-            vehicleThunderBombShot, vehicleThunderHarfShot, hectorCannonShot, hectorGreenShot,shieldBearerShot };
+            vehicleThunderBombShot, vehicleThunderHarfShot, hectorCannonShot, hectorGreenShot,shieldBearerShot, shieldBearerThunder };
         managerDic = new Dictionary<EnemyShotType, IWeaponManage>();
         // Several shot types share one manager; a type missing here throws KeyNotFoundException in
         // Shot.
@@ -128,6 +130,7 @@ public class EnemyShotManager : MonoBehaviour, IBossPhaseChangedEvent {
         managerDic[EnemyShotType.HectorCannonShot] = hectorCannonShot;
         managerDic[EnemyShotType.HectorGreenShot] = hectorGreenShot;
         managerDic[EnemyShotType.ShieldBearerShot] = shieldBearerShot;
+        managerDic[EnemyShotType.ShieldBearerThunder] = shieldBearerThunder;
     }
 
     /// <summary>

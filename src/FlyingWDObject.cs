@@ -74,11 +74,11 @@ public class FlyingWDObject : MoveObject
 	    return;
         }
 
-	// Both neighbours exist but neither is a flying point. The call repeats with the same
-	// arguments, so it never reaches a different result.
+	// Both neighbours exist but neither is a flying point, so the unit walks the ground path.
 	if (fot0 == null && fot1 == null)
 	{
-	    GetPositionAtTime(tlo, prevLocalTime, nextLocalTime, fieldMtx, out position, out rotation, checkTwice);
+	    Vector3 up;
+	    position = GetPositionAtTime(tlo, localTime, fieldMtx, out up, out rotation);
             return;
 	}
         

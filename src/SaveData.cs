@@ -44,6 +44,8 @@ public partial class SaveData : Singleton<SaveData>
 	private const int MissionSlots = 11;
 	private const int QuestLevelCount = 6;
 	private static readonly int[] startWeapons = { 1001, 2001 };
+	/// <summary>The armour a new player starts with; armour items add to it (the same base as the energy of 100).</summary>
+	private const int StartArmor = 100;
 	/// <summary>Weapons given as quest rewards: per quest level, and 7002 for every medal.</summary>
 	private static readonly int[] rewardWeapons = { 1002, 8004, 8006, 8007, 8008, 8009, 7002 };
 
@@ -360,6 +362,7 @@ public partial class SaveData : Singleton<SaveData>
 			color2 = new Color(0.6745098f, 0.6745098f, 0.7294118f),
 			weapon1ID = startWeapons[0],
 			weapon2ID = startWeapons[1],
+			armor = StartArmor,
 			progress = Enumerable.Repeat(Periods.none, DifficultyCount * MissionSlots).ToArray(),
 			highScores = new long[DifficultyCount * MissionSlots],
 			questLevels = new QuestLevelStates[QuestLevelCount],

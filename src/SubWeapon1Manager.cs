@@ -28,11 +28,12 @@ public class SubWeapon1Manager : WeaponManagerbase<SubWeapon1> {
                 // degrees.
                 x = -weapon.Angle / 2 + i * weapon.Angle / (weapon.Count - 1);
             }
-            x += UnityEngine.Random.Range(weapon.Fluctuations / -2, weapon.Fluctuations / 2);
+            float r = UnityEngine.Random.Range(weapon.Fluctuations / -2, weapon.Fluctuations / 2);
+            x += r;
             float y = UnityEngine.Random.Range(weapon.Fluctuations / -2, weapon.Fluctuations / 2);
             // Beams aimed further off centre by random spread come out shorter; shots at full
-            // Fluctuations offset reach zero length.
-            var val = Quaternion.Euler(45 + y + sz, x + sx, 0) * Vector3.forward * (1 - Mathf.Sqrt(y * y + x * x) / weapon.Fluctuations) * weapon.Speed;
+            // Fluctuations offset reach zero length. Without spread every beam has full length.
+            var val = Quaternion.Euler(45 + y + sz, x + sx, 0) * Vector3.forward * (weapon.Fluctuations == 0 ? 1 : 1 - Mathf.Sqrt(y * y + r * r) / weapon.Fluctuations) * weapon.Speed;
             val = transform.localToWorldMatrix.MultiplyVector(val);
 
             Shot(position, val, weapon);

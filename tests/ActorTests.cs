@@ -79,4 +79,19 @@ public class ActorTests : StageTest
 		StepUntil(() => head.gameObject.activeSelf, 60 * 2);
 		Assert.True(foundation.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AWingDiverWalksFromPointToPoint()
+	{
+		WDObject wd = null;
+		Load(4, s =>
+		{
+			if (s.Name == "MissionNPC") { wd = Actors.WingDiver(s, "NPC_WD", 0, Mission.Point(0, new Vector3(0, 0, 5), Vector3.zero), Mission.Point(60, new Vector3(0, 0, 35), Vector3.zero)); }
+		}, "MissionNPC");
+		var tm = wd.GetComponentInParent<TimeManager>();
+		StepUntil(() => tm.Time >= 30, 60);
+		Assert.InRange(wd.transform.position.z, 15f, 25f);
+		StepUntil(() => tm.Time >= 60, 60);
+		Assert.Equal(35f, wd.transform.position.z, 3);
+	}
 }

@@ -18,6 +18,7 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineLoop.Reset();
+		Pauser.Init();
 		if (Directory.Exists(DataPath)) { Directory.Delete(DataPath, true); }
 		Directory.CreateDirectory(DataPath);
 		Application.SetPersistentDataPath(DataPath);

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The menu scene's key setting and key input windows, wired as the scene wires them: both listen
+/// A small stand-alone placement of the key setting and key input windows for the text and sound
+/// tests (the menu scene places them in host/Scenes/MenuWindows.Keys.cs): both listen
 /// to the MenuManager and to each other; the setting window's rows are cloned from a prototype.
 /// </summary>
 static class KeySettingPlace
@@ -62,7 +63,7 @@ static class KeySettingPlace
 	}
 }
 
-public class InputTests : EngineTest
+public class InputTests : MenuWindowTest
 {
 	static IGameInput Pad { get { return SystemManager.Instance.GamePad; } }
 	static string[][] Saved { get { return Singleton<SaveData>.Instance.KeyAssigns; } }
@@ -112,14 +113,22 @@ public class InputTests : EngineTest
 		Assert.False(Pad.GetKey(InputKeys.Boost));
 	}
 
+	/// <summary>The text shown in the row of the given entry (the clone, not the hidden prototype).</summary>
+	static string RowText(KeySettingWindowViewModel.ViewReferenceData.KeySettingMenu entry)
+	{
+		return Find<KeySettingWindowViewModel>().GetComponentsInChildren<KeySettingWindowInputTextView>()
+			.First(v => v.Index == entry).GetComponent<Text>().text;
+	}
+
 	[Fact]
 	public void TheKeyInputWindowRebindsAndSwapsAndTheBindingSurvivesASave()
 	{
-		KeySettingPlace.Build();
-		KeySettingPlace.Manager.Notify(MenuEvent.OnEventKeySettingMenuOpen, 0);
-		EngineLoop.Step(6);
-		for (int i = 0; i < 5; i++) { Tap("S"); }
-		Assert.Equal((int)KeySettingWindowViewModel.ViewReferenceData.KeySettingMenu.Attack, KeySettingPlace.Setting.ViewReference.SelectedMenuIndex);
+		Open(OperationsHeadquartersMenu.GameSetting);
+		Keys("W", "Return");
+		var setting = Find<KeySettingWindowViewModel>();
+		Assert.True(setting.GetComponent<Animator>().GetBool("IsOpen"));
+		for (int i = 0; i < 5; i++) { Keys("S"); }
+		Assert.Equal((int)KeySettingWindowViewModel.ViewReferenceData.KeySettingMenu.Attack, setting.ViewReference.SelectedMenuIndex);
 		// The window waits until the key that opened it is let go.
 		Input.Press("Return");
 		EngineLoop.Step(10);
@@ -130,7 +139,7 @@ public class InputTests : EngineTest
 		Tap("X");
 		Assert.Equal("X", Saved[(int)InputGroup.Keyboard][(int)InputKeys.Fire1]);
 		Assert.Equal("Z", Saved[(int)InputGroup.Keyboard][(int)InputKeys.ChangeWeapon]);
-		Assert.Equal("RT/X", KeySettingPlace.RowText<KeySettingWindowInputTextView>(KeySettingWindowViewModel.ViewReferenceData.KeySettingMenu.Attack));
+		Assert.Equal("RT/X", RowText(KeySettingWindowViewModel.ViewReferenceData.KeySettingMenu.Attack));
 		Input.Press("X");
 		EngineLoop.Step();
 		Assert.True(Pad.GetKey(InputKeys.Fire1));
@@ -153,27 +162,26 @@ public class InputTests : EngineTest
 	[Fact]
 	public void PadRebindingFollowsItsRulesAndDefaultsComeBack()
 	{
-		KeySettingPlace.Build();
-		var manager = KeySettingPlace.Manager;
+		Open(OperationsHeadquartersMenu.GameSetting);
+		Keys("W", "Return");
 		int pad = (int)InputGroup.GamePad1;
 
-		manager.AssignKey(InputKeys.Up, "A");          // Submit's button: refused for a direction
-		manager.AssignKey(InputKeys.Up, "X");          // not a direction button
-		manager.AssignKey(InputKeys.Fire1, "Left");    // a direction for an action
-		manager.AssignKeyboardKey(InputKeys.Boost, "UpArrow");
+		Manager.AssignKey(InputKeys.Up, "A");          // Submit's button: refused for a direction
+		Manager.AssignKey(InputKeys.Up, "X");          // not a direction button
+		Manager.AssignKey(InputKeys.Fire1, "Left");    // a direction for an action
+		Manager.AssignKeyboardKey(InputKeys.Boost, "UpArrow");
 		Assert.Equal(new[] { "Up", "RB2" }, new[] { Saved[pad][(int)InputKeys.Up], Saved[pad][(int)InputKeys.Fire1] });
 		Assert.Equal("Space", Saved[0][(int)InputKeys.Boost]);
 
-		manager.AssignKey(InputKeys.Fire1, "RB");
+		Manager.AssignKey(InputKeys.Fire1, "RB");
 		Assert.Equal("RB", Saved[pad][(int)InputKeys.Fire1]);
 		Assert.Equal("RB2", Saved[pad][(int)InputKeys.ChangeWeapon]);
-		Assert.Equal("RB", KeySettingPlace.GameInput.GetAssignKey(InputGroup.GamePad1, InputKeys.Fire1));
-		manager.AssignKey(InputKeys.Up, "Down");
+		Assert.Equal("RB", Find<GameInputStgInput>().GetAssignKey(InputGroup.GamePad1, InputKeys.Fire1));
+		Manager.AssignKey(InputKeys.Up, "Down");
 		Assert.Equal("Up", Saved[pad][(int)InputKeys.Down]);
 
 		// The confirmed default puts the input's defaults back and the save takes them.
-		manager.Notify(MenuEvent.OnEventKeySettingMenuOpen, 0);
-		manager.Notify(MenuEvent.OnEventDefaultSettingMenuYes, 0);
+		Keys("W", "Return", "A", "Return");
 		Assert.Equal("RB2", Saved[pad][(int)InputKeys.Fire1]);
 		Assert.Equal("RB", Saved[pad][(int)InputKeys.ChangeWeapon]);
 		Assert.Equal("Up", Saved[pad][(int)InputKeys.Up]);

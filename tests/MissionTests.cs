@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Mission play (job 16): the MissionCommon scene with its timeline, driven by keys.</summary>
-public class MissionTests : EngineTest
+/// <summary>Loads the mission scene and plays it.</summary>
+public abstract class MissionTest : EngineTest
 {
 	protected GameStatus Status;
 	protected Player Player;
@@ -15,7 +15,6 @@ public class MissionTests : EngineTest
 		Difficulties difficulty = Difficulties.Normal, System.Action<MissionScene> script = null)
 	{
 		Program.RegisterScenes();
-		Application.logMessageReceived += (m, t, type) => System.IO.File.AppendAllText("/tmp/mission.log", type + ": " + m + "\n" + (type == LogType.Exception || type == LogType.Error ? t + "\n" : ""));
 		var common = new GameObject("CommonData").AddComponent<CommonData>();
 		common.MissionNo = common.StartMissionNo = 1;
 		common.Difficulty = difficulty;
@@ -30,7 +29,7 @@ public class MissionTests : EngineTest
 		Player = MissionScene.Common.Player;
 	}
 
-	/// <summary>Plays on until the timeline reaches frame (the opening event is skipped with Submit).</summary>
+	/// <summary>Plays on until the timeline reaches frame.</summary>
 	protected void PlayTo(int frame)
 	{
 		StepUntil(() => MissionScene.Common.TimeManager.Time >= frame, frame + 60);
@@ -41,7 +40,11 @@ public class MissionTests : EngineTest
 		MissionScene.Script = null;
 		base.Dispose();
 	}
+}
 
+/// <summary>Mission play (job 16): the MissionCommon scene with its timeline, driven by keys.</summary>
+public class MissionTests : MissionTest
+{
 	[Fact]
 	public void FiringKillsTheAntForScoreAndCombo()
 	{
@@ -177,5 +180,147 @@ public class MissionTests : EngineTest
 		Assert.Equal(1f, MissionScene.Common.TimeManager.PlaySpeed);
 		// one kill reached the first reward: a recovery in front of the player
 		Assert.Equal(ItemTypes.Recovery, MissionScene.Common.ItemManager.GetComponentsInChildren<ItemBox>().Single().ItemType);
+	}
+
+	[Fact]
+	public void BossFightTakesTheBossLifeAndJumpsToItsLabelWhenBeaten()
+	{
+		// on the hardest difficulty mission 1 has one boss (BossMaster 101, life 30, label BossDown)
+		StartMission(difficulty: Difficulties.Hardest, script: s =>
+		{
+			Mission.Enemy(s, "Boss", Mission.Ant, 2 * Second, new Vector3(0, 0, 14), new Vector3(0, 0, 4), 6 * Second).Set("boss", true);
+			s.Main.AddPoint(Mission.State(3 * Second, GameStates.Mission1Boss));
+			s.Main.AddPoint(Mission.Label(20 * Second, "BossDown"));
+			s.Main.AddPoint(Mission.State(20 * Second, GameStates.MissonClear));
+		});
+		PlayTo(3 * Second + 1);
+		Assert.Equal(GameStates.Mission1Boss, Status.State);
+		Assert.Equal(30f, Status.GetGameStateTaskValue<float>(GameStates.Mission1Boss, BossGameStateTaskMessages.LifePoint));
+		Input.Press("Z");
+		StepUntil(() => Status.GetGameStateTaskValue<bool>(GameStates.Mission1Boss, 4000), 5 * Second);
+		Input.Release("Z");
+		Assert.Equal(0f, Status.GetGameStateTaskValue<float>(GameStates.Mission1Boss, BossGameStateTaskMessages.LifePoint));
+		Assert.True(Status.GetGameStateTaskValue<bool>(GameStates.Mission1Boss, 1000));
+		// the boss's score, and the ant that walked in front of it
+		Assert.Equal(1000 + 150, CommonData.Instance.TotalScore);
+		// a second after the last blow the timeline jumps to the boss's label, which clears
+		var tm = MissionScene.Common.TimeManager;
+		StepUntil(() => Status.State == GameStates.MissonClear, 2 * Second);
+		Assert.InRange(tm.Time, 20 * Second, 20 * Second + 2);
+	}
+}
+
+/// <summary>Sub-weapons (job 17): each is switched to and fired at the first ant.</summary>
+public class SubWeaponTests : MissionTest
+{
+	[Theory]
+	[InlineData(2003)]
+	[InlineData(3001)]
+	[InlineData(4001)]
+	[InlineData(5001)]
+	[InlineData(6001)]
+	[InlineData(7001)]
+	[InlineData(7002)]
+	public void SwitchedSubWeaponKillsTheAnt(int weapon)
+	{
+		StartMission(weapon2: weapon);
+		PlayTo(Mission.EventLength + 1);
+		Tap("X");
+		Assert.Equal(weapon, Status.CurrWeaponID);
+		var ant = MissionScene.Common.TimeManager.transform.Find("ENA001").gameObject;
+		Input.Press("Z");
+		StepUntil(() => !ant.activeSelf, 12 * Second);
+		Input.Release("Z");
+		Assert.True(CommonData.Instance.TotalScore >= 100);
+	}
+
+	[Fact]
+	public void LockOnFrameOpensWhileFiringAndLocksTheAntInIt()
+	{
+		StartMission(weapon2: 3001);
+		var targets = MissionScene.Common.FullHD.Find("Targets").GetComponent<TargetUI>();
+		PlayTo(3 * Second);
+		Assert.False(targets.gameObject.activeSelf);
+		Tap("X");
+		Assert.True(targets.gameObject.activeSelf);
+		Assert.Null(targets.GetTarget(0));
+
+		// the frame opens above the player while fire is held; the ant in it is locked and shot at
+		Input.Press("Z");
+		StepUntil(() => targets.GetTarget(0) != null, Second);
+		Assert.Equal("Body", targets.GetTarget(0).name);
+		Assert.True(targets.transform.Find("Lock0").gameObject.activeSelf);
+		Assert.Null(targets.GetTarget(1));
+		StepUntil(() => CommonData.Instance.TotalScore > 0, 5 * Second);
+		Input.Release("Z");
+		EngineLoop.Step(2);
+		Assert.Null(targets.GetTarget(0));
+		Assert.False(targets.transform.Find("Lock0").gameObject.activeSelf);
+		Tap("X");
+		Assert.False(targets.gameObject.activeSelf);
+	}
+}
+
+/// <summary>Enemy shots (job 18): every shot kind, fired by a standing ant, hits the player.</summary>
+public class EnemyShotTests : MissionTest
+{
+	/// <summary>An ant (or a shield bearer) standing ahead of the player, facing it, from 2 s on that fires preset at 3 s.</summary>
+	static void Shooter(MissionScene s, int preset, bool bearer = false)
+	{
+		var at = new Vector3(0, 0, 8);
+		if (bearer) { Mission.ShieldBearer(s, "Shooter", Mission.Ant, 2 * Second, at, at, 4 * Second); }
+		else { Mission.Enemy(s, "Shooter", Mission.Ant, 2 * Second, at, at, 4 * Second); }
+		var shot = MissionScene.Point<ShootingEngine.ShotPointObject>(Second / 2, 3 * Second);
+		shot.Position = at;
+		shot.Rotation = new Vector3(0, 180, 0);
+		shot.LookToRotation = true;
+		shot.PresetID = preset;
+		shot.EmitTime = Second / 2;
+		MissionScene.Common.Timelines.Last().AddPoint(shot);
+	}
+
+	[Theory]
+	[InlineData(EnemyShotType.AntShot)]
+	[InlineData(EnemyShotType.SpiderThread)]
+	[InlineData(EnemyShotType.Thunder)]
+	[InlineData(EnemyShotType.HomingThunder)]
+	[InlineData(EnemyShotType.EnergyShot)]
+	[InlineData(EnemyShotType.LaserBeam)]
+	[InlineData(EnemyShotType.HectorLaser)]
+	[InlineData(EnemyShotType.HomingCannon)]
+	public void ShotHitsThePlayer(EnemyShotType type)
+	{
+		StartMission(script: s => Shooter(s, 9000 + (int)type));
+		StepUntil(() => Status.Armor < 100f, 8 * Second);
+		Assert.Equal(90f, Status.Armor);
+	}
+
+	[Fact]
+	public void ShieldBearersThunderSweepsOverThePlayer()
+	{
+		StartMission(script: s => Shooter(s, 9000 + (int)EnemyShotType.ShieldBearerThunder, true));
+		StepUntil(() => Status.Armor < 100f, 8 * Second);
+		Assert.Equal(90f, Status.Armor);
+	}
+
+	[Fact]
+	public void MotherShipCoreShotCirclesTheCoreAndFiresAntShots()
+	{
+		StartMission(script: s => { if (s.Name == "MissionCommon") { Shooter(s, 9000 + (int)EnemyShotType.MSCoreShot); } });
+		SceneManager.LoadScene("Mission6", LoadSceneMode.Additive);
+		StepUntil(() => Status.Armor < 100f, 8 * Second);
+		Assert.Equal(90f, Status.Armor);
+	}
+
+	[Fact]
+	public void AVolleyShootsThePlayerDownAndTheMissionFails()
+	{
+		// three shots of 40 a half second apart: the invincibility after each hit is shorter
+		StartMission(script: s => Shooter(s, 9100));
+		StepUntil(() => Status.State == GameStates.MissonFailed, 8 * Second);
+		Assert.Equal(0f, Status.Armor);
+		Assert.True(Status.IsDead);
+		Assert.True(Pauser.IsPausing);
+		Assert.False(Status.IsControllable);
 	}
 }

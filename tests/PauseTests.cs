@@ -99,8 +99,8 @@ public class PauseTests : EngineTest
 		Assert.True(status.IsDead);
 		var gameOver = Window<GameOverMenuViewModel>().GetComponent<Animator>();
 		StepUntil(() => gameOver.GetBool("IsOpen"), 60 * 4);
-		Assert.Equal(2, Singleton<SaveData>.Instance.Armor);
-		Assert.Equal("0→2", Window<AromorWindowViewModel>().ViewReference.ArmorValueText);
+		Assert.Equal(102, Singleton<SaveData>.Instance.Armor);
+		Assert.Equal("100→102", Window<AromorWindowViewModel>().ViewReference.ArmorValueText);
 		Choose("Return");                    // ReSortie
 		Choose("Return");                    // from the beginning
 		StepUntil(() => SceneManager.Requested.Contains("NowLoadingManager"), 60 * 4);

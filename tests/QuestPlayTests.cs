@@ -20,11 +20,12 @@ public abstract class StageTest : EngineTest
 		QuestSelectMenuViewModel.questFlag = false;
 		ShootingUI.questStartFlag = false;
 		Pauser.Init();
-		Application.logMessageReceived += (m, t, ty) => System.IO.File.AppendAllText("/tmp/stage.log", ty + ": " + m + "\n" + (ty == LogType.Exception ? t + "\n" : ""));
 	}
 
 	/// <summary>Loads MissionCommon (and the stage scenes named) as the loading scene would.</summary>
-	protected void Load(int missionNo, Action<MissionScene> script, params string[] stages)
+	protected void Load(int missionNo, Action<MissionScene> script, params string[] stages) { Load(missionNo, Periods.begining, script, stages); }
+
+	protected void Load(int missionNo, Periods period, Action<MissionScene> script, params string[] stages)
 	{
 		Program.RegisterScenes();
 		var common = new GameObject("CommonData").AddComponent<CommonData>();
@@ -33,8 +34,18 @@ public abstract class StageTest : EngineTest
 		common.Weapon1ID = 1001;
 		common.Weapon2ID = 1003;
 		common.Armor = 100;
-		common.Period = QuestSelectMenuViewModel.questFlag ? QuestSelectMenuViewModel.questData.Period : Periods.begining;
-		MissionScene.Script = s => { if (s.Name == "MissionCommon") { s.Timelines.RemoveAll(t => t.ObjectIndex != 0); } script(s); };
+		common.Period = QuestSelectMenuViewModel.questFlag ? QuestSelectMenuViewModel.questData.Period : period;
+		// the test's timeline instead of the default one: the camera keeps its path and labels only
+		MissionScene.Script = s =>
+		{
+			if (s.Name == "MissionCommon")
+			{
+				s.Timelines.RemoveAll(t => t.ObjectIndex != 0);
+				s.Timelines[0].Points.RemoveAll(p => p is ShootingEngine.CommandObject);
+				s.Timelines[0].SetModified();
+			}
+			script(s);
+		};
 		SceneManager.LoadScene("MissionCommon");
 		foreach (var stage in stages) { SceneManager.LoadScene(stage, LoadSceneMode.Additive); }
 		EngineLoop.Step(2);
@@ -46,7 +57,7 @@ public abstract class StageTest : EngineTest
 	{
 		QuestSelectMenuViewModel.questData = quest;
 		QuestSelectMenuViewModel.questFlag = true;
-		Load(quest.MissionNo, script);
+		Load(quest.MissionNo, script, quest.MissionNo == 6 ? new[] { "Mission6" } : new string[0]);
 	}
 
 	/// <summary>A quest of mission 1 from its start label: no medals, limits or designations.</summary>

@@ -54,12 +54,12 @@ public class ResultTests : EngineTest
 		ClearMission(2, 12345, 2, 4);
 		var save = Singleton<SaveData>.Instance;
 		Assert.Equal(SaveData.WeaponStates.brandNew, save.GetWeaponState(2002));
-		Assert.Equal(4, save.Armor);
+		Assert.Equal(104, save.Armor);
 		Assert.Equal(12345, save.GetHighScore(Difficulties.Normal, 2));
 		Assert.Equal(Periods.missionClear, save.GetProgress(Difficulties.Normal, 2));
 
 		Assert.Equal(ScoreMenuViewModel.ScoreMenuMode.ScoreEffect, score.Mode);
-		Assert.Equal(new[] { "2", "0→4" }, score.ViewReference.ListItem.Select(i => i.ItemCount));
+		Assert.Equal(new[] { "2", "100→104" }, score.ViewReference.ListItem.Select(i => i.ItemCount));
 		StepUntil(() => HighScoreMark.enabled, 60);   // the ranking took the score: a new record
 		LeaveScore();
 		Assert.Equal(OperationsHeadquartersMenu.ResultMenu, menu.MenuModeList.Last());

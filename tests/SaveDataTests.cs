@@ -110,7 +110,7 @@ public class SaveDataTests : EngineTest
 		// A file that cannot be read leaves the defaults.
 		File.WriteAllText(Path.Combine(SaveDir, "UserData.json"), "{\"id\":\"Other\",\"version\":1,\"data\":{\"armor\":5}}");
 		backup.LoadAll();
-		Assert.Equal(0, backup.Armor);
+		Assert.Equal(100, backup.Armor);
 	}
 
 	enum RankV1 { C, B, A }

@@ -35,8 +35,7 @@ public class SettingsTests : MenuWindowTest
 
 		Keys("W", "W", "W", "A", "S", "S", "S", "S", "Return");
 		Assert.False(IsOpen(game));
-		var keys = Find<KeySettingWindowViewModel>();
-		if (keys != null) { Assert.True(IsOpen(keys)); }
+		Assert.True(IsOpen(Find<KeySettingWindowViewModel>()));
 
 		Manager.SetMenuMode(OperationsHeadquartersMenu.TitleBack);
 		Save.LoadAll();

@@ -90,4 +90,44 @@ public static class Actors
 		}
 		return go.AddComponent<TankPartsManager>().Set("parts", pools).Set("partsList", new[] { new PartList { partNo = partNo } });
 	}
+
+	/// <summary>A part of the mother ship (MotherShipPatrObject): a boss part when bossId is not 0 (BossMaster ID and life index).</summary>
+	public static MotherShipPatrObject MotherShipPart(MissionScene s, string name, int characterId, int bossId, int bossIndex, int start, params TimeObject[] points)
+	{
+		var go = new GameObject(name);
+		go.layer = Mission.LayerOf("EnemyPart");
+		go.SetActive(false);
+		int index = s.Child(go);
+		var model = Mission.Child("Model", go.transform, go.layer);
+		model.AddComponent<MeshRenderer>();
+		model.AddComponent<BoxCollider>();
+		var flash = model.AddComponent<DamageFlash>().Set("flashMaterials", new[] { new Material() }).Set("flashMaterials2", new[] { new Material() });
+		var part = go.AddComponent<MotherShipPatrObject>();
+		part.Set("damageFlash", flash).Set("damageEffectFast", Mission.Particles("DamageFast", go.transform)).Set("damageEffect", Mission.Particles("Damage", go.transform))
+			.Set("shotPoints", new Transform[0]).Set("boss", bossId != 0).Set("bossId", bossId).Set("bossIndex", bossIndex);
+		s.Timeline(index, start, points).CharacterID = characterId;
+		return part;
+	}
+
+	/// <summary>An NPC wing diver (WDObject): the model with its animator, body materials and overheat effect, its shots and beam.</summary>
+	public static WDObject WingDiver(MissionScene s, string name, int start, params TimeObject[] points)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		int index = s.Child(go);
+		var model = Mission.Child("WDM002", go.transform);
+		model.AddComponent<Animator>();
+		var body = model.AddComponent<SkinnedMeshRenderer>();
+		body.materials = new[] { new Material(), new Material(), new Material() };
+		var unit = model.transform;
+		foreach (var bone in new[] { "Hip", "Spine", "Chest", "FlightUnit" }) { unit = Mission.Child(bone, unit).transform; }
+		Mission.Particles("Overheat", unit);
+		var beam = Mission.Child("Beam", go.transform);
+		beam.AddComponent<LineRenderer>();
+		var wd = go.AddComponent<WDObject>();
+		wd.Set("wdShot", go.AddComponent<WDShot>()).Set("wis", beam.AddComponent<WDIrradiationLazerShot>()).Set("skinMesh", body)
+			.Set("colorPalette", go.AddComponent<ColorPalette>().Set("_Colors", new[] { Color.red, Color.blue }));
+		s.Timeline(index, start, points);
+		return wd;
+	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using ShootingEngine;
 using UnityEngine;
 
@@ -10,11 +9,12 @@ public static partial class Scenes
 {
 	public static void MissionCommon()
 	{
+		// the objects the menus leave behind (DontDestroyOnLoad), placed here when a mission is started directly
 		var common = SingletonMonoBehaviour<CommonData>.Instance;
-		if (FindOrNull<GameInputStgInput>() == null) { new GameObject("GameInput").AddComponent<GameInputStgInput>(); }
+		if (Object.FindObjectOfType<GameInputStgInput>() == null) { new GameObject("GameInput").AddComponent<GameInputStgInput>(); }
 		if (common == null) { common = new GameObject("CommonData").AddComponent<CommonData>(); }
-		if (FindOrNull<SoundManager>() == null) { Mission.SoundManager(); }
-		if (FindOrNull<TextManager>() == null) { new GameObject("TextManager").AddComponent<TextManager>().TextMaster = (TextMaster)Mission.Table(typeof(TextMaster)); }
+		if (Object.FindObjectOfType<SoundManager>() == null) { Mission.SoundManager(); }
+		if (Object.FindObjectOfType<TextManager>() == null) { new GameObject("TextManager").AddComponent<TextManager>().TextMaster = (TextMaster)Mission.Table(typeof(TextMaster)); }
 
 		var s = new MissionScene("MissionCommon", common.MissionNo == 0 ? 1 : common.MissionNo);
 		MissionScene.Common = s;
@@ -39,8 +39,8 @@ public static partial class Scenes
 		var canvas = s.Object("Canvas");
 		s.Canvas = canvas.AddComponent<Canvas>();
 		s.FullHD = s.Object("FullHD", canvas.transform).AddComponent<RectTransform>();
-		s.Object("Call", s.FullHD);
-		s.Object("Targets", s.FullHD);
+		s.Object("Call", s.FullHD).AddComponent<RectTransform>();
+		s.Object("Targets", s.FullHD).AddComponent<RectTransform>();
 
 		// effects found by path
 		foreach (var effect in new[] { "BloodEffect", "BloodEffectFast", "GreenBloodEffect", "GreenBloodEffectFast", "AuraEffect" })
@@ -48,6 +48,7 @@ public static partial class Scenes
 			s.Object(effect).AddComponent<ParticleSystem>();
 		}
 		Mission.Parts(s.Object("AntParts"));
+		s.Object("HectorMazzle").AddComponent<ParticleSystem>();
 
 		// the time manager: camera (child 0) with the field, the player and the items
 		var tmObject = s.Object("EnemyTimeManager");
@@ -66,27 +67,30 @@ public static partial class Scenes
 
 		s.Field = new GameObject("Field").transform;
 		s.Field.SetParent(cameraObject.transform, false);
-		// the field lies on the ground, Mission.CameraDistance in front of the camera
+		// the field lies level, Mission.CameraDistance in front of the camera (FieldHeight above the ground)
 		s.Field.localPosition = new Vector3(0, 0, Mission.CameraDistance);
 		s.Field.localRotation = Quaternion.Euler(-Mission.CameraPitch, 0, 0);
-		new GameObject("FieldBox").transform.SetParent(s.Field, false);
+		// the box the shots sweep through (its floor is the lowest point a beam looks down to)
+		var box = new GameObject("FieldBox").transform;
+		box.SetParent(s.Field, false);
+		box.localScale = new Vector3(40, 4 * Mission.FieldHeight, 40);
 		s.ItemManager = Mission.Items(s.Field);
 		s.Player = Mission.Player(s);
 		s.EnemyShots = Mission.EnemyShots(s, tmObject);
+		// the points the boss weapons aim at follow the player a little behind
+		foreach (var aim in new[] { "AimPoint", "ParticleGatlingGuns_AimPoint" })
+		{
+			s.Object(aim).AddComponent<SparkLaunchersShot>().Set("target", s.Player.transform);
+		}
 
-		// the state's wiring
+		// the state's wiring; its receivers: the player, the HUD, the enemies' time manager, the sound
+		// manager (set by GameStatus.Start) and the lock-on
 		s.GameStatus.Set("masterData", s.MasterData).Set("mainTimeManager", s.TimeManager).Set("questGameStatus", s.QuestGameStatus)
 			.Set("comboLevels", new[] { 0, 10, 30, 50, 100 }).Set("comboBonus", new[] { 1, 2, 3, 4, 5 })
-			.Set("eventReciever", new List<GameObject> { s.Player.gameObject, canvas, tmObject, null });
+			.Set("eventReciever", new List<GameObject> { s.Player.gameObject, canvas, tmObject, null, s.FullHD.Find("Targets").gameObject });
 		s.QuestGameStatus.Set("mainTimeManager", s.TimeManager);
 
 		Mission.Timeline(s);
 		s.Finish();
-	}
-
-	static T FindOrNull<T>() where T : Object
-	{
-		var found = Object.FindObjectOfType<T>();
-		return found != null ? found : null;
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using ShootingEngine;
@@ -9,8 +10,12 @@ using UnityEngine;
 /// </summary>
 public static partial class Mission
 {
-	/// <summary>The field camera looks down at this angle onto the field this far ahead.</summary>
-	public const float CameraPitch = 50f, CameraDistance = 30f;
+	/// <summary>
+	/// The field camera looks down at this angle onto the field this far ahead. The field, where
+	/// the player flies and the shots move, lies FieldHeight above the ground the enemies walk on;
+	/// the hit tests look down along the camera's rays from the field to the ground.
+	/// </summary>
+	public const float CameraPitch = 50f, CameraDistance = 30f, FieldHeight = 5f;
 
 	public static int LayerOf(string name) { return LayerMask.NameToLayer(name); }
 
@@ -129,25 +134,78 @@ public static partial class Mission
 		return player;
 	}
 
-	/// <summary>Pooled children of parent: count objects made by make(i).</summary>
+	/// <summary>Pooled children of parent: count objects, each made by make.</summary>
 	public static void Pool(Transform parent, int count, System.Action<GameObject> make, string name = "Bullet")
 	{
 		for (int i = 0; i < count; i++) { make(Child(name, parent)); }
 	}
 
-	/// <summary>The bound a shot sweeps its hit test through (height 8 around the field).</summary>
+	/// <summary>The bound a shot sweeps its hit test through: from 2 above the field down to 3 below the ground.</summary>
 	public static Transform Bound(GameObject shot)
 	{
 		var bound = Child("Bound", shot.transform).transform;
-		bound.localScale = new Vector3(1, 8, 1);
+		bound.localScale = new Vector3(1, FieldHeight + 5, 1);
+		bound.localPosition = new Vector3(0, 2 - (FieldHeight + 5) / 2, 0);
 		return bound;
 	}
 
-	/// <summary>The enemy shot manager on the time manager, with a manager a shot kind.</summary>
+	/// <summary>
+	/// The enemy shot manager on the time manager, and under the field a manager (with its pool of
+	/// bullets) for each of its fields, as EnemyShotManager names them.
+	/// </summary>
 	public static EnemyShotManager EnemyShots(MissionScene s, GameObject timeManager)
 	{
+		s.Object("EnemyNormalShotEffect").AddComponent<ParticleSystem>();
 		var manager = timeManager.AddComponent<EnemyShotManager>();
 		manager.Set("masterData", s.MasterData).Set("gameStatus", s.GameStatus);
+		foreach (var field in typeof(EnemyShotManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+		{
+			if (typeof(IWeaponManage).IsAssignableFrom(field.FieldType))
+			{
+				field.SetValue(manager, ShotManager(s, field.FieldType, field.Name));
+			}
+		}
 		return manager;
+	}
+
+	static IWeaponManage ShotManager(MissionScene s, System.Type type, string name)
+	{
+		var go = Child(name, s.Field);
+		go.SetActive(false);
+		var manager = (IWeaponManage)go.AddComponent(type);
+		var wiring = new Dictionary<string, object> { { "masterData", s.MasterData }, { "tm", s.TimeManager }, { "player", s.Player }, { "status", s.GameStatus } };
+		foreach (var pair in wiring)
+		{
+			var field = FindField(type, pair.Key);
+			if (field != null) { field.SetValue(manager, pair.Value); }
+		}
+		var bulletType = type.BaseType.GetGenericArguments()[0];
+		Pool(go.transform, 16, b =>
+		{
+			b.AddComponent<SphereCollider>().radius = 0.5f;
+			b.AddComponent<MeshRenderer>();
+			b.AddComponent<LineRenderer>();
+			if (bulletType == typeof(EnemyHomingCannon)) { b.AddComponent<SpriteRenderer>(); }
+			var bullet = b.AddComponent(bulletType);
+			if (bullet is ShotBase) { bullet.Set("bound", Bound(b)); }
+			var ps = FindField(bulletType, "ps");
+			if (ps != null) { ps.SetValue(bullet, Particles("Hit", b.transform)); }
+			// the shield bearer's thunder sweeps round its muzzle at a radian a second
+			if (bullet is ShieldBearerThunder) { ((ShieldBearerThunder)bullet).speed = 1f; }
+			var gradient = FindField(bulletType, "damageColor");
+			if (gradient != null) { gradient.SetValue(bullet, new Gradient()); }
+		});
+		go.SetActive(true);
+		return manager;
+	}
+
+	static FieldInfo FindField(System.Type type, string name)
+	{
+		for (; type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (field != null) { return field; }
+		}
+		return null;
 	}
 }

@@ -10,7 +10,7 @@ public static partial class MissionParts
 {
 	static void Hud(MissionScene s)
 	{
-		if (s.Name != "MissionCommon" || System.Environment.GetEnvironmentVariable("NOHUD") != null) { return; }
+		if (s.Name != "MissionCommon") { return; }
 		var canvas = s.Canvas.gameObject;
 		var hud = s.FullHD;
 		// the mission number the HUD reads (the stage scenes hold one too)
@@ -53,7 +53,6 @@ public static partial class MissionParts
 
 		// shoot-up time: timer, bonus, kills and the reward slots (a child per item kind)
 		var shootUp = HudParts.Clips("ShootUpTime", hud, "ShootUpTimeSuccess", "ShootUpTimeSuccessEnd");
-		shootUp.gameObject.SetActive(false);
 		var rewards = new Transform[3];
 		for (int i = 0; i < rewards.Length; i++)
 		{

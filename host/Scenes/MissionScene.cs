@@ -22,7 +22,7 @@ using UnityEngine;
  *         static void Hud(MissionScene scene)          // any name; private is fine
  *         {
  *             if (scene.Name != "MissionCommon") return;  // act only in the scene you mean
- *             var go = scene.Object("ShootingUI", scene.FullHD);   // inactive child; wire, it goes on with its root
+ *             var go = scene.Object("ShootingUI", scene.FullHD);   // a child; wire it, it goes on with its root
  *             scene.GameStatus.EventReciever.Add(go);  // e.g. receive the game's events
  *             scene.AfterActivate.Add(() => { ... }); // runs once the roots are active
  *         }
@@ -32,10 +32,12 @@ using UnityEngine;
  * order, by every mission scene builder after the base objects are wired and before activation.
  * Timelines: scene.Child(go) puts an object under the scene's time manager and gives its child
  * index; scene.Timeline(index, start, points...) adds a timeline (TimeLineObject) that the
- * builder puts into the time manager's tree after the parts ran. MissionScene.Common is the
- * MissionCommon of the mission being loaded (GameStatus, Player, MasterData ...), also while
- * building the other mission scenes. Tests may set MissionScene.Script (runs after the parts;
- * cleared by each MissionCommon build that finds EngineLoop restarted) to put their own timeline.
+ * builder puts into the time manager's tree after the parts ran; scene.Main (MissionCommon) is the
+ * field camera's timeline, which carries the labels and the game-state commands. Pieces: Mission.Enemy,
+ * Mission.Point/Label/State/Message (host/Scenes/MissionTimeline.cs), Mission.Child/Parts/Pool.
+ * MissionScene.Common is the MissionCommon of the mission being loaded (GameStatus, Player,
+ * MasterData ...), also while building the other mission scenes. A test may set
+ * MissionScene.Script (runs after the parts) to put its own timeline, and clears it when done.
  */
 public sealed class MissionScene
 {
@@ -83,7 +85,7 @@ public sealed class MissionScene
 		}
 	}
 
-	/// <summary>An inactive root object of the scene (no parent), or an inactive child.</summary>
+	/// <summary>An inactive root object of the scene (no parent), or a child of parent.</summary>
 	public GameObject Object(string name, Transform parent = null)
 	{
 		var go = new GameObject(name);
@@ -109,7 +111,13 @@ public sealed class MissionScene
 	/// <summary>A timeline of the child at index from start (frames), with its points.</summary>
 	public TimeLineObject Timeline(int index, int start, params TimeObject[] points)
 	{
-		var tlo = ScriptableObject.CreateInstance<TimeLineObject>();
+		return Timeline<TimeLineObject>(index, start, points);
+	}
+
+	/// <summary>A timeline of kind T (e.g. ShieldBearerTimeLineObject) of the child at index.</summary>
+	public T Timeline<T>(int index, int start, params TimeObject[] points) where T : TimeLineObject
+	{
+		var tlo = ScriptableObject.CreateInstance<T>();
 		tlo.Awake();
 		tlo.ObjectIndex = index;
 		tlo.StartTime = start;

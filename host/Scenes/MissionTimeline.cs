@@ -16,9 +16,9 @@ public static partial class Mission
 
 	public static void Timeline(MissionScene s)
 	{
-		var camera = s.Main = s.Timeline(0, 0,
-			Point(0, new Vector3(0, CameraDistance * Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -CameraDistance * Mathf.Cos(CameraPitch * Mathf.Deg2Rad)), new Vector3(CameraPitch, 0, 0)),
-			Point(EndTime + 10 * Second, new Vector3(0, CameraDistance * Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -CameraDistance * Mathf.Cos(CameraPitch * Mathf.Deg2Rad)), new Vector3(CameraPitch, 0, 0)),
+		// the camera stands so that the field's origin lies CameraDistance ahead, FieldHeight above the ground
+		var eye = new Vector3(0, FieldHeight + CameraDistance * Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -CameraDistance * Mathf.Cos(CameraPitch * Mathf.Deg2Rad));
+		var camera = s.Main = s.Timeline(0, 0, Point(0, eye, new Vector3(CameraPitch, 0, 0)), Point(EndTime + 10 * Second, eye, new Vector3(CameraPitch, 0, 0)),
 			Label(0, "Period1"), Label(Period2, "Period2"), Label(Period3, "Period3"));
 		// each period opens with a short event (Submit skips it), then play
 		foreach (var period in new[] { 0, Period2, Period3 })
@@ -37,23 +37,49 @@ public static partial class Mission
 		Enemy(s, "ENA001 (3)", Ant, Period3 + 2 * Second, new Vector3(2, 0, 14), new Vector3(2, 0, -12), 6 * Second);
 	}
 
-	/// <summary>A giant ant (GiantAntObject) under the time manager walking from..to over length frames from start.</summary>
+	/// <summary>A giant ant (GiantAntObject) under the time manager walking from..to (on the ground, y 0) over length frames from start.</summary>
 	public static GiantAntObject Enemy(MissionScene s, string name, int characterId, int start, Vector3 from, Vector3 to, int length, int userData = 0)
+	{
+		return Enemy<GiantAntObject, TimeLineObject>(s, name, characterId, start, from, to, length, userData);
+	}
+
+	/// <summary>A shield bearer: an ant of that kind holding its shield (ShieldPlane) in front of it.</summary>
+	public static ShieldBearerObject ShieldBearer(MissionScene s, string name, int characterId, int start, Vector3 from, Vector3 to, int length)
+	{
+		var bearer = Enemy<ShieldBearerObject, ShieldBearerTimeLineObject>(s, name, characterId, start, from, to, length, 0);
+		var shield = Child("Shield", bearer.transform, LayerOf("Shield"));
+		shield.transform.localPosition = new Vector3(0, 1, 2);
+		shield.AddComponent<SphereCollider>().radius = 2f;
+		shield.AddComponent<MeshRenderer>();
+		// its Awake plays the idle on its own animator; so animated, it stays hidden until SetEnemyID shows it
+		bearer.gameObject.AddComponent<Animator>();
+		shield.AddComponent<ShieldPlane>().Set("ps", Particles("Hit", shield.transform)).Set("parent", bearer.gameObject)
+			.Set("child", Child("Center", shield.transform).transform);
+		return bearer.Set("shield", shield);
+	}
+
+	static T Enemy<T, TL>(MissionScene s, string name, int characterId, int start, Vector3 from, Vector3 to, int length, int userData)
+		where T : GiantAntObject where TL : TimeLineObject
 	{
 		var go = new GameObject(name);
 		go.layer = LayerOf("Enemy");
 		go.SetActive(false);
 		int index = s.Child(go);
-		go.AddComponent<SphereCollider>().radius = 1.5f;
+		// the body collider is a child: the lock-on follows a hit collider's parents up to the enemy
+		var body = Child("Body", go.transform, LayerOf("Enemy")).AddComponent<SphereCollider>();
+		body.radius = 1.5f;
+		body.center = new Vector3(0, 1, 0);
 		var model = Child("Model", go.transform);
 		model.AddComponent<SkinnedMeshRenderer>();
 		model.AddComponent<Animator>();
 		var flash = model.AddComponent<DamageFlash>().Set("flashMaterials", new[] { new Material() }).Set("flashMaterials2", new[] { new Material() });
 		var shotPoint = Child("ShotPoint", go.transform).transform;
 		shotPoint.localPosition = new Vector3(0, 1, 1);
-		var ant = go.AddComponent<GiantAntObject>();
+		var ant = go.AddComponent<T>();
 		ant.Set("damageFlash", flash).Set("shotPoint", shotPoint);
-		var tlo = s.Timeline(index, start, Point(0, from, Vector3.zero), Point(length, to, Vector3.zero));
+		// it faces its way, or the player (-z) when it stands
+		var facing = from == to ? new Vector3(0, 180, 0) : Quaternion.LookRotation(to - from).eulerAngles;
+		var tlo = s.Timeline<TL>(index, start, Point(0, from, facing), Point(length, to, facing));
 		tlo.CharacterID = characterId;
 		tlo.UserData = userData;
 		return ant;

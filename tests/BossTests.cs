@@ -1,0 +1,105 @@
+using System.Linq;
+using ShootingEngine;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Bosses and stage pieces (job 19): the boss state task with the mother ship's parts, phase by phase.</summary>
+public class BossTests : StageTest
+{
+	const int Second = TimeManager.Fps;
+	MotherShipPatrObject[] arms = new MotherShipPatrObject[2];
+
+	void LoadMotherShip(QuestData? quest = null)
+	{
+		System.Action<MissionScene> script = s =>
+		{
+			if (s.Name != "MissionCommon") { return; }
+			Actors.Commands(s, 0, Mission.State(Second, GameStates.Mission1Boss), Mission.Label(10 * Second, "Phase2"),
+				Mission.Message(10 * Second + 10, GameStateMessages.BossTask_StartPhase), Mission.Label(20 * Second, "BossEnd"),
+				Mission.State(20 * Second + 10, GameStates.MissonClear));
+			for (int i = 0; i < arms.Length; i++)
+			{
+				var at = new Vector3(i * 10 - 5, 5, 20);
+				arms[i] = Actors.MotherShipPart(s, "ENM011_004 (" + i + ")", 6100, 601 + i, i, 0, Mission.Point(0, at, Vector3.zero), Mission.Point(30 * Second, at, Vector3.zero));
+			}
+		};
+		if (quest.HasValue) { LoadQuest(quest.Value, script); } else { Load(6, script, "Mission6"); }
+	}
+
+	void Beat(MotherShipPatrObject arm)
+	{
+		for (int i = 0; i < 3; i++) { Shoot(arm); }
+	}
+
+	[Fact]
+	public void TheMotherShipFallsPhaseByPhase()
+	{
+		LoadMotherShip();
+		var gauge = Scene.FullHD.Find("BossLifeGauge").GetComponent<Slider>();
+		StepUntil(() => Status.State == GameStates.Mission1Boss, 2 * Second);
+		Assert.True(gauge.gameObject.activeSelf);
+		Assert.Equal(601, Status.GetGameStateTaskValue(GameStates.Mission1Boss, 3000));
+
+		Shoot(arms[1]);
+		Assert.Equal(30f, arms[1].Armor);
+		Shoot(arms[0]);
+		Assert.Equal(2f / 3f, gauge.value, 3);
+		Beat(arms[0]);
+		Assert.True(arms[0].IsDead);
+		Assert.Equal(1000, CommonData.Instance.TotalScore);
+
+		StepUntil(() => Scene.TimeManager.Time >= 10 * Second + 10, 2 * Second);
+		Assert.Equal(602, Status.GetGameStateTaskValue(GameStates.Mission1Boss, 3000));
+		Assert.Equal(1f, gauge.value);
+		Assert.Equal(Color.yellow, gauge.transform.Find("Bar").GetComponent<Image>().color);
+		Beat(arms[1]);
+		Assert.True((bool)Status.GetGameStateTaskValue(GameStates.Mission1Boss, 4000));
+		Assert.True(CommonData.Instance.TotalScore >= 3000);
+		StepUntil(() => Status.State == GameStates.MissonClear, 2 * Second);
+		Assert.False(gauge.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BeatingTheLastPhaseClearsTheBossQuest()
+	{
+		var quest = NewQuest(1026, QuestStates.BossQuest, 0, 0f);
+		quest.MissionNo = 6;
+		quest.Category = "Boss";
+		LoadMotherShip(quest);
+		StartQuest();
+		StepUntil(() => Status.State == GameStates.Mission1Boss, Second);
+		Beat(arms[0]);
+		StepUntil(() => Status.GetGameStateTaskValue<int>(GameStates.Mission1Boss, 3000) == 602, 3 * Second);
+		Assert.Equal(QuestStates.BossQuest, Quest.State);
+		Beat(arms[1]);
+		Assert.Equal(QuestStates.QuestClear, Quest.State);
+		Assert.True(Singleton<SaveData>.Instance.IsQuestCleared(1026));
+	}
+
+	[Theory]
+	[InlineData(Periods.middle)]
+	[InlineData(Periods.boss)]
+	public void Mission6SetsTheStageForItsPeriod(Periods period)
+	{
+		Load(6, period, s => { }, "Mission6");
+		EngineLoop.Step(2);
+		Assert.True(UiUtil.Find("Mission6:DestroyedMS").activeSelf);
+		var core = UiUtil.FindComponent<Animator>("Mission6:TimeManager/ENM011_001");
+		var arm = UiUtil.FindComponent<Animator>("Mission6:TimeManager/ENM011_004 (9)");
+		if (period == Periods.middle)
+		{
+			Assert.Equal(GameStates.Event, Status.State);
+			Assert.True(core.GetBool("OpenCore"));
+			Assert.False(UiUtil.Find("Mission6:TimeManager/ENM011_001/CoreCollider").activeSelf);
+			Assert.True(UiUtil.Find("Mission6:TimeManager/ENM011_001/UpperPanels").activeSelf);
+			Assert.False(UiUtil.Find("Mission6:Effects").activeSelf);
+		}
+		else
+		{
+			Assert.True(arm.GetBool("Open"));
+			Assert.Equal(100f, arm.speed);
+			Assert.False(core.GetBool("OpenCore"));
+		}
+	}
+}
