@@ -4,8 +4,6 @@ using Xunit;
 
 public class AchievementTests : EngineTest
 {
-	public AchievementTests() { SteamAPI.ResetForTest(); }
-
 	static bool Steam(Achievements achievement)
 	{
 		bool achieved;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,10 @@ public abstract class EngineTest : IDisposable
 	{
 		EngineLoop.Reset();
 		Pauser.Init();
+		SteamAPI.ResetForTest();
+		QuestMenuViewModel.selectIndex = QuestMenuViewModel.oldSelectIndex = QuestSelectMenuViewModel.selectIndex = -1;
+		QuestSelectMenuViewModel.questData = new QuestData();
+		QuestSelectMenuViewModel.questFlag = false;
 		if (Directory.Exists(DataPath)) { Directory.Delete(DataPath, true); }
 		Directory.CreateDirectory(DataPath);
 		Application.SetPersistentDataPath(DataPath);

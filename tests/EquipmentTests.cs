@@ -11,20 +11,6 @@ public abstract class MenuWindowTest : EngineTest
 
 	protected static SaveData Save { get { return Singleton<SaveData>.Instance; } }
 
-	protected MenuWindowTest()
-	{
-		SteamAPI.ResetForTest();
-		QuestMenuViewModel.selectIndex = QuestMenuViewModel.oldSelectIndex = QuestSelectMenuViewModel.selectIndex = -1;
-		QuestSelectMenuViewModel.questData = new QuestData();
-		QuestSelectMenuViewModel.questFlag = false;
-	}
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		SteamAPI.ResetForTest();
-	}
-
 	/// <summary>Loads the scene and chooses `mode` on the top menu.</summary>
 	protected void Open(OperationsHeadquartersMenu mode)
 	{

@@ -10,7 +10,6 @@ public class PauseTests : EngineTest
 
 	void StartMission()
 	{
-		QuestSelectMenuViewModel.questFlag = false;
 		Program.RegisterScenes();
 		var common = new GameObject("CommonData").AddComponent<CommonData>();
 		common.Difficulty = Difficulties.Normal;

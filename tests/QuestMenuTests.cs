@@ -7,20 +7,6 @@ using Xunit;
 /// <summary>The MenuManager scene with the leaderboards, the content check and the menus' statics reset.</summary>
 public abstract class MenuSceneTest : EngineTest
 {
-	protected MenuSceneTest()
-	{
-		SteamAPI.ResetForTest();
-		QuestMenuViewModel.selectIndex = QuestMenuViewModel.oldSelectIndex = QuestSelectMenuViewModel.selectIndex = -1;
-		QuestSelectMenuViewModel.questData = new QuestData();
-		QuestSelectMenuViewModel.questFlag = false;
-	}
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		SteamAPI.ResetForTest();
-	}
-
 	protected static void InstallContent()
 	{
 		AppId_t dlc; bool available; string name;

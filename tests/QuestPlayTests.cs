@@ -17,9 +17,7 @@ public abstract class StageTest : EngineTest
 
 	protected StageTest()
 	{
-		QuestSelectMenuViewModel.questFlag = false;
 		ShootingUI.questStartFlag = false;
-		Pauser.Init();
 	}
 
 	/// <summary>Loads MissionCommon (and the stage scenes named) as the loading scene would.</summary>

@@ -11,8 +11,6 @@ public class ResultTests : EngineTest
 	MenuManager menu;
 	ScoreMenuViewModel score;
 
-	public ResultTests() { SteamAPI.ResetForTest(); }
-
 	/// <summary>A mission of Normal that scored, picked up weapons and armour and was cleared; then the menu scene it asks for.</summary>
 	void ClearMission(int missionNo, long points, int weapons, int armors)
 	{
