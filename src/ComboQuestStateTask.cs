@@ -66,6 +66,7 @@ public class ComboQuestStateTask : IQuestGameStateTask
 				
 				status.ChageGameStatus(QuestStates.QuestClear,0);
 				status.SendGameStateTaskMessage(QuestClearStateTaskMessages.QuestEnd);
+				return;
 
 
 				

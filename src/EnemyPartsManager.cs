@@ -29,10 +29,9 @@ public class EnemyPartsManager : MonoBehaviour {
     /// </summary>
     /// <param name="part"></param>
     public void DestroyPart(EnemyPart part) {
-        // Every pool is asked to destroy the part, since the caller does not say which pool it
-        // came from.
+        // Only the pool that handed the part out takes it back.
         foreach (var e in objectManagers) {
-            e.DestroyObject(part);
+            if (e.ActiveList.Contains(part)) e.DestroyObject(part);
         }
     }
 

@@ -166,8 +166,7 @@ public class FlyingWDObject : MoveObject
         }
 
 	// Maps elapsed time onto arc length, e.g. length 10, 3 frames in, total 20 gives distance 6.
-	// It scales lengthList[length - 1], not the last entry.
-	float	distance = lengthList[length - 1] * (localTime - prevTime) / length;
+	float	distance = lengthList[length] * (localTime - prevTime) / length;
 	int	k = 0;
 
 	// Finds the sample just below distance. If distance is below lengthList[0], k becomes -1 and

@@ -9,6 +9,6 @@ public class HectorArmManager : MonoBehaviour
     public void Damage( EnemyObject enemyObject, WeaponMasterRecord weapon, Vector3 position, Vector3 normal, float forceMultiplier = 2.5f )
     {
         // 部位ダメージ (エフェクト、降らせる弾、点数倍率などを書き換える)
-        enemyObject.PartDamage( this.gameObject, weapon, position, normal, 2.5f );
+        enemyObject.PartDamage( this.gameObject, weapon, position, normal, forceMultiplier );
     }
 }

@@ -836,9 +836,9 @@ public class HectorObject : GiantAntObject
                     }
                 }
                 #endregion
-                // This compares the raw half-length, without the timeline or point start offset,
-                // against the window.
-                if (timeObject.TimeLength / 2 >= fromTime && timeObject.TimeLength / 2 <= toTime)
+                // Halfway through a two-arm shot, the head fires as well.
+                int halfTime = tlo.StartTime + timeObject.StartTime + timeObject.TimeLength / 2;
+                if (halfTime >= fromTime && halfTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     StartCoroutine(BothHeadShot(1504, PlanEmitTime));
                 }

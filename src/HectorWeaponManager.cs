@@ -14,6 +14,7 @@ public class HectorWeaponManager : MonoBehaviour
         }
         set
         {
+            weaponType = value;
             if ( Data != null )
             {
                 // モデル切り替え
@@ -23,7 +24,6 @@ public class HectorWeaponManager : MonoBehaviour
                 }
                 Data.gameObject.SetActive( true );
             }
-            weaponType = value;
         }
     }
 

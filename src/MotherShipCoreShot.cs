@@ -90,7 +90,7 @@ public class MotherShipCoreShot : ShotBase {
 
 		// Loops so several emissions can fire in one long frame; each is placed by interpolating
 		// between last and current position at its due time.
-		while (time - shotTime >= ShotInterval)
+		while (time >= shotTime)
 		{
 			float dt = (shotTime - prevTime) / (time - prevTime);
 

@@ -92,6 +92,7 @@ public class MoveQuestStateTask : IQuestGameStateTask
 
                 status.ChageGameStatus(QuestStates.QuestClear);
                 status.SendGameStateTaskMessage(QuestClearStateTaskMessages.QuestEnd);
+                return;
             }
 
             if (data.SubType != QuestType.None)

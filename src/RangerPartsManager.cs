@@ -22,10 +22,10 @@ public class RangerPartsManager : MonoBehaviour
 
     public void DestroyPart(RangerPart part)
     {
-        // A part does not record which pool it came from, so it is offered to every pool.
+        // Only the pool that handed the part out takes it back.
         foreach (var x in objectManagers)
         {
-            x.DestroyObject(part);
+            if (x.ActiveList.Contains(part)) x.DestroyObject(part);
         }
     }
 
@@ -67,7 +67,7 @@ public class RangerPartsManager : MonoBehaviour
             }
 
 
-            var r = GetComponentsInChildren<Rigidbody>();
+            var r = x.GetComponentsInChildren<Rigidbody>();
             foreach (var rx in r)
             {
                 rx.velocity = vel;

@@ -172,9 +172,7 @@ public class SubWeapon5 : ExplosionWeapon
             }
         }
 
-        DestroyBullet();
-        // DestroyBullet runs first, then SetDestroy starts the countdown that lets the particles
-        // keep playing.
+        // The countdown lets the particles keep playing; Update returns the shell when it ends.
         SetDestroy(DestroyDelay);
         SingletonMonoBehaviour<SoundManager>.Instance.Play(weapon.SoundGroup, SoundVerbs.Landing, null);
     }

@@ -81,6 +81,29 @@ public class ActorTests : StageTest
 	}
 
 	[Fact]
+	public void TanksWingDiversAndCitizensKeepTheSpeedTheirPointsGive()
+	{
+		MoveObject[] walkers = null;
+		System.Func<float, TimeObject[]> walk = x =>
+		{
+			var points = new[] { Mission.Point(0, new Vector3(x, 0, 0), Vector3.zero), Mission.Point(60, new Vector3(x, 0, 30), Vector3.zero) };
+			foreach (var p in points) { p.TargetVelocity = 0f; }   // no speed profile: the path is spread evenly over the frames
+			return points;
+		};
+		Load(4, s =>
+		{
+			if (s.Name != "MissionNPC") { return; }
+			var parts = Actors.TankParts(s.Object("TankParts"), "TankHead", "TankFoundation");
+			walkers = new MoveObject[] { Actors.Tank(s, "Tank", parts, 0, walk(10)), Actors.WingDiver(s, "NPC_WD", 0, walk(0)), Actors.Citizen(s, "Citizen", 0, walk(-10)) };
+		}, "MissionNPC");
+		var tm = walkers[0].GetComponentInParent<TimeManager>();
+		StepUntil(() => tm.Time >= 20, 60);
+		var z = walkers.Select(w => w.transform.position.z).ToArray();
+		StepUntil(() => tm.Time >= 40, 60);
+		for (int i = 0; i < walkers.Length; i++) { Assert.Equal(10f, walkers[i].transform.position.z - z[i], 3); }
+	}
+
+	[Fact]
 	public void AWingDiverWalksFromPointToPoint()
 	{
 		WDObject wd = null;
@@ -93,5 +116,35 @@ public class ActorTests : StageTest
 		Assert.InRange(wd.transform.position.z, 15f, 25f);
 		StepUntil(() => tm.Time >= 60, 60);
 		Assert.Equal(35f, wd.transform.position.z, 3);
+	}
+
+	[Fact]
+	public void KnockedDownRangersThrowTheirOwnPiecesEachAtItsOwnSpeed()
+	{
+		Transform heads = null, bodies = null;
+		Load(4, s =>
+		{
+			if (s.Name != "MissionNPC") { return; }
+			var parts = Actors.RangerParts(s.Object("RangerParts"), 2, "Head", "Body").transform;
+			heads = parts.Find("Head");
+			bodies = parts.Find("Body");
+			// each ranger stands with an ant at its side: in front of the first, behind the second;
+			// the third comes once the pieces are gone
+			for (int i = 0; i < 3; i++)
+			{
+				var at = new Vector3(i * 5 - 5, 0, 10);
+				int start = i == 2 ? 11 * 60 : 0;
+				Actors.Ranger(s, "Ranger" + i, start, at);
+				at.z += i == 1 ? -1.5f : 1.5f;
+				Mission.Enemy(s, "ENA001 (" + i + ")", Mission.Ant, start, at, at, 60 * 60);
+			}
+		}, "MissionNPC");
+		StepUntil(() => heads.GetChild(1).gameObject.activeSelf, 60);
+		// each ranger's pieces fly away from its own ant: the first's back, the second's forward
+		Assert.True(heads.GetChild(0).GetComponentInChildren<Rigidbody>().velocity.z < 0);
+		Assert.True(heads.GetChild(1).GetComponentInChildren<Rigidbody>().velocity.z > 0);
+		StepUntil(() => heads.GetComponentsInChildren<RangerPart>().Length == 0, 11 * 60);
+		StepUntil(() => heads.GetComponentsInChildren<RangerPart>().Length == 1, 2 * 60);
+		Assert.Single(bodies.GetComponentsInChildren<RangerPart>());
 	}
 }

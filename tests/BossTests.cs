@@ -77,6 +77,55 @@ public class BossTests : StageTest
 		Assert.True(Singleton<SaveData>.Instance.IsQuestCleared(1026));
 	}
 
+	HectorObject LoadHector()
+	{
+		HectorObject hector = null;
+		Load(5, s =>
+		{
+			if (s.Name != "MissionCommon") { return; }
+			Actors.Commands(s, 0, Mission.State(1, GameStates.Normal));
+			var at = new Vector3(0, 0, 20);
+			hector = Actors.Hector(s, HectorWeaponType.PlasmaCannons, HectorWeaponType.SparkLaunchers, Second, Mission.Point(0, at, Vector3.zero),
+				Mission.Point(15 * Second, at, Vector3.zero), HectorShot(0, ShotPointType.Left, 2 * Second), HectorShot(5 * Second, ShotPointType.Both));
+		});
+		StepUntil(() => hector.gameObject.activeInHierarchy, 2 * Second);
+		return hector;
+	}
+
+	static HectorShotObject HectorShot(int time, ShotPointType type, int length = 0)
+	{
+		var shot = MissionScene.Point<HectorShotObject>(time, length);
+		shot.PositionEnabled = shot.RotationEnabled = false;
+		shot.Type = type;   // Both: 450 frames, the arms fire at 50
+		return shot;
+	}
+
+	[Fact]
+	public void HectorShowsItsArmWeaponsAndFiresFromTheHeadHalfwayThroughATwoArmAttack()
+	{
+		var hector = LoadHector();
+		var models = hector.GetComponentsInChildren<WeaponData>(true);   // left arm's, then right arm's, in HectorWeaponType order
+		Assert.Equal(new[] { false, true, false, false, false, true }, models.Select(m => m.gameObject.activeSelf));
+		var animator = hector.GetComponentInChildren<Animator>();
+		StepUntil(() => Scene.TimeManager.Time >= Second + 5 * Second + 450 / 2 - 1, 10 * Second);
+		Assert.False(animator.GetBool("BothHead"));
+		EngineLoop.Step(2);
+		Assert.True(animator.GetBool("BothHead"));
+	}
+
+	[Fact]
+	public void ABlastThrowsHectorsBrokenArmAtFullSpeed()
+	{
+		var hector = LoadHector();
+		EngineLoop.Step();
+		var arm = hector.transform.Find("clav_L");
+		// as the sub-weapon 5 blast hits an arm: its force multiplier is 200
+		arm.GetComponent<HectorArmManager>().Damage(hector, Status.MasterData.WeaponMaster[1003], arm.position, Vector3.back, 200f);
+		Assert.False(arm.gameObject.activeSelf);
+		var piece = UiUtil.Find("MissionCommon:HectorLeftArmParts").GetComponentsInChildren<Rigidbody>().First();
+		Assert.Equal(25f * 1.25f, piece.velocity.magnitude, 3);
+	}
+
 	[Theory]
 	[InlineData(Periods.middle)]
 	[InlineData(Periods.boss)]

@@ -132,6 +132,22 @@ public class MissionTests : MissionTest
 	}
 
 	[Fact]
+	public void EachKilledAntThrowsOnePieceOfEachKind()
+	{
+		StartMission();
+		var parts = UiUtil.Find("MissionCommon:AntParts").transform;
+		foreach (var name in new[] { "ENA001", "ENA001 (1)", "ENA001 (2)" })
+		{
+			// each is killed once the last one's pieces are gone (back to their pools)
+			var ant = MissionScene.Common.TimeManager.transform.Find(name).GetComponent<EnemyObject>();
+			StepUntil(() => ant.gameObject.activeSelf && parts.GetComponentsInChildren<EnemyPart>().Length == 0, 25 * Second);
+			EngineLoop.Step();
+			while (!ant.IsDead) { ant.Damage(Status.MasterData.WeaponMaster[1001], ant.transform.position, Vector3.back); }
+			foreach (Transform pool in parts) { Assert.Single(pool.GetComponentsInChildren<EnemyPart>()); }
+		}
+	}
+
+	[Fact]
 	public void SortieAtTheBossPeriodSkipsItsEventAndClearsTheMission()
 	{
 		StartMission(period: Periods.boss);
@@ -235,6 +251,24 @@ public class SubWeaponTests : MissionTest
 	}
 
 	[Fact]
+	public void GrenadeShellStaysWhileItsBlastPlaysThenReturnsToThePool()
+	{
+		StartMission(weapon2: 6001);
+		PlayTo(Mission.EventLength + 1);
+		Tap("X");
+		var shell = MissionScene.Common.Field.Find("SubWeapon5Manager").GetChild(0).gameObject;
+		Input.Press("Z");
+		StepUntil(() => shell.activeSelf, Second);
+		Input.Release("Z");
+		StepUntil(() => CommonData.Instance.TotalScore > 0, 2 * Second);
+		// the blast plays out for its delay of 1.5 s before the shell goes back to the pool
+		EngineLoop.Step(Second);
+		Assert.True(shell.activeSelf);
+		EngineLoop.Step(Second);
+		Assert.False(shell.activeSelf);
+	}
+
+	[Fact]
 	public void LockOnFrameOpensWhileFiringAndLocksTheAntInIt()
 	{
 		StartMission(weapon2: 3001);
@@ -308,6 +342,13 @@ public class EnemyShotTests : MissionTest
 	{
 		StartMission(script: s => { if (s.Name == "MissionCommon") { Shooter(s, 9000 + (int)EnemyShotType.MSCoreShot); } });
 		SceneManager.LoadScene("Mission6", LoadSceneMode.Additive);
+		var field = MissionScene.Common.Field;
+		StepUntil(() => field.Find("msCoreShot").GetComponentsInChildren<MotherShipCoreShot>().Any(), 4 * Second);
+		// its first ant shot comes one interval (WaveAmplitude, 30 frames) after it appears
+		EngineLoop.Step(Second / 2 - 3);
+		Assert.Empty(field.Find("normalShot").GetComponentsInChildren<EnemyNormalShot>());
+		EngineLoop.Step(5);
+		Assert.Single(field.Find("normalShot").GetComponentsInChildren<EnemyNormalShot>());
 		StepUntil(() => Status.Armor < 100f, 8 * Second);
 		Assert.Equal(90f, Status.Armor);
 	}

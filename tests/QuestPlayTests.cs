@@ -132,16 +132,22 @@ public class QuestPlayTests : StageTest
 		Assert.Equal(MissionResuts.Clear, CommonData.Instance.QuestResult);
 	}
 
-	[Fact]
-	public void AClearBeatsATimeoutInTheSameFrame()
+	[Theory]
+	[InlineData(QuestStates.CountQuest)]
+	[InlineData(QuestStates.MoveQuest)]
+	[InlineData(QuestStates.ComboQuest)]
+	public void AClearBeatsATimeoutInTheSameFrame(QuestStates type)
 	{
-		LoadQuest(NewQuest(1004, QuestStates.CountQuest, 1, 0.01f, QuestType.Time), s =>
+		var quest = NewQuest(1004, type, 1, 0.01f, QuestType.Time);
+		quest.EnemyDesignation = "Target";
+		LoadQuest(quest, s =>
 		{
 			Normal(s);
-			if (s.Name == "MissionCommon") { Actors.Target(s, "Target", 0, new Vector3(0, 0, 8), 60 * 60); }
+			if (s.Name != "MissionCommon") { return; }
+			for (int i = 0; i < 2; i++) { Actors.Target(s, "Target" + i, 0, new Vector3(i * 3, 0, 8), 60 * 60); }
 		});
 		StepUntil(() => Hud.questActiveButton, 60 * 5);
-		Shoot(UnityEngine.Object.FindObjectOfType<TargetObject>());
+		foreach (var target in UnityEngine.Object.FindObjectsOfType<TargetObject>()) { Shoot(target); }
 		Tap("Return");
 		Assert.Equal(QuestStates.QuestClear, Quest.State);
 		Assert.True(Singleton<SaveData>.Instance.IsQuestCleared(1004));

@@ -1,3 +1,4 @@
+using RootMotion.FinalIK;
 using ShootingEngine;
 using UnityEngine;
 
@@ -8,7 +9,7 @@ using UnityEngine;
 public static class Actors
 {
 	/// <summary>An enemy of kind T (model with renderer, damage flash and animator, shot point) on its timeline.</summary>
-	public static T Enemy<T>(MissionScene s, string name, int characterId, int start, params TimeObject[] points) where T : GiantAntObject
+	public static T Enemy<T, TL>(MissionScene s, string name, int characterId, int start, params TimeObject[] points) where T : GiantAntObject where TL : TimeLineObject
 	{
 		var go = new GameObject(name);
 		go.layer = Mission.LayerOf("Enemy");
@@ -23,14 +24,51 @@ public static class Actors
 		shotPoint.localPosition = new Vector3(0, 1, 1);
 		var enemy = go.AddComponent<T>();
 		enemy.Set("damageFlash", flash).Set("shotPoint", shotPoint);
-		s.Timeline(index, start, points).CharacterID = characterId;
+		s.Timeline<TL>(index, start, points).CharacterID = characterId;
 		return enemy;
+	}
+
+	/// <summary>
+	/// Hector (HectorObject) on its HectorTimeLineObject. A side (Left, Right) has its arm (clav_L/clav_R, hit through
+	/// HectorArmManager, with its damage flash), aim rig, aim points, a weapon manager with one model a HectorWeaponType, and its debris pool.
+	/// </summary>
+	public static HectorObject Hector(MissionScene s, HectorWeaponType left, HectorWeaponType right, int start, params TimeObject[] points)
+	{
+		var hector = Enemy<HectorObject, HectorTimeLineObject>(s, "Hector", 5100, start, points);
+		var tlo = (HectorTimeLineObject)s.Timelines[s.Timelines.Count - 1];
+		tlo.LeftWeaponType = left;
+		tlo.RightWeaponType = right;
+		var managers = new HectorWeaponManager[2];
+		foreach (var side in new[] { "Left", "Right" })
+		{
+			string lower = side.ToLowerInvariant();
+			var arm = Mission.Child("clav_" + side[0], hector.transform, Mission.LayerOf("EnemyPart"));
+			arm.AddComponent<SphereCollider>();
+			arm.AddComponent<HectorArmManager>();
+			arm.AddComponent<MeshRenderer>();
+			var flash = arm.AddComponent<DamageFlash>().Set("flashMaterials", new[] { new Material() }).Set("flashMaterials2", new[] { new Material() });
+			var models = new WeaponData[3];
+			for (int i = 0; i < models.Length; i++)
+			{
+				models[i] = Mission.Child(((HectorWeaponType)i).ToString(), arm.transform).AddComponent<WeaponData>();
+				models[i].ShotPoint = Mission.Child("ShotPoint", models[i].transform).transform;
+			}
+			managers[side == "Left" ? 0 : 1] = arm.AddComponent<HectorWeaponManager>().Set("data", models);
+			var aimPoint = Mission.Child(side + "AimPoint", hector.transform).AddComponent<SparkLaunchersShot>().Set("target", hector.transform);
+			hector.Set(lower + "Aim", Mission.Child(side + "Aim", hector.transform).AddComponent<AimIK>()).Set(side + "Arm", arm)
+				.Set("partManager_" + side + "Arm", Mission.Parts(s.Object("Hector" + side + "ArmParts"))).Set(lower + "ArmDamageFlash", flash)
+				.Set(lower + "ArmPoint", Mission.Child(side + "ArmPoint", hector.transform)).Set(lower + "AimPoint", aimPoint);
+		}
+		var head = Mission.Child("HeadAim", hector.transform).AddComponent<AimIK>();
+		return hector.Set("weaponManager", managers).Set("headIK", head).Set("aimPoint", head.gameObject.AddComponent<SparkLaunchersShot>().Set("target", hector.transform))
+			.Set("armDamageEffect", Mission.Particles("ArmDamage", hector.transform)).Set("armDamageEffectFast", Mission.Particles("ArmDamageFast", hector.transform))
+			.Set("ps", new[] { Mission.Particles("GatlingFlash", hector.transform), Mission.Particles("PlasmaFlash", hector.transform), Mission.Particles("SparkFlash", hector.transform) });
 	}
 
 	/// <summary>A training target standing at (field) position at from start for length frames.</summary>
 	public static TargetObject Target(MissionScene s, string name, int start, Vector3 at, int length)
 	{
-		var target = Enemy<TargetObject>(s, name, 1100, start, Mission.Point(0, at, Vector3.zero), Mission.Point(length, at, Vector3.zero));
+		var target = Enemy<TargetObject, TimeLineObject>(s, name, 1100, start, Mission.Point(0, at, Vector3.zero), Mission.Point(length, at, Vector3.zero));
 		return target.Set("anim", target.GetComponentInChildren<Animator>(true));
 	}
 
@@ -71,6 +109,18 @@ public static class Actors
 		tank.Set("particle", Mission.Particles("Explosion", go.transform)).Set("tankPart", body).Set("partsManager", parts);
 		s.Timeline(index, start, points);
 		return tank;
+	}
+
+	/// <summary>A citizen (CitizenObject) on its CitizenTimeLineObject: its animator and the rescue help image.</summary>
+	public static CitizenObject Citizen(MissionScene s, string name, int start, params TimeObject[] points)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		int index = s.Child(go);
+		go.AddComponent<Animator>();
+		var citizen = go.AddComponent<CitizenObject>().Set("helpImage", s.Object("RescueQuestHelpImage"));
+		s.Timeline<CitizenTimeLineObject>(index, start, points);
+		return citizen;
 	}
 
 	/// <summary>TankParts: one pool of broken pieces a kind (a part with a piece that has a renderer and a rigidbody).</summary>
@@ -129,5 +179,41 @@ public static class Actors
 			.Set("colorPalette", go.AddComponent<ColorPalette>().Set("_Colors", new[] { Color.red, Color.blue }));
 		s.Timeline(index, start, points);
 		return wd;
+	}
+
+	/// <summary>A ranger (RangerObject) standing at (field) position at from start: model with animator, body (child 1) with its materials.</summary>
+	public static RangerObject Ranger(MissionScene s, string name, int start, Vector3 at)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		int index = s.Child(go);
+		Mission.Child("Model", go.transform).AddComponent<Animator>();
+		var body = Mission.Child("Body", go.transform).AddComponent<SkinnedMeshRenderer>();
+		body.materials = new[] { new Material(), new Material(), new Material() };
+		var ranger = go.AddComponent<RangerObject>().Set("skinMesh", body).Set("blowAwayValue", 50)
+			.Set("colorPalette", go.AddComponent<ColorPalette>().Set("_Colors", new[] { Color.green }));
+		s.Timeline<RangerTimeLineObject>(index, start, Mission.Point(0, at, Vector3.zero), Mission.Point(60 * 60, at, Vector3.zero));
+		return ranger;
+	}
+
+	/// <summary>RangerParts: a pool of count pieces a kind (a part with a piece that has a renderer and a rigidbody); a ranger throws one of each.</summary>
+	public static RangerPartsManager RangerParts(GameObject go, int count, params string[] kinds)
+	{
+		var pools = new Transform[kinds.Length];
+		var partNo = new int[kinds.Length];
+		for (int k = 0; k < kinds.Length; k++)
+		{
+			pools[k] = Mission.Child(kinds[k], go.transform).transform;
+			partNo[k] = k;
+			Mission.Pool(pools[k], count, part =>
+			{
+				var piece = Mission.Child("Piece", part.transform);
+				piece.AddComponent<MeshRenderer>();
+				piece.AddComponent<Rigidbody>();
+				part.AddComponent<RangerPart>();
+			});
+		}
+		return go.AddComponent<RangerPartsManager>().Set("parts", pools)
+			.Set("partsList", new[] { new PartList { partNo = partNo } });
 	}
 }

@@ -68,20 +68,22 @@ public static partial class Mission
 		return Child(name, parent).AddComponent<ParticleSystem>();
 	}
 
-	/// <summary>AntParts: one pool of broken-off parts.</summary>
+	/// <summary>AntParts: two pools (kinds) of broken-off parts; a kill throws one of each.</summary>
 	public static EnemyPartsManager Parts(GameObject go)
 	{
-		var pool = Child("Pool", go.transform).transform;
-		for (int i = 0; i < 4; i++)
+		var pools = new[] { Child("Pool", go.transform).transform, Child("Pool (1)", go.transform).transform };
+		foreach (var pool in pools)
 		{
-			var part = Child("Part", pool);
-			var piece = Child("Piece", part.transform);
-			piece.AddComponent<MeshRenderer>();
-			piece.AddComponent<Rigidbody>();
-			part.AddComponent<EnemyPart>();
+			Pool(pool, 2, part =>
+			{
+				var piece = Child("Piece", part.transform);
+				piece.AddComponent<MeshRenderer>();
+				piece.AddComponent<Rigidbody>();
+				part.AddComponent<EnemyPart>();
+			}, "Part");
 		}
 		return go.AddComponent<EnemyPartsManager>()
-			.Set("parts", new[] { pool }).Set("partsList", new[] { new PartList { partNo = new[] { 0, 0 } } });
+			.Set("parts", pools).Set("partsList", new[] { new PartList { partNo = new[] { 0, 1 } } });
 	}
 
 	/// <summary>ItemManager under the field with a pool of item boxes (one child a kind, by ItemTypes).</summary>

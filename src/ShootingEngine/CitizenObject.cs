@@ -254,9 +254,8 @@ namespace ShootingEngine {
             }
 
             // Maps elapsed frames to distance along the ground so speed stays even over bumps;
-            // e.g. total 20 over 10 frames, at frame 5 pathPos is 10. The total is taken from the
-            // second-to-last entry.
-            var pathPos = lengthList[pointTimeLength - 1] * (localTime - wayPointEndTime) / pointTimeLength;
+            // e.g. total 20 over 10 frames, at frame 5 pathPos is 10.
+            var pathPos = lengthList[pointTimeLength] * (localTime - wayPointEndTime) / pointTimeLength;
 
             int index = 0;
             for (; index < pointTimeLength - 1; ++index) {

@@ -288,7 +288,7 @@ namespace ShootingEngine
 
             // Maps elapsed time linearly onto the arc length, e.g. halfway through the gap gives
             // half the total length.
-            float length = lengthList[tagTime2 - 1] * (localTime - tagTime1) / tagTime2;
+            float length = lengthList[tagTime2] * (localTime - tagTime1) / tagTime2;
 
             int index = 0;
             // Finds the segment whose cumulative length brackets the target length.
