@@ -6,13 +6,15 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The start: puts the Logo scene's root objects in place, as the scene file would, and steps the
 /// frames. Standard input gives one key name per line (e.g. Return, Escape, Z); an empty line or
-/// the end of input lets frames run. Ends when the game asks for the next scene, or after a frame
-/// limit.
+/// the end of input lets frames run. Scenes that a builder in host/Scenes places are loaded as the
+/// game asks for them; the run ends when it asks for one that none places (from the Logo, the
+/// Title), when it quits, or after a frame limit.
 /// </summary>
 public static class Program
 {
 	const int FrameLimit = 60 * 60;
 	const int IdleFrames = 60;
+	static readonly System.Collections.Generic.HashSet<string> placed = new System.Collections.Generic.HashSet<string>();
 
 	/// <summary>
 	/// Every public static method of Scenes (host/Scenes) builds the scene of its name.
@@ -25,6 +27,7 @@ public static class Program
 			{
 				var build = (Action)Delegate.CreateDelegate(typeof(Action), method);
 				SceneManager.SetSceneBuilder(method.Name, build);
+				placed.Add(method.Name);
 			}
 		}
 	}
@@ -37,7 +40,7 @@ public static class Program
 		EngineLoop.Step();
 
 		string line;
-		while (!NextSceneAsked() && EngineLoop.FrameCount < FrameLimit && (line = Console.ReadLine()) != null)
+		while (!Ended() && (line = Console.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line.Length == 0) { EngineLoop.Step(IdleFrames); continue; }
@@ -46,14 +49,14 @@ public static class Program
 			Input.Release(line);
 			EngineLoop.Step();
 		}
-		while (!NextSceneAsked() && EngineLoop.FrameCount < FrameLimit) { EngineLoop.Step(); }
+		while (!Ended()) { EngineLoop.Step(); }
 
 		foreach (var scene in SceneManager.Requested) { Console.WriteLine("scene asked: " + scene); }
-		return NextSceneAsked() ? 0 : 1;
+		return 0;
 	}
 
-	static bool NextSceneAsked()
+	static bool Ended()
 	{
-		return SceneManager.Requested.Count > 1;
+		return SceneManager.Requested.Exists(name => !placed.Contains(name)) || Application.QuitRequested || EngineLoop.FrameCount >= FrameLimit;
 	}
 }

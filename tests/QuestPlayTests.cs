@@ -132,6 +132,42 @@ public class QuestPlayTests : StageTest
 		Assert.Equal(MissionResuts.Clear, CommonData.Instance.QuestResult);
 	}
 
+	[Fact]
+	public void ReSortieFromThePauseRestartsTheQuestInPlaceWithItsEnemiesAlive()
+	{
+		var quest = NewQuest(1002, QuestStates.CountQuest, 2, 30f);
+		quest.MissionNo = 4;                       // the mission whose scenes hold MissionNPC
+		QuestSelectMenuViewModel.questData = quest;
+		QuestSelectMenuViewModel.questFlag = true;
+		Load(4, s =>
+		{
+			Normal(s);
+			if (s.Name != "MissionCommon") { return; }
+			for (int i = 0; i < 2; i++) { Actors.Target(s, "Target" + i, 0, new Vector3(i * 3, 0, 8), 60 * 60); }
+		}, "MissionNPC");
+		StartQuest();
+		var targets = UnityEngine.Object.FindObjectsOfType<TargetObject>();
+		StepUntil(() => targets.All(t => t.gameObject.activeInHierarchy), 60);
+		Shoot(targets[0]);
+		Assert.True(targets[0].IsDead);
+
+		StepUntil(() => !ShootingUI.questStartFlag, 60);
+		Tap("Escape");
+		EngineLoop.Step(6);
+		Tap("DownArrow");
+		EngineLoop.Step(6);
+		Tap("Return");                             // ReSortie: in a quest, at once and in place
+		StepUntil(() => !Pauser.IsPausing && !Status.IsPausing, 60 * 3);
+		Assert.Equal(SceneManager.Requested.Count, SceneManager.Requested.Count(r => r != "NowLoadingManager"));
+		StepUntil(() => targets.All(t => t.gameObject.activeInHierarchy && !t.IsDead), 60);
+		StartQuest();
+		Shoot(targets[0]);                         // counts as the first kill again, not the second
+		EngineLoop.Step(2);
+		Assert.NotEqual(QuestStates.QuestClear, Quest.State);
+		Shoot(targets[1]);
+		StepUntil(() => Quest.State == QuestStates.QuestClear, 2);
+	}
+
 	[Theory]
 	[InlineData(QuestStates.CountQuest)]
 	[InlineData(QuestStates.MoveQuest)]

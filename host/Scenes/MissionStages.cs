@@ -20,6 +20,8 @@ public static partial class Scenes
 		var s = new MissionScene("MissionNPC", 4);
 		s.Object("Inactivator").AddComponent<Inactivator>();
 		s.TimeManager = s.Object("TimeManager").AddComponent<TimeManager>();
+		// the rescue notices' canvas, cleared by the quest's re-sortie (PauseMenuManager)
+		s.Object("RescueQuestHelpImage", s.Object("Canvas").transform).AddComponent<CanvasManager>();
 		s.Finish();
 	}
 }

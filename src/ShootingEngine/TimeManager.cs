@@ -469,10 +469,21 @@ namespace ShootingEngine
 		/// <summary>
 		/// 再初期化 (restart): back to the last time given through the Time setter, at the first
 		/// play speed. Every child named by a timeline is switched off, and those playing at that
-		/// time on again, so their OnDisable and OnEnable run.
+		/// time on again, so their OnDisable and OnEnable run. Each timeline enters the tree anew
+		/// (a copy), so its object takes it as a new one: an enemy's SetEnemyID gives back its HP.
 		/// </summary>
 		public void Init()
 		{
+			if (this.tree != null)
+			{
+				foreach (var tlo in new List<TimeLineBaseObject>(this.tree.Root))
+				{
+					var copy = Instantiate(tlo);
+					copy.name = tlo.name;
+					this.tree.Remove(tlo);
+					this.tree.Add(copy);
+				}
+			}
 			this.labels = null;
 			EnsureIndex();
 			this.jumpCount++;
