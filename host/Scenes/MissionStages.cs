@@ -33,6 +33,8 @@ public static partial class Mission
 		var s = new MissionScene(name, missionNo);
 		s.Object("Inactivator").AddComponent<Inactivator>();
 		s.Object("SceneSet").AddComponent<SceneSet>().MissionNo = missionNo;
+		// mission 1's spider net, switched off by its boss quest and reset by a quest re-sortie
+		if (missionNo == 1) { s.Object("spidernet"); }
 		s.Finish();
 	}
 }
