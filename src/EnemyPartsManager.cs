@@ -29,9 +29,10 @@ public class EnemyPartsManager : MonoBehaviour {
     /// </summary>
     /// <param name="part"></param>
     public void DestroyPart(EnemyPart part) {
-        // Only the pool that handed the part out takes it back.
+        // Every pool is asked to destroy the part, since the caller does not say which pool it
+        // came from.
         foreach (var e in objectManagers) {
-            if (e.ActiveList.Contains(part)) e.DestroyObject(part);
+            e.DestroyObject(part);
         }
     }
 

@@ -22,10 +22,10 @@ public class RangerPartsManager : MonoBehaviour
 
     public void DestroyPart(RangerPart part)
     {
-        // Only the pool that handed the part out takes it back.
+        // A part does not record which pool it came from, so it is offered to every pool.
         foreach (var x in objectManagers)
         {
-            if (x.ActiveList.Contains(part)) x.DestroyObject(part);
+            x.DestroyObject(part);
         }
     }
 

@@ -29,10 +29,10 @@ public class TankPartsManager : MonoBehaviour
 
     public void DestroyPart(TankPart part)
     {
-        // Only the pool that handed the part out takes it back.
+        // The part's own pool is not tracked, so every pool is asked to release it.
         foreach (var item in objectManagers)
         {
-            if (item.ActiveList.Contains(part)) item.DestroyObject(part);
+            item.DestroyObject(part);
         }
     }
 

@@ -95,8 +95,12 @@ public class ActiveObjectManager<T> where T : Component
 
 	public void DestroyObject(T obj)
 	{
-		// Both checks make a repeated release harmless: the object is never listed twice in either
-		// list.
+		// An object in neither list belongs to another pool and is left alone. Both checks below
+		// make a repeated release harmless: the object is never listed twice in either list.
+		if (!activeList.Contains(obj) && !emptyList.Contains(obj))
+		{
+			return;
+		}
 		if (activeList.Contains(obj))
 		{
 			activeList.Remove(obj);
