@@ -15,8 +15,8 @@ public static partial class Scenes
 
 		// The top menu: one panel a row of its list.
 		var top = scene.Window<OperationsHeadquartersMenuViewModel>("OperationsHeadquartersMenuViewModel");
-		var topArrows = Arrows(top.transform);
-		var topList = List(top.transform, 9, topArrows, out var topRow);
+		var topArrows = MenuScene.Arrows(top.transform);
+		var topList = MenuScene.List(top.transform, 9, 80f, topArrows, out var topRow);
 		var topPanel = topRow.AddComponent<OperationsSelectPanelView>();
 		topPanel.Set("ViewModelObject", top).Set("menuEventType", MenuEvent.OnPropertyViewModelReferenceData)
 			.Set("panelAnimator", MenuScene.Animator(topRow, "MenuPanel"))
@@ -46,8 +46,8 @@ public static partial class Scenes
 		var info = MenuScene.Rect("InformationWindow", select.transform).gameObject;
 		var medals = MenuScene.Rect("MedalPanel", MenuScene.Rect("MissionImage", MenuScene.Rect("Panel", info.transform)));
 		foreach (var difficulty in new[] { "Easy", "Normal", "Hard", "Hardest", "Inferno", "Hell" }) { MenuScene.Rect("BGImage" + difficulty, medals); }
-		var arrows = Arrows(select.transform);
-		var list = List(select.transform, 4, arrows, out var row);
+		var arrows = MenuScene.Arrows(select.transform);
+		var list = MenuScene.List(select.transform, 4, 80f, arrows, out var row);
 		var panel = row.AddComponent<MissionSelectPanelView>();
 		panel.Set("ViewModelObject", select).Set("menuEventType", MenuEvent.OnPropertyViewModelReferenceData)
 			.Set("panelAnimator", MenuScene.Animator(row, "MenuPanel"))
@@ -60,23 +60,6 @@ public static partial class Scenes
 		period.AddComponent<Animator>();
 		var periodRoot = period.AddComponent<PeriodSelectMenuViewRootManager>().Set("ViewModel", select);
 		scene.Observe(periodRoot, select);
-	}
-
-	static GameObject[] Arrows(Transform parent)
-	{
-		return new[] { MenuScene.Rect("UpArrow", parent).gameObject, MenuScene.Rect("DownArrow", parent).gameObject };
-	}
-
-	/// <summary>A scroll list of `rows` visible rows of an 80-high prototype row ("ProtoType").</summary>
-	static ScrollList List(Transform parent, int rows, GameObject[] arrows, out GameObject proto)
-	{
-		var view = MenuScene.Rect("ScrollView", parent);
-		var list = MenuScene.Rect("Content", view).gameObject.AddComponent<ScrollList>();
-		var row = MenuScene.Rect("ProtoType", list.transform);
-		row.sizeDelta = new Vector2(600f, 80f);
-		proto = row.gameObject;
-		return list.Set("ViewTotal", rows + 2).Set("viewMax", rows).Set("ProtoType", proto).Set("ScrollViewRect", view)
-			.Set("UpArrow", arrows[0]).Set("DownArrow", arrows[1]);
 	}
 
 	/// <summary>

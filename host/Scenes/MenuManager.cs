@@ -127,6 +127,24 @@ public sealed class MenuScene
 		return rect;
 	}
 
+	/// <summary>The list's up and down arrows, under parent.</summary>
+	public static GameObject[] Arrows(Transform parent)
+	{
+		return new[] { Rect("UpArrow", parent).gameObject, Rect("DownArrow", parent).gameObject };
+	}
+
+	/// <summary>A scroll list of `rows` visible rows of a prototype row ("ProtoType") `rowHeight` high.</summary>
+	public static ScrollList List(Transform parent, int rows, float rowHeight, GameObject[] arrows, out GameObject proto)
+	{
+		var view = Rect("ScrollView", parent);
+		var list = Rect("Content", view).gameObject.AddComponent<ScrollList>();
+		var row = Rect("ProtoType", list.transform);
+		row.sizeDelta = new Vector2(600f, rowHeight);
+		proto = row.gameObject;
+		return list.Set("ViewTotal", rows + 2).Set("viewMax", rows).Set("ProtoType", proto).Set("ScrollViewRect", view)
+			.Set("UpArrow", arrows[0]).Set("DownArrow", arrows[1]);
+	}
+
 	public T Get<T>(string name) where T : MenuManagerBase
 	{
 		MenuManagerBase window;

@@ -11,7 +11,7 @@ public static partial class MenuWindows
 	{
 		var levels = scene.Window<QuestMenuViewModel>("QuestMenuViewModel");
 		GameObject row;
-		levels.Set("ScrollList", QuestsList(levels.transform, 6, out row)).Set("viewListMax", 6).Set("headerPanelViewModel", scene.Header)
+		levels.Set("ScrollList", MenuScene.List(levels.transform, 6, 60f, MenuScene.Arrows(levels.transform), out row)).Set("viewListMax", 6).Set("headerPanelViewModel", scene.Header)
 			.Set("UpArrow", MenuScene.Rect("UpArrow", levels.transform).gameObject).Set("DownArrow", MenuScene.Rect("DownArrow", levels.transform).gameObject);
 		QuestsRow<QuestMenuPanelView>(scene, levels, row).Set("NewTextString", MenuScene.Rect("New", row.transform).gameObject.AddComponent<Text>())
 			.Set("notOwnImageObject", MenuScene.Rect("NotOwn", row.transform).gameObject);
@@ -38,7 +38,7 @@ public static partial class MenuWindows
 		medals.Set("ChildRect", MenuScene.Rect("Child", medals.transform)).Set("MedalObjects", texts).Set("medals", images)
 			.Set("group", MenuScene.Rect("Grid", medals.transform).gameObject.AddComponent<GridLayoutGroup>());
 
-		quests.Set("ScrollList", QuestsList(quests.transform, 8, out row)).Set("viewListMax", 8).Set("headerPanelViewModel", scene.Header)
+		quests.Set("ScrollList", MenuScene.List(quests.transform, 8, 60f, MenuScene.Arrows(quests.transform), out row)).Set("viewListMax", 8).Set("headerPanelViewModel", scene.Header)
 			.Set("UpArrow", MenuScene.Rect("UpArrow", quests.transform).gameObject).Set("DownArrow", MenuScene.Rect("DownArrow", quests.transform).gameObject)
 			.Set("ViewModel", levels).Set("Model", scene.Manager).Set("InformationWindowAnimator", info).Set("confirmQuestMenuViewRootManager", confirm)
 			.Set("titleMedalText", MenuScene.Rect("TitleMedal", quests.transform).gameObject.AddComponent<Text>()).Set("medalViewModel", medals);
@@ -60,7 +60,7 @@ public static partial class MenuWindows
 
 		var missions = scene.Window<RankingMissionSelectViewModel>("RankingMissionSelectViewModel");
 		GameObject row;
-		missions.Set("ScrollList", QuestsList(missions.transform, 7, out row)).Set("viewListMax", 7)
+		missions.Set("ScrollList", MenuScene.List(missions.transform, 7, 60f, MenuScene.Arrows(missions.transform), out row)).Set("viewListMax", 7)
 			.Set("UpArrow", MenuScene.Rect("UpArrow", missions.transform).gameObject).Set("DownArrow", MenuScene.Rect("DownArrow", missions.transform).gameObject);
 		QuestsRow<RankingMissionSelectPanelView>(scene, missions, row);
 
@@ -70,7 +70,7 @@ public static partial class MenuWindows
 		// A board row: rank, name, a ten-digit score and the back panel that marks the user's row.
 		var board = scene.Window<RankingWindowViewModel>("RankingWindowViewModel");
 		board.gameObject.AddComponent<Animator>();
-		board.Set("ScrollList", QuestsList(board.transform, 10, out row));
+		board.Set("ScrollList", MenuScene.List(board.transform, 10, 60f, MenuScene.Arrows(board.transform), out row));
 		var score = MenuScene.Rect("Score", row.transform).gameObject.AddComponent<RankingScoreNumberViewManager>();
 		var digit = MenuScene.Rect("Digit", score.transform).gameObject.AddComponent<ScoreNumberView>();
 		digit.Set("ImageCast", digit.gameObject.AddComponent<Image>());
@@ -84,18 +84,6 @@ public static partial class MenuWindows
 		scene.Observe(missions, search);
 		scene.Observe(search, missions, board);
 		scene.Observe(board, missions, search);
-	}
-
-	/// <summary>A scroll list of `rows` visible rows of a 60-high prototype row.</summary>
-	static ScrollList QuestsList(Transform parent, int rows, out GameObject proto)
-	{
-		var view = MenuScene.Rect("ScrollView", parent);
-		var list = MenuScene.Rect("Content", view).gameObject.AddComponent<ScrollList>();
-		var row = MenuScene.Rect("ProtoType", list.transform);
-		row.sizeDelta = new Vector2(600f, 60f);
-		proto = row.gameObject;
-		return list.Set("ViewTotal", rows + 2).Set("viewMax", rows).Set("ProtoType", proto).Set("ScrollViewRect", view)
-			.Set("UpArrow", MenuScene.Rect("Up", view).gameObject).Set("DownArrow", MenuScene.Rect("Down", view).gameObject);
 	}
 
 	/// <summary>A list row view of the view model: its panel animator and title text.</summary>
