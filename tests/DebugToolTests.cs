@@ -210,11 +210,9 @@ public class DebugToolTests : EngineTest
 		{
 			// The picker names 1001-6010, 7001-7002, 8004-8009 and 11011: the table gets a row for each.
 			var ids = Enumerable.Range(0, 60).Select(i => i / 10 * 1000 + i % 10 + 1001).Concat(new[] { 7001, 7002, 8004, 8006, 8007, 8008, 8009, 11011 });
-			var text = File.ReadAllText(Path.Combine(GameData.DataDir, "tables", "WeaponMaster.json"));
+			var text = File.ReadAllText(GameData.TablePath("WeaponMaster"));
 			text = text.Insert(text.LastIndexOf("]"), string.Concat(ids.Where(id => !text.Contains("\"ID_\":" + id + ",")).Select(id => ",{\"ID_\":" + id + ",\"Name_\":\"W" + id + "\"}")));
-			var table = ScriptableObject.CreateInstance<WeaponMaster>();
-			JsonUtility.FromJsonOverwrite(text, table);
-			s.MasterData.Set("weaponMaster", table);
+			s.MasterData.Set("weaponMaster", GameData.Fill(typeof(WeaponMaster), text));
 
 			var go = s.Object("WeaponSelector", s.FullHD);
 			go.SetActive(false);

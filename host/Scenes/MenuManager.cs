@@ -86,11 +86,10 @@ public sealed class MenuScene
 		scene.Manager.Set("SystemManager", SystemManager.Instance);
 		foreach (var field in typeof(MenuManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
 		{
-			if (typeof(ISpreadSheet).IsAssignableFrom(field.FieldType) && File.Exists(Path.Combine(GameData.DataDir, "tables", field.FieldType.Name + ".json")))
+			var path = GameData.TablePath(field.FieldType.Name);
+			if (typeof(ISpreadSheet).IsAssignableFrom(field.FieldType) && File.Exists(path))
 			{
-				var table = ScriptableObject.CreateInstance(field.FieldType);
-				JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(GameData.DataDir, "tables", field.FieldType.Name + ".json")), table);
-				field.SetValue(scene.Manager, table);
+				field.SetValue(scene.Manager, GameData.Fill(field.FieldType, File.ReadAllText(path)));
 			}
 		}
 		scene.Root = GameData.Inactive("MenuRoot");

@@ -38,10 +38,8 @@ public static partial class Mission
 	/// <summary>The table of that type from data/tables/TYPE.json, or an empty one.</summary>
 	public static ScriptableObject Table(System.Type type)
 	{
-		var table = ScriptableObject.CreateInstance(type);
-		var path = Path.Combine(GameData.DataDir, "tables", type.Name + ".json");
-		JsonUtility.FromJsonOverwrite(File.Exists(path) ? File.ReadAllText(path) : "{\"values\":[]}", table);
-		return table;
+		var path = GameData.TablePath(type.Name);
+		return GameData.Fill(type, File.Exists(path) ? File.ReadAllText(path) : "{\"values\":[]}");
 	}
 
 	/// <summary>A SoundManager with its four sources and the sound tables (when no scene before placed one).</summary>
@@ -178,7 +176,7 @@ public static partial class Mission
 		var wiring = new Dictionary<string, object> { { "masterData", s.MasterData }, { "tm", s.TimeManager }, { "player", s.Player }, { "status", s.GameStatus } };
 		foreach (var pair in wiring)
 		{
-			var field = FindField(type, pair.Key);
+			var field = GameData.FindField(type, pair.Key);
 			if (field != null) { field.SetValue(manager, pair.Value); }
 		}
 		var bulletType = type.BaseType.GetGenericArguments()[0];
@@ -190,24 +188,14 @@ public static partial class Mission
 			if (bulletType == typeof(EnemyHomingCannon)) { b.AddComponent<SpriteRenderer>(); }
 			var bullet = b.AddComponent(bulletType);
 			if (bullet is ShotBase) { bullet.Set("bound", Bound(b)); }
-			var ps = FindField(bulletType, "ps");
+			var ps = GameData.FindField(bulletType, "ps");
 			if (ps != null) { ps.SetValue(bullet, Particles("Hit", b.transform)); }
 			// the shield bearer's thunder sweeps round its muzzle at a radian a second
 			if (bullet is ShieldBearerThunder) { ((ShieldBearerThunder)bullet).speed = 1f; }
-			var gradient = FindField(bulletType, "damageColor");
+			var gradient = GameData.FindField(bulletType, "damageColor");
 			if (gradient != null) { gradient.SetValue(bullet, new Gradient()); }
 		});
 		go.SetActive(true);
 		return manager;
-	}
-
-	static FieldInfo FindField(System.Type type, string name)
-	{
-		for (; type != null; type = type.BaseType)
-		{
-			var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null) { return field; }
-		}
-		return null;
 	}
 }
