@@ -9,7 +9,7 @@ using UnityEngine;
 // The "MenuManager" scene and its extension point for the menu windows.
 //
 // Scenes.MenuManager() places the scene's root objects (MenuScene.Begin): GameInput, CommonData,
-// SoundManager, SteamRankingsManager, the "MenuManager" object (MenuManager with its tables) and
+// SoundManager, SteamRankingsManager, SteamAchievementManager, the "MenuManager" object (MenuManager with its tables) and
 // "MenuRoot" (MenuSoundManager) with a "Canvas" child under which the windows go. While it builds,
 // "MenuManager" and "MenuRoot" stay inactive, so every serialized field can be wired before any
 // Awake runs; at the end both are activated (MenuManager first, then MenuRoot: parents wake
@@ -66,8 +66,8 @@ public sealed class MenuScene
 	public OperationsHeadquartersMenuViewModel TopMenu => Get<OperationsHeadquartersMenuViewModel>("OperationsHeadquartersMenuViewModel");
 
 	/// <summary>
-	/// The roots every menu scene has: GameInput, CommonData, SoundManager (mixer, sound table), SteamRankingsManager
-	/// (copies that already live on from an earlier scene remove themselves), the inactive model
+	/// The roots every menu scene has: GameInput, CommonData, SoundManager (mixer, sound table), SteamRankingsManager,
+	/// SteamAchievementManager (copies that already live on from an earlier scene remove themselves), the inactive model
 	/// object NAME with a TManager whose tables are those of data/tables, and the inactive
 	/// "MenuRoot" (MenuSoundManager) with its "Canvas".
 	/// </summary>
@@ -76,6 +76,7 @@ public sealed class MenuScene
 		new GameObject("GameInput").AddComponent<GameInputStgInput>();
 		new GameObject("CommonData").AddComponent<CommonData>();
 		new GameObject("SteamRankingsManager").AddComponent<SteamRankingsManager>();
+		new GameObject("SteamAchievementManager").AddComponent<SteamAchievementManager>();
 		var sound = GameData.Inactive("SoundManager");
 		for (int i = 0; i < 4; i++) { sound.AddComponent<AudioSource>(); }
 		sound.AddComponent<SoundManager>().Set("mixer", new UnityEngine.Audio.AudioMixer()).soundMaster = SoundTable();

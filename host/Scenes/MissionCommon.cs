@@ -20,6 +20,8 @@ public static partial class Scenes
 		MissionScene.Common = s;
 
 		s.Object("Inactivator").AddComponent<Inactivator>();
+		// the game's sounds: it registers with GameStatus for the damage, item, weapon, pause, clear and failed events
+		s.Object("SoundController").AddComponent<SoundController>();
 
 		// game state and tables
 		var statusObject = s.Object("GameStatus");

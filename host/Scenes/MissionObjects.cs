@@ -42,13 +42,13 @@ public static partial class Mission
 		return GameData.Fill(type, File.Exists(path) ? File.ReadAllText(path) : "{\"values\":[]}");
 	}
 
-	/// <summary>A SoundManager with its four sources and the sound tables (when no scene before placed one).</summary>
+	/// <summary>A SoundManager with its four sources, the mixer and the sound table (when no scene before placed one).</summary>
 	public static SoundManager SoundManager()
 	{
 		var go = GameData.Inactive("SoundManager");
 		for (int i = 0; i < 4; i++) { go.AddComponent<AudioSource>(); }
-		var sound = go.AddComponent<SoundManager>();
-		sound.soundMaster = (SoundMaster)Table(typeof(SoundMaster));
+		var sound = go.AddComponent<SoundManager>().Set("mixer", new UnityEngine.Audio.AudioMixer());
+		sound.soundMaster = MenuScene.SoundTable();
 		go.SetActive(true);
 		return sound;
 	}

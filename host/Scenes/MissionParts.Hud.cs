@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The mission HUD on MissionCommon:Canvas, as the scene holds it: ShootingUI and ShootingUICombo on
-/// the canvas, the call window (FullHD/Call), the item and rescue pop-ups and the quest panels.
+/// the canvas (with the combo timer, ComboController), the call window (FullHD/Call), the item and
+/// rescue pop-ups and the quest panels.
 /// </summary>
 public static partial class MissionParts
 {
@@ -72,6 +73,11 @@ public static partial class MissionParts
 		HudParts.Clips(multiply[1].gameObject, "ComboMultiply");
 		canvas.AddComponent<ShootingUICombo>().Set("status", s.GameStatus).Set("combo", combos).Set("comboMultiply", multiply)
 			.Set("multiplyColors", new[] { Color.white, Color.yellow, Color.green, Color.cyan, Color.red }).Set("multiplyMark", HudParts.Add<Image>("Mark", comboObject.transform));
+		// the combo timer: its mask slides off the bar as the combo's time runs out
+		var timer = HudParts.Rect("ComboTimer", comboObject.transform);
+		timer.sizeDelta = new Vector2(200f, 10f);
+		var mask = HudParts.Rect("Mask", timer);
+		timer.gameObject.AddComponent<ComboController>().Set("mask", mask).Set("image", HudParts.Rect("Image", mask)).Set("status", s.GameStatus).Set("ui", ui);
 
 		// quest panels: progress, time, the start screen, clear and failed, the fade
 		var questUI = HudParts.Add<CanvasGroup>("QuestUI", hud);

@@ -14,10 +14,12 @@ public static partial class Mission
 	/// <summary>Enemy ids of the default timeline (EnemyMaster rows).</summary>
 	public const int Ant = 1000, RedAnt = 1001;
 
+	/// <summary>The field camera stands so that the field's origin lies CameraDistance ahead, FieldHeight above the ground.</summary>
+	public static readonly Vector3 Eye = new Vector3(0, FieldHeight + CameraDistance * Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -CameraDistance * Mathf.Cos(CameraPitch * Mathf.Deg2Rad));
+
 	public static void Timeline(MissionScene s)
 	{
-		// the camera stands so that the field's origin lies CameraDistance ahead, FieldHeight above the ground
-		var eye = new Vector3(0, FieldHeight + CameraDistance * Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -CameraDistance * Mathf.Cos(CameraPitch * Mathf.Deg2Rad));
+		var eye = Eye;
 		var camera = s.Main = s.Timeline(0, 0, Point(0, eye, new Vector3(CameraPitch, 0, 0)), Point(EndTime + 10 * Second, eye, new Vector3(CameraPitch, 0, 0)),
 			Label(0, "Period1"), Label(Period2, "Period2"), Label(Period3, "Period3"));
 		// each period opens with a short event (Submit skips it), then play
