@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -170,54 +169,43 @@ public class MenuTests : EngineTest
 		Assert.False(error.GetComponent<Animator>().GetBool("IsOpen"));
 	}
 
-	static Animation Clips(GameObject go, params string[] clips)
-	{
-		var animation = go.AddComponent<Animation>();
-		foreach (var clip in clips) { animation.AddClip(new AnimationClip(clip, 0.25f), clip); }
-		return animation;
-	}
-
 	[Fact]
-	public void QuitDialogSpeaksTheTextLanguageAndItsMenuRunsTheChosenItem()
+	public void TitleQuitDialogSpeaksTheTextLanguageClosesOnNoAndQuitsOnYes()
 	{
-		new GameObject("GameInput").AddComponent<GameInputStgInput>();
 		Save.TextLanguage = Languages.Chinese;
-		var dialog = GameData.Inactive("ApplicationQuit");
-		dialog.AddComponent<CanvasGroup>();
-		MenuScene.Animator(dialog, "MessageWindow");
-		var model = dialog.AddComponent<ApplicationQuitModel>();
-		model.TextMaster = GameData.Table<TextMaster>("TextMaster");
-		var menuObject = MenuScene.Rect("Menu", dialog.transform).gameObject;
-		Clips(menuObject, "MenuAppear", "MenuDisappear");
-		var items = new[] { MenuScene.Rect("Yes", menuObject.transform), MenuScene.Rect("No", menuObject.transform) };
-		foreach (var item in items) { Clips(item.gameObject, "MenuItemNormal", "MenuItemActive", "MenuItemDisabled"); }
-		UnityEvent yes = new UnityEvent(), no = new UnityEvent();
-		yes.AddListener(Application.Quit);
-		no.AddListener(model.Close);
-		var menu = menuObject.AddComponent<Menu>().Set("items", items).Set("OnSelect", new[] { yes, no }).Set("OnCancel", no);
-		dialog.SetActive(true);
+		Program.RegisterScenes();
+		SceneManager.LoadScene("Title");
 		EngineLoop.Step(2);
-		Assert.Equal(new[] { "要退出游戏吗？", "是", "否" }, new[] { model.ViewReference.QuitMessage, model.ViewReference.Yes, model.ViewReference.No });
+		var model = Find<ApplicationQuitModel>();
+		var menu = Find<Menu>();
+		var title = Find<ApplicationExitMenu>().gameObject;
+		var texts = new[] { "QuitMessage", "Menu/Yes/Text", "Menu/No/Text" }.Select(p => model.transform.Find(p).GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(new[] { "要退出游戏吗？", "是", "否" }, texts);
 		Assert.False(menu.enabled);
 
-		model.Open();
-		Tap("D");
-		Tap("D");
-		Assert.Equal(1, menu.Value);
-		Assert.True(items[1].GetComponent<Animation>().IsPlaying("MenuItemActive"));
+		// the title's second item opens the dialog, on No; No closes it and gives the title menu back
+		Tap("S");
 		Tap("Return");
-		StepUntil(() => !menuObject.activeSelf, 30);
-		Assert.Equal(0f, dialog.GetComponent<CanvasGroup>().alpha);
+		StepUntil(() => menu.enabled && !title.activeSelf, 60);
+		Assert.Equal(1f, model.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(1, menu.Value);
+		Tap("Return");
+		StepUntil(() => title.activeSelf, 60);
+		Assert.Equal(0f, model.GetComponent<CanvasGroup>().alpha);
 		Assert.False(Application.QuitRequested);
 
-		menu.IsMenuItemEnabled = i => i != 1;
-		menu.Open();
-		model.Open();
-		menu.Value = 0;
-		Tap("D");
-		Assert.Equal(0, menu.Value);
+		// a disabled item is passed over; Yes quits
 		Tap("Return");
-		StepUntil(() => Application.QuitRequested, 30);
+		StepUntil(() => menu.enabled && menu.gameObject.activeSelf, 60);
+		menu.IsMenuItemEnabled = i => i != 0;
+		Tap("A");
+		Assert.Equal(1, menu.Value);
+		menu.IsMenuItemEnabled = null;
+		Tap("A");
+		Assert.Equal(0, menu.Value);
+		Assert.True(menu.transform.Find("Yes").GetComponent<Animation>().IsPlaying("MenuItemActive"));
+		Tap("Return");
+		StepUntil(() => Application.QuitRequested, 60);
 	}
 
 	/// <summary>Mission scenes of the test: an Inactivator and one object each.</summary>
