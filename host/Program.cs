@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 /// The start: puts the Logo scene's root objects in place, as the scene file would, and steps the
 /// frames. Standard input gives one key name per line (e.g. Return, Escape, Z); an empty line or
 /// the end of input lets frames run. Scenes that a builder in host/Scenes places are loaded as the
-/// game asks for them; the run ends when it asks for one that none places (from the Logo, the
-/// Title), when it quits, or after a frame limit.
+/// game asks for them; the run ends when it asks for one that none places, when it quits, or after
+/// a frame limit.
 /// </summary>
 public static class Program
 {

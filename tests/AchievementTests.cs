@@ -1,5 +1,6 @@
 using Steamworks;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class AchievementTests : EngineTest
@@ -36,6 +37,29 @@ public class AchievementTests : EngineTest
 		EngineLoop.Step();
 		Assert.True(Steam(Achievements.ThroughClearNormal));
 		Assert.False(Steam(Achievements.ThroughClearEasy));
+	}
+
+	[Fact]
+	public void AMissionClearedFromTheMenusUnlocksItsAchievementOnce()
+	{
+		// the menus place the manager; it lives on through the mission, whose clear it unlocks
+		Program.RegisterScenes();
+		SceneManager.LoadScene("MenuManager");
+		EngineLoop.Step(5);
+		var common = CommonData.Instance;
+		common.MissionNo = common.StartMissionNo = 1;
+		common.Difficulty = Difficulties.Normal;
+		common.Period = common.StartPeriod = Periods.boss;
+		SceneManager.LoadScene("MissionCommon");
+		EngineLoop.Step(2);
+		var status = MissionScene.Common.GameStatus;
+		Tap("Return");
+		StepUntil(() => status.GetGameStateTaskValue<bool>(GameStates.MissonClear, 0), 60 * 20);
+		Assert.False(Steam(Achievements.ClearNormalMission1));
+		Tap("Return");
+		StepUntil(() => Steam(Achievements.ClearNormalMission1), 60 * 3);
+		Assert.Single(Object.FindObjectsOfType<SteamAchievementManager>());
+		Assert.False(Steam(Achievements.ClearEasyMission1));
 	}
 
 	[Fact]

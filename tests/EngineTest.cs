@@ -19,6 +19,8 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineLoop.Reset();
+		// a loading left halfway (Startup) leaves the Inactivator armed
+		Inactivator.SetActiveAll();
 		Pauser.Init();
 		SteamAPI.ResetForTest();
 		QuestMenuViewModel.selectIndex = QuestMenuViewModel.oldSelectIndex = QuestSelectMenuViewModel.selectIndex = -1;

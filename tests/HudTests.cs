@@ -33,6 +33,8 @@ public class HudTests : StageTest
 		Assert.Equal(150, Get<ImageNum>("Status/Score").Value);
 		Assert.Equal(2, Get<ImageNum>("Status/Combo/Combo0").Value);
 		Assert.True(Get<ImageNum>("Status/Combo/Multiply").gameObject.activeSelf);
+		var comboTimer = Get<RectTransform>("Status/Combo/ComboTimer/Mask");
+		Assert.InRange(comboTimer.anchoredPosition.x, 0f, 10f);
 
 		Status.Damage(30);
 		var flash = Get<Image>("DamageFlash");
@@ -41,6 +43,7 @@ public class HudTests : StageTest
 		Assert.Equal(70f, Get<Slider>("Status/ArmorGauge").value);
 		Assert.Equal("70", Get<Text>("Status/Armor").text);
 		Assert.False(Get<ImageNum>("Status/Combo/Multiply").gameObject.activeSelf);
+		Assert.Equal(200f, comboTimer.anchoredPosition.x);
 		EngineLoop.RunSeconds(0.3f);
 		Assert.False(flash.gameObject.activeSelf);
 	}

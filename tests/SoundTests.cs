@@ -37,7 +37,7 @@ static class SoundPlace
 	}
 }
 
-public class SoundTests : EngineTest
+public class SoundTests : MissionTest
 {
 	const int Bgm = 0, Se = 1, Voice = 2, LoopSe = 3;
 
@@ -119,9 +119,9 @@ public class SoundTests : EngineTest
 		save.BgmVolume = 0.5f;
 		save.SeVolume = 0f;
 		SoundPlace.Build();
-		var controller = new GameObject("SoundController").AddComponent<SoundController>();
 		SoundPlace.Manager.Play(10002);
-		EngineLoop.Step();
+		StartMission();
+		var controller = Object.FindObjectOfType<SoundController>();
 		Assert.Equal(-5f, SoundPlace.Db("BGMVolume"), 3);
 		Assert.Equal(-80f, SoundPlace.Db("SEVolume"), 3);
 		Assert.Equal(0f, SoundPlace.Db("VoiceVolume"), 3);
@@ -131,6 +131,10 @@ public class SoundTests : EngineTest
 		Assert.Equal(-5f, SoundPlace.Db("VoiceVolume"), 3);
 		save.InitSoundVolumes();
 		Assert.Equal(0f, SoundPlace.Db("BGMVolume"), 3);
+
+		Tap("Return");
+		Status.Damage(30);
+		Assert.True(SoundPlace.Manager.IsSEPlaying(20001));
 
 		controller.OnRecoverEnergy(0f, 1f, true, true);
 		Assert.True(SoundPlace.Manager.IsSEPlaying(20004));
