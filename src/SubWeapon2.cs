@@ -183,8 +183,9 @@ public class SubWeapon2 : ExplosionWeapon
 	// ターゲットがロック時と移動しているときにずれを起こすのを修正
 	private Vector3 GetTargetPosition()
 	{
-		// Vector3.zero marks "no target"; Move checks for it before testing the proximity hit.
-		if (Target == null)
+		// Vector3.zero marks "no target" (none, or switched off once dead); Move checks for it
+		// before testing the proximity hit.
+		if (Target == null || !Target.gameObject.activeInHierarchy)
 		{
 			return Vector3.zero;
 		}

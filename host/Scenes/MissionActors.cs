@@ -6,7 +6,7 @@ using UnityEngine;
 /// Timeline actors as their prefabs would be, placed under a scene's time manager with their
 /// timeline: enemies of any GiantAntObject kind (targets, bosses), a holder of commands, voices.
 /// </summary>
-public static class Actors
+public static partial class Actors
 {
 	/// <summary>An enemy of kind T (model with renderer, damage flash and animator, shot point) on its timeline.</summary>
 	public static T Enemy<T, TL>(MissionScene s, string name, int characterId, int start, params TimeObject[] points) where T : GiantAntObject where TL : TimeLineObject
@@ -145,7 +145,7 @@ public static class Actors
 	public static MotherShipPatrObject MotherShipPart(MissionScene s, string name, int characterId, int bossId, int bossIndex, int start, params TimeObject[] points)
 	{
 		var go = new GameObject(name);
-		go.layer = Mission.LayerOf("EnemyPart");
+		go.layer = Mission.LayerOf("Enemy");
 		go.SetActive(false);
 		int index = s.Child(go);
 		var model = Mission.Child("Model", go.transform, go.layer);

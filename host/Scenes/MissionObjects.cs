@@ -48,7 +48,7 @@ public static partial class Mission
 		var go = GameData.Inactive("SoundManager");
 		for (int i = 0; i < 4; i++) { go.AddComponent<AudioSource>(); }
 		var sound = go.AddComponent<SoundManager>();
-		sound.soundMaster = (SoundMaster)Table(typeof(SoundMaster));
+		sound.soundMaster = MenuScene.SoundTable();
 		go.SetActive(true);
 		return sound;
 	}
@@ -179,7 +179,8 @@ public static partial class Mission
 			var field = GameData.FindField(type, pair.Key);
 			if (field != null) { field.SetValue(manager, pair.Value); }
 		}
-		var bulletType = type.BaseType.GetGenericArguments()[0];
+		// the energy shots' pool holds its own kind, which goes back to that pool
+		var bulletType = type == typeof(EnemyEnergyShotManager) ? typeof(EnemyEnergyShot) : type.BaseType.GetGenericArguments()[0];
 		Pool(go.transform, 16, b =>
 		{
 			b.AddComponent<SphereCollider>().radius = 0.5f;

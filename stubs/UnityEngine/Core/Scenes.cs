@@ -257,8 +257,13 @@ namespace UnityEngine.SceneManagement
             try { sceneLoaded?.Invoke(new Scene(data), mode); } catch (Exception e) { Lifecycle.Report(e, null); }
         }
 
-        /// <summary>End of frame: performs the loads and unloads asked for (async loads reach 0.9 first and wait for allowSceneActivation, in order).</summary>
-        internal static void ProcessPending()
+        /// <summary>
+        /// End of frame: performs the loads and unloads asked for (async loads reach 0.9 first and wait for allowSceneActivation, in order).
+        /// The scenes activated in one frame wake together: Awake/OnEnable of their objects run once all of them are in.
+        /// </summary>
+        internal static void ProcessPending() => Lifecycle.Deferred(ProcessPendingNow);
+
+        static void ProcessPendingNow()
         {
             bool blocked = false;
             foreach (var p in s_Pending.ToArray())
