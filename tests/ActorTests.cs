@@ -125,7 +125,7 @@ public class ActorTests : StageTest
 		Load(4, s =>
 		{
 			if (s.Name != "MissionNPC") { return; }
-			var parts = Actors.RangerParts(s.Object("RangerParts"), 2, "Head", "Body").transform;
+			var parts = s.Roots.Find(r => r.name == "RangerParts").transform;   // the scene's pool
 			heads = parts.Find("Head");
 			bodies = parts.Find("Body");
 			// each ranger stands with an ant at its side: in front of the first, behind the second;

@@ -20,9 +20,11 @@ public static partial class MissionParts
 		s.TimeManager = s.Object("TimeManager").AddComponent<TimeManager>();
 		for (int i = 0; i < 10; i++) { StageArm(s, i == 0 ? "ENM011_004" : "ENM011_004 (" + i + ")"); }
 		StageArm(s, "ENM011_004_0");
-		// the core hangs ahead of the field, out of the shots' sweep; its hull stops a shot that reaches it
+		// the core lies on the field camera's line through the origin, beyond the ground and out of the
+		// shots' sweep (seen where the origin is seen); its hull stops a shot that reaches it
 		var core = StageArm(s, "ENM011_001");
-		core.transform.localPosition = new Vector3(0, 40, 60);
+		core.transform.localPosition = new Vector3(0, -Mission.FieldHeight - Mission.CameraDistance * Mathf.Sin(Mission.CameraPitch * Mathf.Deg2Rad),
+			Mission.CameraDistance * Mathf.Cos(Mission.CameraPitch * Mathf.Deg2Rad));
 		Mission.Child("CoreCollider", core.transform, Mission.LayerOf("Stage")).AddComponent<SphereCollider>().radius = 5f;
 		Mission.Child("UpperPanels", core.transform).SetActive(false);
 		var destroyed = s.Object("DestroyedMS");

@@ -77,6 +77,8 @@ namespace UnityEngine
                 Time.Advance(FrameSeconds);
                 Input.BeginFrame();
 
+                // Start of what woke since the last frame runs before the physics step, as the engine's start-up pass does
+                RunStarts();
                 // fixed steps (scaled time)
                 s_FixedAccumulator += FrameSeconds * Time.timeScale;
                 double fdt = Math.Max(1e-4, Time.fixedDeltaTime);
