@@ -148,3 +148,23 @@ public class ActorTests : StageTest
 		Assert.Single(bodies.GetComponentsInChildren<RangerPart>());
 	}
 }
+
+/// <summary>MissionNPC's parts as the mission code finds them: the tank pieces Mission4Controller lays out, rangers' pools, the event shots' wing divers.</summary>
+public class NpcPartTests : StageTest
+{
+	[Fact]
+	public void Mission4LaysOutTheTankWreckageAndTheEventShotsAimAtTheWingDivers()
+	{
+		Load(4, s => { if (s.Name == "MissionNPC") { Actors.Ranger(s, "Ranger", 0, new Vector3(0, 0, 10)); } }, "Mission4", "MissionNPC");
+		EngineLoop.Step(2);
+		Mission4Controller.Period3();
+		var head = UiUtil.FindTransform("MissionNPC:TankParts/PartHead/PartHead (14)/TankHead");
+		Assert.True(head.parent.gameObject.activeSelf);
+		Assert.True(head.GetComponent<Rigidbody>().isKinematic);
+		Assert.Equal(311.6514f, head.position.x, 3);
+		Assert.NotNull(Object.FindObjectOfType<Mission4Controller>());
+		Assert.Equal(new Vector3(-8, 0, -4), UiUtil.FindTransform("MissionNPC:TimeManager/NPC_WD").position);
+		Assert.Equal(new Vector3(8, 0, -4), UiUtil.FindTransform("MissionNPC:TimeManager/NPC_WD (1)").position);
+		Assert.NotNull(GameData.FindField(typeof(RangerObject), "partsManager").GetValue(Object.FindObjectOfType<RangerObject>()));
+	}
+}

@@ -9,18 +9,50 @@ public class BossTests : StageTest
 {
 	const int Second = TimeManager.Fps;
 	MotherShipPatrObject[] arms = new MotherShipPatrObject[2];
+	readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+
+	public BossTests()
+	{
+		Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) { errors.Add(message + trace); } };
+	}
+
+	static PointObject At(int time, float x, float z) { return Mission.Point(time, new Vector3(x, 0, z), Vector3.zero); }
+
+	/// <summary>The boss task from 1 s, its next phase at 10 s, its end at 20 s (the clear just after).</summary>
+	static void BossCommands(MissionScene s)
+	{
+		Actors.Commands(s, 0, Mission.State(Second, GameStates.Mission1Boss), Mission.Label(10 * Second, "Phase2"),
+			Mission.Message(10 * Second + 10, GameStateMessages.BossTask_StartPhase), Mission.Label(20 * Second, "BossEnd"),
+			Mission.State(20 * Second + 10, GameStates.MissonClear));
+	}
+
+	/// <summary>Fires the main weapon until the mission is cleared; the boss gauge falls on the way and hides at the end.</summary>
+	void ShootDown(Slider gauge)
+	{
+		StepUntil(() => Status.State == GameStates.Mission1Boss, 2 * Second);
+		Input.Press("Z");
+		StepUntil(() => gauge.value < 1f || errors.Count > 0, 3 * Second);
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+		StepUntil(() => Status.State == GameStates.MissonClear, 25 * Second);
+		Input.Release("Z");
+		Assert.False(gauge.gameObject.activeSelf);
+		Assert.Empty(errors);
+	}
 
 	void LoadMotherShip(QuestData? quest = null)
 	{
 		System.Action<MissionScene> script = s =>
 		{
 			if (s.Name != "MissionCommon") { return; }
-			Actors.Commands(s, 0, Mission.State(Second, GameStates.Mission1Boss), Mission.Label(10 * Second, "Phase2"),
-				Mission.Message(10 * Second + 10, GameStateMessages.BossTask_StartPhase), Mission.Label(20 * Second, "BossEnd"),
-				Mission.State(20 * Second + 10, GameStates.MissonClear));
+			BossCommands(s);
+			// the body with its core, a pair of hull panels (their pieces go to Mission6's PanelParts), off the line of fire
+			Actors.MotherShip(s, 9000, 2f, 0, At(0, 12, 20), At(30 * Second, 12, 20));
+			Actors.Panel(s, "Panel1", true, 0, At(0, -12, 20), At(30 * Second, -12, 20));
+			Actors.Panel(s, "Panel1 (1)", false, 0, At(0, -14, 20), At(30 * Second, -14, 20));
 			for (int i = 0; i < arms.Length; i++)
 			{
-				var at = new Vector3(i * 10 - 5, 5, 20);
+				// the second arm stands in the player's line of fire
+				var at = new Vector3(i * 5 - 5, 0, 14);
 				arms[i] = Actors.MotherShipPart(s, "ENM011_004 (" + i + ")", 6100, 601 + i, i, 0, Mission.Point(0, at, Vector3.zero), Mission.Point(30 * Second, at, Vector3.zero));
 			}
 		};
@@ -53,11 +85,46 @@ public class BossTests : StageTest
 		Assert.Equal(602, Status.GetGameStateTaskValue(GameStates.Mission1Boss, 3000));
 		Assert.Equal(1f, gauge.value);
 		Assert.Equal(Color.yellow, gauge.transform.Find("Bar").GetComponent<Image>().color);
-		Beat(arms[1]);
-		Assert.True((bool)Status.GetGameStateTaskValue(GameStates.Mission1Boss, 4000));
+		// the player's shots bring the second arm down
+		Input.Press("Z");
+		StepUntil(() => (bool)Status.GetGameStateTaskValue(GameStates.Mission1Boss, 4000), 3 * Second);
+		Input.Release("Z");
+		Assert.True(arms[1].IsDead);
 		Assert.True(CommonData.Instance.TotalScore >= 3000);
 		StepUntil(() => Status.State == GameStates.MissonClear, 2 * Second);
 		Assert.False(gauge.gameObject.activeSelf);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void TheGenocideCannonFallsToThePlayersShotsPhaseByPhase()
+	{
+		MotherShipPatrObject ring = null;
+		Load(6, s =>
+		{
+			if (s.Name != "MissionCommon") { return; }
+			BossCommands(s);
+			ring = Actors.MotherShipPart(s, "GenocideCannonRing", 6100, 0, 0, 0, At(0, 10, 20), At(30 * Second, 10, 20));
+			Actors.GenocideCannon(s, new[] { ring }, 0, At(0, 0, 14), At(30 * Second, 0, 14));
+			Actors.Flyer<DroneObject>(s, "Drone", Actors.DroneId, 0, At(0, -10, 10), At(30 * Second, -10, 10));
+		}, "Mission6", "MissionNPC");
+		ShootDown(Scene.FullHD.Find("BossLifeGauge").GetComponent<Slider>());
+		Assert.True(ring.IsDead);
+	}
+
+	[Fact]
+	public void ErginusShootsFromItsHornsAndFallsToThePlayersShots()
+	{
+		ErginusObject erginus = null;
+		Load(3, s =>
+		{
+			if (s.Name == "MissionCommon") { BossCommands(s); }
+			if (s.Name == "Mission3") { erginus = Actors.Erginus(s, 0, At(0, 0, 16), At(30 * Second, 0, 16), Actors.HornShot(Second, 0, 9000)); }
+		}, "Mission3");
+		var horn = erginus.transform.Find("Horn0").gameObject;
+		StepUntil(() => horn.activeSelf, 2 * Second);
+		StepUntil(() => !horn.activeSelf, Second);
+		ShootDown(Scene.FullHD.Find("BossLifeGauge").GetComponent<Slider>());
 	}
 
 	[Fact]
@@ -77,19 +144,39 @@ public class BossTests : StageTest
 		Assert.True(Singleton<SaveData>.Instance.IsQuestCleared(1026));
 	}
 
-	HectorObject LoadHector()
+	HectorObject LoadHector(bool boss = false)
 	{
 		HectorObject hector = null;
 		Load(5, s =>
 		{
+			if (s.Name == "Mission5") { Actors.DropPart(s, new Vector3(12, 0, 16), 2); }
 			if (s.Name != "MissionCommon") { return; }
-			Actors.Commands(s, 0, Mission.State(1, GameStates.Normal));
+			if (boss) { BossCommands(s); } else { Actors.Commands(s, 0, Mission.State(1, GameStates.Normal)); }
+			// the mission's other pieces ride along, off the line of fire
+			var free = MissionScene.Point<FreeShotPointObject>(Second);
+			free.PresetID = 9000;
+			free.PositionEnabled = false;
+			Actors.Flyer<GiantSpiderObject>(s, "Spider", Actors.SpiderId, 0, At(0, -12, 14), At(30 * Second, -12, 14), free);
+			Actors.DeathQueen(s, 9000, 0, At(0, 12, 24), At(30 * Second, 12, 24));
+			Actors.WaspEgg(s, "Egg", 0, new Vector3(-12, 0, 20));
+			Actors.TrainingWingDiver(s, 0, At(0, -14, 0), At(10 * Second, -14, 20));
+			Actors.Holder<StageObject, RingTimeLineObject>(s, "Rings", 0, At(0, 0, 0), At(Second, 0, 0));
+			Actors.Voice<Mission1Demo_Voice_NPC>(s, Second, 1f, "E01_001");
+			Actors.Text(s, TextTypes.Opening, Second, 1f, "E01_001");
 			var at = new Vector3(0, 0, 20);
 			hector = Actors.Hector(s, HectorWeaponType.PlasmaCannons, HectorWeaponType.SparkLaunchers, Second, Mission.Point(0, at, Vector3.zero),
 				Mission.Point(15 * Second, at, Vector3.zero), HectorShot(0, ShotPointType.Left, 2 * Second), HectorShot(5 * Second, ShotPointType.Both));
-		});
+			hector.Set("boss", boss);   // the boss fight's Hector: its life is the boss task's
+		}, "Mission5", "MissionNPC", "beehive");
 		StepUntil(() => hector.gameObject.activeInHierarchy, 2 * Second);
 		return hector;
+	}
+
+	[Fact]
+	public void HectorFallsToThePlayersShots()
+	{
+		LoadHector(true);
+		ShootDown(Scene.FullHD.Find("BossLifeGauge").GetComponent<Slider>());
 	}
 
 	static HectorShotObject HectorShot(int time, ShotPointType type, int length = 0)

@@ -137,7 +137,7 @@ public static partial class Actors
 			horns[i] = horn.AddComponent<HornThunderEffect>();
 		}
 		foreach (var bone in new[] { "leftFoot", "rightFoot", "leftHand", "rightHand", "head" }) { erginus.Set(bone, Mission.Child(bone, erginus.transform).transform); }
-		return erginus.Set("horns", horns).Set("dustParticle", Mission.Particles("Dust", erginus.transform)).Set("waterParticle", Mission.Particles("Water", erginus.transform))
+		return erginus.Set("horns", horns).Set("boss", true).Set("dustParticle", Mission.Particles("Dust", erginus.transform)).Set("waterParticle", Mission.Particles("Water", erginus.transform))
 			.Set("bigDamageEffect", Mission.Particles("BigDamage", erginus.transform));
 	}
 
@@ -193,6 +193,17 @@ public static partial class Actors
 			pillars[i] = pillar.AddComponent<StageDropPartPillar>().Set("mainPillar", true).Set("characterId", PillarId);
 		}
 		return go.AddComponent<StageDropPart>().Set("pillars", pillars).Set("underPillars", new StageDropPartPillar[0]);
+	}
+
+	/// <summary>An opening or ending text (TextObject of kind type) telling its lines through a TextUI with its text controller and message.</summary>
+	public static VoiceTimeLineObject Text(MissionScene s, TextTypes type, int start, float wait, params string[] textIds)
+	{
+		var tlo = Voice<TextObject>(s, start, wait, textIds);
+		var ui = s.Object("TextUI", s.FullHD);
+		ui.AddComponent<CanvasGroup>();
+		var controller = ui.AddComponent<TextScroll>().Set("textType", type).gameObject.AddComponent<TextController>().Set("message", Mission.Child("Message", ui.transform).AddComponent<UnityEngine.UI.Text>());
+		s.TimeManager.transform.GetChild(tlo.ObjectIndex).GetComponent<TextObject>().Set("textType", type).Set("texUI", ui.AddComponent<TextUI>().Set("textController", controller));
+		return tlo;
 	}
 
 	/// <summary>A stage object carrying a command kind T (FreeShotPointObject, a text ...) on a timeline of kind TL.</summary>

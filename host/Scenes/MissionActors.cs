@@ -83,8 +83,14 @@ public static partial class Actors
 	/// <summary>A voice (VoiceObject) speaking the text ids at start; each line stays wait seconds.</summary>
 	public static VoiceTimeLineObject Voice(MissionScene s, int start, float wait, params string[] textIds)
 	{
+		return Voice<VoiceObject>(s, start, wait, textIds);
+	}
+
+	/// <summary>A voice of kind T (VoiceObject, Mission1Demo_Voice_NPC, TextObject ...) on its VoiceTimeLineObject.</summary>
+	public static VoiceTimeLineObject Voice<T>(MissionScene s, int start, float wait, params string[] textIds) where T : ShootingEngine.MoveObject
+	{
 		var go = new GameObject("Voice");
-		go.AddComponent<VoiceObject>();
+		go.AddComponent<T>();
 		var tlo = ScriptableObject.CreateInstance<VoiceTimeLineObject>();
 		tlo.Awake();
 		foreach (var id in textIds) { tlo.VoiceInfo.Add(new VoiceInfo(id, wait)); }
