@@ -171,6 +171,50 @@ public sealed class MenuScene
 		return view;
 	}
 
+	/// <summary>A cursor view: View plus the Image and CanvasGroup it shows itself with, and its "EffectPanel" child.</summary>
+	public T Cursor<T>(string name, MenuManagerBase viewModel, MenuEvent menuEvent, Transform parent = null) where T : MenuManagerBase
+	{
+		var view = View<T>(name, viewModel, menuEvent, parent);
+		if (view.GetComponent<UnityEngine.UI.Image>() == null) { view.gameObject.AddComponent<UnityEngine.UI.Image>(); }
+		view.gameObject.AddComponent<CanvasGroup>();
+		Rect("EffectPanel", view.transform);
+		return view;
+	}
+
+	/// <summary>Sets a view's entry field (an int or an enum of the window's entries) to entry i.</summary>
+	public static T Index<T>(T view, int i, string field = "index") where T : Component
+	{
+		var type = GameData.FindField(view.GetType(), field).FieldType;
+		return view.Set(field, type.IsEnum ? Enum.ToObject(type, i) : i);
+	}
+
+	/// <summary>
+	/// A dialog's entry texts (view T, entry i at "Item" + i) and its cursor C, which goes to the
+	/// entry texts through Item00, Item01...; returns the texts.
+	/// </summary>
+	public List<T> Entries<T, C>(MenuManagerBase viewModel, MenuEvent menuEvent, int count) where T : MenuManagerBase where C : MenuManagerBase
+	{
+		var entries = new List<T>();
+		for (int i = 0; i < count; i++) { entries.Add(Index(View<T>("Item" + i, viewModel, menuEvent), i)); }
+		var cursor = Cursor<C>("Cursor", viewModel, menuEvent);
+		for (int i = 0; i < count && GameData.FindField(typeof(C), "Item0" + i) != null; i++) { cursor.Set("Item0" + i, entries[i].transform); }
+		return entries;
+	}
+
+	/// <summary>Menu panels NAME0, NAME1... under parent, each with a "Text" view T of entry i (in field); the cursors' Panel list.</summary>
+	public List<GameObject> Panels<T>(string name, MenuManagerBase viewModel, MenuEvent menuEvent, Transform parent, int count, string field = "index") where T : MenuManagerBase
+	{
+		var panels = new List<GameObject>();
+		for (int i = 0; i < count; i++)
+		{
+			var panel = Rect(name + i, parent);
+			panel.anchoredPosition = new Vector2(0f, -60f * i);
+			Index(View<T>("Text", viewModel, menuEvent, panel), i, field);
+			panels.Add(panel.gameObject);
+		}
+		return panels;
+	}
+
 	/// <summary>listener.OnNotify receives the events of every source.</summary>
 	public void Observe(MenuManagerBase listener, params MenuManagerBase[] sources)
 	{

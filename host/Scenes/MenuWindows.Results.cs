@@ -22,10 +22,19 @@ public static partial class MenuWindows
 		var highScore = new GameObject("HighScoreImage").AddComponent<Image>();
 		highScore.transform.SetParent(score.transform, false);
 
+		const MenuEvent redraw = MenuEvent.OnPropertyViewModelReferenceData;
+		itemWindow.AddComponent<ScoreMenuItemWindowViewManager>();
 		var list = new GameObject("ItemList").AddComponent<RectTransform>();
 		list.SetParent(itemWindow.transform, false);
 		var scroll = list.gameObject.AddComponent<ScrollList>();
-		scroll.Set("ProtoType", ResultsRect("ItemProtoType", list).gameObject)
+		// a booty row: item name, count and the new mark
+		var row = scene.View<ScoreMenuItemView>("ItemProtoType", score, redraw, list);
+		row.gameObject.AddComponent<CanvasGroup>();
+		row.scrollList = scroll;
+		row.Set("itemText", ResultsRect("Item", row.transform).gameObject.AddComponent<Text>())
+			.Set("countText", ResultsRect("Count", row.transform).gameObject.AddComponent<Text>())
+			.Set("newText", ResultsRect("New", row.transform).gameObject.AddComponent<Text>());
+		scroll.Set("ProtoType", row.gameObject)
 			.Set("ScrollViewRect", list).Set("UpArrow", ResultsRect("UpArrow", itemWindow.transform).gameObject)
 			.Set("DownArrow", ResultsRect("DownArrow", itemWindow.transform).gameObject);
 
@@ -38,8 +47,20 @@ public static partial class MenuWindows
 		score.Set("ListItemWindowAnimator", itemWindow.AddComponent<Animator>()).Set("ScrollList", scroll)
 			.Set("HighScoreImage", highScore).Set("manager", digits);
 
+		var title = score.transform.Find("TitlePanel");
+		scene.View<ScoreMenuHeaderTextView>("Header", score, redraw, title);
+		scene.View<ScoreMenuMissionTitleTextView>("MissionTitle", score, redraw, title);
+		scene.View<ScoreMenuDifficultyTextView>("Difficulty", score, redraw, title);
+
+		// the result menu: the next mission (title, description, image) and the entries with their cursor
 		var result = scene.Window<ResultMenuViewModel>("ResultMenuViewModel");
 		result.gameObject.AddComponent<Animator>();
+		scene.View<ResultMenuNextMissionTextView>("NextMission", result, redraw);
+		scene.View<ResultMenuMissionTitleTextView>("MissionTitle", result, redraw);
+		scene.View<ResultMenuDescriptionTextView>("Description", result, redraw);
+		scene.View<ResultMenuMissionImageView>("MissionImage", result, redraw);
+		var entries = scene.Panels<ResultMenuTextView>("Entry", result, redraw, result.transform, 4);
+		scene.Cursor<ResultMenuCursorView>("Cursor", result, redraw).Set("Panel", entries);
 	}
 
 	static RectTransform ResultsRect(string name, Transform parent)

@@ -35,10 +35,17 @@ public static partial class MissionParts
 		PauseParts.Rect("QuestTitleText", questText).gameObject.AddComponent<Text>();
 		PauseParts.Rect("QuestDescriptionText", questText).gameObject.AddComponent<Text>();
 
+		PauseParts.View<PauseWindowMenuTitleTextView>("PauseTitle", pause, pause.transform);
+		PauseParts.Menu<PauseWindowMenuTextView, PauseWindowCursorView>(pause, 4, "Items");
+
 		var periods = PauseParts.Window<PauseMenuPeriodSelectMenuViewModel>("PeriodSelectMenu", root.transform, manager);
 		PauseParts.Rect("PeriodTitleText", periods.transform).gameObject.AddComponent<Text>();
+		PauseParts.Menu<PauseMenuPeriodSelectMenuTextView, PauseMenuPeriodSelectMenuCursorView>(periods, 3, "Panel");
 		var gameOver = PauseParts.Window<GameOverMenuViewModel>("GameOverMenu", root.transform, manager);
+		PauseParts.Menu<GameOverMenuTextView, GameOverMenuCursorView>(gameOver, 2, "Items");
 		var armor = PauseParts.Window<AromorWindowViewModel>("ArmorWindow", root.transform, manager);
+		PauseParts.View<ArmorWindowArmorTextView>("ArmorText", armor, armor.transform);
+		PauseParts.View<ArmorWindowArmorValueTextView>("ArmorValueText", armor, armor.transform);
 
 		// the windows hand over to each other through their own events
 		pause.ObserverList.Add(periods);
@@ -57,6 +64,31 @@ static class PauseParts
 		var rect = new GameObject(name).AddComponent<RectTransform>();
 		rect.SetParent(parent, false);
 		return rect;
+	}
+
+	/// <summary>A view of a pause menu window under parent, redrawn on the window's view reference events.</summary>
+	public static T View<T>(string name, MenuManagerBase window, Transform parent) where T : MenuManagerBase
+	{
+		var view = Rect(name, parent).gameObject.AddComponent<T>();
+		view.Set("ViewModelObject", window).Set("menuEventType", MenuEvent.OnPropertyViewModelReferenceData);
+		view.ObserverList.Add(window);
+		return view;
+	}
+
+	/// <summary>A window's entries ("Item" + i, each with its text view T of entry i) and the cursor C whose list field holds them.</summary>
+	public static void Menu<T, C>(MenuManagerBase window, int count, string listField) where T : MenuManagerBase where C : MenuManagerBase
+	{
+		var items = new System.Collections.Generic.List<RectTransform>();
+		for (int i = 0; i < count; i++)
+		{
+			var item = Rect("Item" + i, window.transform);
+			item.anchoredPosition = new Vector2(0f, -60f * i);
+			MenuScene.Index(View<T>("Text", window, item), i);
+			items.Add(item);
+		}
+		var cursor = View<C>("Cursor", window, window.transform);
+		cursor.gameObject.AddComponent<Image>();
+		cursor.Set(listField, items);
 	}
 
 	/// <summary>A window of the pause menu: its view model (Model and ModelObject the manager, observing it) and its animator.</summary>
