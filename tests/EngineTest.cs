@@ -45,6 +45,13 @@ public abstract class EngineTest : IDisposable
 		EngineLoop.Step();
 	}
 
+	/// <summary>What the Text of the view T shows (the first such view, or the one under window).</summary>
+	protected static string TextOf<T>(Component window = null) where T : Component
+	{
+		var view = window != null ? window.GetComponentInChildren<T>(true) : UnityEngine.Object.FindObjectOfType<T>();
+		return view.GetComponent<UnityEngine.UI.Text>().text;
+	}
+
 	protected static void StepUntil(Func<bool> done, int maxFrames = 60 * 60)
 	{
 		for (int i = 0; i < maxFrames && !done(); i++) { EngineLoop.Step(); }

@@ -63,6 +63,7 @@ public class EquipmentTests : MenuWindowTest
 		Keys("Escape", "Escape");
 		Assert.Equal(OperationsHeadquartersMenu.TopMenu, Manager.ViewModelReference.MenuMode);
 		Assert.Equal("Wide laser", Find<EquipmentWindowViewModel>().ViewReference[0].NameString);
+		Assert.Equal("Wide laser", TextOf<EquipmentNameTextView>());
 
 		Manager.SetMenuMode(OperationsHeadquartersMenu.TitleBack);
 		Save.LoadAll();
@@ -105,6 +106,7 @@ public class EquipmentTests : MenuWindowTest
 		Keys("S", "Return");
 		Assert.True(dialog.GetComponent<Animator>().GetBool("IsOpen"));
 		Assert.Equal("Restore the defaults?", dialog.ViewReference.TitleText);
+		Assert.Equal("Restore the defaults?", TextOf<DefaultSettingWindowTitleTextView>());
 		Keys("Return");
 		Assert.False(dialog.GetComponent<Animator>().GetBool("IsOpen"));
 		Assert.Equal(chosen, Save.Color2);

@@ -160,6 +160,18 @@ public class InputTests : MenuWindowTest
 	}
 
 	[Fact]
+	public void TheFooterShowsTheKeysOfTheCurrentAssignment()
+	{
+		Program.RegisterScenes();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("MenuManager");
+		EngineLoop.Step(10);
+		Assert.Equal("A/Return Select  B/Escape Back", TextOf<FooterTextView>());
+		Find<MenuManager>().AssignKeyboardKey(InputKeys.Cancel, "Backspace");
+		EngineLoop.Step();
+		Assert.Equal("A/Return Select  B/Backspace Back", TextOf<FooterTextView>());
+	}
+
+	[Fact]
 	public void PadRebindingFollowsItsRulesAndDefaultsComeBack()
 	{
 		Open(OperationsHeadquartersMenu.GameSetting);

@@ -42,6 +42,7 @@ public class MenuTests : EngineTest
 		var top = Find<OperationsHeadquartersMenuViewModel>();
 		Assert.Equal(OperationsHeadquartersMenu.OperationsHeadquartersMenuFirst, manager.ViewModelReference.MenuMode);
 		Assert.Equal("Mission Select", Find<HeaderPanelViewModel>().ViewReference.HeaderText);
+		Assert.Equal("Mission Select", TextOf<HeaderTextView>());
 
 		Tap("Escape");
 		Assert.Equal(OperationsHeadquartersMenu.TopMenu, manager.ViewModelReference.MenuMode);
@@ -50,6 +51,7 @@ public class MenuTests : EngineTest
 		Tap("W");
 		Assert.Equal(OperationsHeadquartersMenu.TitleBack, top.ViewReference.SelectedMenu);
 		Assert.Equal("Return to the title screen.", Find<MessageWindowViewModel>().ViewReference.MessageText);
+		Assert.Equal("Return to the title screen.", TextOf<MessageWindowMessageTextView>());
 		Tap("Return");
 		StepUntil(() => SceneManager.Requested.Contains("Title"), 60 * 4);
 	}
@@ -63,6 +65,7 @@ public class MenuTests : EngineTest
 		Tap("Return");
 		Tap("Return");
 		Assert.Equal(MissionSelectViewModel.MissionMenuMode.MissionStart, select.ViewReference.MenuMode);
+		Assert.Equal(new[] { "　Mission 1", "Normal" }, new[] { TextOf<MissionTitleTextView>(), TextOf<DifficultyTextView>(select.transform.Find("PeriodSelectMenu/DifficultySelectMenu/Difficulty1")) });
 		Directory.Delete(Path.Combine(DataPath, "SaveData"), true);
 		Tap("Return");
 
@@ -142,6 +145,7 @@ public class MenuTests : EngineTest
 		var general = Find<GeneralWindowViewModel>();
 		var top = Find<OperationsHeadquartersMenuViewModel>();
 		Assert.Equal("All missions cleared. Congratulations!", general.ViewReference.TitleText);
+		Assert.Equal("All missions cleared. Congratulations!", TextOf<GeneralWindowTitleTextView>(general));
 		Assert.True(general.GetComponent<Animator>().GetBool("IsOpen"));
 
 		Tap("S");

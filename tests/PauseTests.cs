@@ -43,6 +43,7 @@ public class PauseTests : EngineTest
 		Choose("Return");                    // ReSortie
 		var periods = Window<PauseMenuPeriodSelectMenuViewModel>();
 		Assert.Equal(new[] { Periods.begining, Periods.middle }, periods.ViewReference.PeriodText.Keys);
+		Assert.Equal("Middle", TextOf<PauseMenuPeriodSelectMenuTextView>(periods.transform.Find("Item1")));
 		Choose("DownArrow");
 		Choose("Return");                    // middle
 		StepUntil(() => SceneManager.Requested.Contains("NowLoadingManager"), 60 * 4);
@@ -100,6 +101,7 @@ public class PauseTests : EngineTest
 		StepUntil(() => gameOver.GetBool("IsOpen"), 60 * 4);
 		Assert.Equal(102, Singleton<SaveData>.Instance.Armor);
 		Assert.Equal("100→102", Window<AromorWindowViewModel>().ViewReference.ArmorValueText);
+		Assert.Equal("100→102", TextOf<ArmorWindowArmorValueTextView>());
 		Choose("Return");                    // ReSortie
 		Choose("Return");                    // from the beginning
 		StepUntil(() => SceneManager.Requested.Contains("NowLoadingManager"), 60 * 4);

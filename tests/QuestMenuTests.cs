@@ -57,6 +57,7 @@ public class QuestMenuTests : MenuSceneTest
 		Assert.True(quests.ViewReference.IsOpen);
 		Assert.Equal(new[] { 1001, 1002 }, quests.ViewReference.QuestInfoList.Select(q => q.Id));
 		Assert.Equal("Defeat 30 or more", quests.ViewReference.QuestInfoList[0].MedalDescriptionText[1]);
+		Assert.StartsWith("Defeat the enemies.", TextOf<QuestDescriptionTextView>());
 
 		Press("Return");
 		Assert.Equal(QuestSelectMenuMode.QuestConfirm, quests.ViewReference.MenuMode);

@@ -50,6 +50,7 @@ public class RankingTests : MenuSceneTest
 		Assert.Equal(new[] { "1 Alice 5000", "2 Player 4000", "3 Bob 3000" }, Rows(board));
 		Assert.Equal("", board.ViewReference.InfoText);
 		Assert.Equal("Top 100", board.ViewReference.RankingTypeText);
+		Assert.Equal("Top 100", TextOf<RankingHeaderRankingTypeTextView>());
 		var shown = Object.FindObjectsOfType<RankingWindowItemView>().Where(r => r.NameText.text != "").OrderBy(r => r.Index);
 		Assert.Equal(new[] { "Alice", "Player", "Bob" }, shown.Select(r => r.NameText.text));
 	}
@@ -83,6 +84,7 @@ public class RankingTests : MenuSceneTest
 		var board = Search(2);
 		Assert.Empty(Rows(board));
 		Assert.Equal("No ranking data", board.ViewReference.InfoText);
+		Assert.Equal("No ranking data", TextOf<RankingWindowInfoTextView>());
 
 		Press("Escape");
 		SteamFriends.SetPersonaStateForTest(EPersonaState.k_EPersonaStateOffline);

@@ -58,10 +58,12 @@ public class ResultTests : EngineTest
 
 		Assert.Equal(ScoreMenuViewModel.ScoreMenuMode.ScoreEffect, score.Mode);
 		Assert.Equal(new[] { "2", "100→104" }, score.ViewReference.ListItem.Select(i => i.ItemCount));
+		Assert.Contains("100→104", Object.FindObjectsOfType<ScoreMenuItemView>().Select(v => v.CountText.text));
 		StepUntil(() => HighScoreMark.enabled, 60);   // the ranking took the score: a new record
 		LeaveScore();
 		Assert.Equal(OperationsHeadquartersMenu.ResultMenu, menu.MenuModeList.Last());
 		Assert.Equal("Stage3", Object.FindObjectOfType<ResultMenuViewModel>().ViewReference.ImageID);
+		Assert.Equal("Mission 3", TextOf<ResultMenuMissionTitleTextView>());
 		Choose("Return");                    // Sortie
 		StepUntil(() => SceneManager.Requested.Contains("NowLoadingManager"), 60 * 3);
 		Assert.Equal(3, CommonData.Instance.MissionNo);

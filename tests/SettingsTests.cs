@@ -92,6 +92,7 @@ public class SettingsTests : MenuWindowTest
 		var general = Find<GeneralWindowViewModel>();
 		Keys("W", "W", "W", "W", "Return");
 		Assert.Equal("Licences of the software used", general.ViewReference.TitleText);
+		Assert.Equal("Licences of the software used", TextOf<GeneralWindowTitleTextView>(general));
 		Keys("S");
 		Assert.Equal(4, system.ViewReference.SelectedMenuIndex);
 		Keys("Return", "S");
@@ -128,6 +129,7 @@ public class SettingsTests : MenuWindowTest
 		Open(OperationsHeadquartersMenu.Help);
 		var help = Find<HelpWindowViewModel>();
 		Assert.Equal(first, help.ViewReference.PageText);
+		Assert.Equal(first, TextOf<HelpWindowHeaderPageTextView>());
 		Assert.EndsWith("Steam", help.ViewReference.ImageId);
 		Keys("A");
 		Assert.Equal(last, help.ViewReference.PageText);

@@ -34,7 +34,8 @@ public static partial class MenuWindows
 		row.Set("itemText", ResultsRect("Item", row.transform).gameObject.AddComponent<Text>())
 			.Set("countText", ResultsRect("Count", row.transform).gameObject.AddComponent<Text>())
 			.Set("newText", ResultsRect("New", row.transform).gameObject.AddComponent<Text>());
-		scroll.Set("ProtoType", row.gameObject)
+		row.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 60f);
+		scroll.Set("ViewTotal", 6).Set("viewMax", 4).Set("ProtoType", row.gameObject)
 			.Set("ScrollViewRect", list).Set("UpArrow", ResultsRect("UpArrow", itemWindow.transform).gameObject)
 			.Set("DownArrow", ResultsRect("DownArrow", itemWindow.transform).gameObject);
 
