@@ -37,6 +37,10 @@ using UnityEngine;
 //                    CanvasGroup and T; ModelObject = Manager; T observes Manager; registered by name
 //   View<T>(name, viewModel, menuEvent[, parent])  a view that observes viewModel and redraws
 //                    on menuEvent (ViewBase's ViewModelObject / menuEventType fields)
+//   Cursor<T>(...)   a View with the Image, CanvasGroup and "EffectPanel" child a cursor uses
+//   Index(view, i)   sets a view's entry field (int or enum) to entry i
+//   Entries<T, C>(viewModel, menuEvent, n) / Panels<T>(...)  a dialog's entry texts with the
+//                    cursor on them (Item00, Item01...) / panels of entry texts for a Panel list
 //   Observe(listener, sources...)  adds sources to listener's observer list (its Subject events
 //                    reach listener.OnNotify)
 //   Windows[name], Get<T>(name)    the windows built so far; named ones: Header, Footer,
