@@ -37,6 +37,10 @@ using UnityEngine;
 //                    CanvasGroup and T; ModelObject = Manager; T observes Manager; registered by name
 //   View<T>(name, viewModel, menuEvent[, parent])  a view that observes viewModel and redraws
 //                    on menuEvent (ViewBase's ViewModelObject / menuEventType fields)
+//   Cursor<T>(...)   a View with the Image, CanvasGroup and "EffectPanel" child a cursor uses
+//   Index(view, i)   sets a view's entry field (int or enum) to entry i
+//   Entries<T, C>(viewModel, menuEvent, n) / Panels<T>(...)  a dialog's entry texts with the
+//                    cursor on them (Item00, Item01...) / panels of entry texts for a Panel list
 //   Observe(listener, sources...)  adds sources to listener's observer list (its Subject events
 //                    reach listener.OnNotify)
 //   Windows[name], Get<T>(name)    the windows built so far; named ones: Header, Footer,
@@ -170,6 +174,50 @@ public sealed class MenuScene
 		view.Set("ViewModelObject", viewModel).Set("menuEventType", menuEvent);
 		Observe(view, viewModel);
 		return view;
+	}
+
+	/// <summary>A cursor view: View plus the Image and CanvasGroup it shows itself with, and its "EffectPanel" child.</summary>
+	public T Cursor<T>(string name, MenuManagerBase viewModel, MenuEvent menuEvent, Transform parent = null) where T : MenuManagerBase
+	{
+		var view = View<T>(name, viewModel, menuEvent, parent);
+		if (view.GetComponent<UnityEngine.UI.Image>() == null) { view.gameObject.AddComponent<UnityEngine.UI.Image>(); }
+		view.gameObject.AddComponent<CanvasGroup>();
+		Rect("EffectPanel", view.transform);
+		return view;
+	}
+
+	/// <summary>Sets a view's entry field (an int or an enum of the window's entries) to entry i.</summary>
+	public static T Index<T>(T view, int i, string field = "index") where T : Component
+	{
+		var type = GameData.FindField(view.GetType(), field).FieldType;
+		return view.Set(field, type.IsEnum ? Enum.ToObject(type, i) : i);
+	}
+
+	/// <summary>
+	/// A dialog's entry texts (view T, entry i at "Item" + i) and its cursor C, which goes to the
+	/// entry texts through Item00, Item01...; returns the texts.
+	/// </summary>
+	public List<T> Entries<T, C>(MenuManagerBase viewModel, MenuEvent menuEvent, int count) where T : MenuManagerBase where C : MenuManagerBase
+	{
+		var entries = new List<T>();
+		for (int i = 0; i < count; i++) { entries.Add(Index(View<T>("Item" + i, viewModel, menuEvent), i)); }
+		var cursor = Cursor<C>("Cursor", viewModel, menuEvent);
+		for (int i = 0; i < count && GameData.FindField(typeof(C), "Item0" + i) != null; i++) { cursor.Set("Item0" + i, entries[i].transform); }
+		return entries;
+	}
+
+	/// <summary>Menu panels NAME0, NAME1... under parent, each with a "Text" view T of entry i (in field); the cursors' Panel list.</summary>
+	public List<GameObject> Panels<T>(string name, MenuManagerBase viewModel, MenuEvent menuEvent, Transform parent, int count, string field = "index") where T : MenuManagerBase
+	{
+		var panels = new List<GameObject>();
+		for (int i = 0; i < count; i++)
+		{
+			var panel = Rect(name + i, parent);
+			panel.anchoredPosition = new Vector2(0f, -60f * i);
+			Index(View<T>("Text", viewModel, menuEvent, panel), i, field);
+			panels.Add(panel.gameObject);
+		}
+		return panels;
 	}
 
 	/// <summary>listener.OnNotify receives the events of every source.</summary>
