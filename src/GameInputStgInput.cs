@@ -13,12 +13,13 @@ public class GameInputStgInput : InputManager<InputGroup, InputKeys, GameInputSt
 
 	/// <summary>
 	/// Defaults are assigned after base.Start, so they replace anything base.Start set for these
-	/// keys.
+	/// keys; the saved assignment then goes over them.
 	/// </summary>
 	public override void Start()
 	{
 		base.Start();
 		SetDefaultKeyAssign();
+		Singleton<SaveData>.Instance.ApplyKeySettings();
 	}
 	/// <summary>
 	/// Also used to reset bindings from the key-assign menu. Submit shares Mouse0 with Fire1 and

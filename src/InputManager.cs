@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -28,12 +27,6 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 	private bool[] down;
 	private bool[] up;
 	private bool[] padGroups;
-
-	[Serializable]
-	private class SavedAssign
-	{
-		public KeyAssignRow[] rows;
-	}
 
 	/// <summary>
 	/// The assignment table, row GroupToIndex, column KeyToIndex. Getting gives the live table;
@@ -86,29 +79,9 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 		Prepare();
 	}
 
-	/// <summary>
-	/// Loads the assignment stored under the derived class's SaveKey, if one is stored.
-	/// </summary>
 	public virtual void Start()
 	{
 		Prepare();
-		var key = SaveKey();
-		if (key == null || !PlayerPrefs.HasKey(key))
-		{
-			return;
-		}
-		try
-		{
-			var saved = JsonUtility.FromJson<SavedAssign>(PlayerPrefs.GetString(key));
-			if (saved != null)
-			{
-				Assign = KeyAssignRow.ToTable(saved.rows);
-			}
-		}
-		catch (Exception e)
-		{
-			Debug.LogWarning("Key assignment not loaded: " + e.Message);
-		}
 	}
 
 	protected virtual void Update()
@@ -336,11 +309,5 @@ public abstract class InputManager<TGroup, TKey, TSelf> : SingletonMonoBehaviour
 		pressed = new bool[keys];
 		down = new bool[keys];
 		up = new bool[keys];
-	}
-
-	private static string SaveKey()
-	{
-		var property = typeof(TSelf).GetProperty("SaveKey", BindingFlags.Public | BindingFlags.Static);
-		return property == null ? null : property.GetValue(null, null) as string;
 	}
 }

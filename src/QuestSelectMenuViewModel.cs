@@ -1293,7 +1293,7 @@ public class QuestSelectMenuViewModel : ViewModelBase
 	void LevelClear(int level)
 	{
 		// 武器を持っていたらクリア演出しない.
-		if (SaveData.Instance.GetWeaponState(ViewModel.ViewReference.QuestInfomationList[level].GetWeaponID) != SaveData.WeaponStates.Locked)
+		if (SaveData.Instance.GetWeaponState(ViewModel.ViewReference.QuestInfomationList[level].GetWeaponID) != SaveData.WeaponStates.Unusable)
 		{
 			return;
 		}

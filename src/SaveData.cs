@@ -19,7 +19,7 @@ public partial class SaveData : Singleton<SaveData>
 		used,
 		brandNew,
 		/// <summary>A reward weapon not given yet.</summary>
-		Locked,
+		Unusable,
 	}
 
 	public enum QuestLevelStates
@@ -149,11 +149,11 @@ public partial class SaveData : Singleton<SaveData>
 		}
 	}
 
-	/// <summary>A weapon not owned yet (or a locked reward) becomes owned and brand new.</summary>
+	/// <summary>A weapon not owned yet (or an Unusable reward) becomes owned and brand new.</summary>
 	public void GiveWeapon(int id)
 	{
 		var state = GetWeaponState(id);
-		if (state == WeaponStates.notOwn || state == WeaponStates.Locked)
+		if (state == WeaponStates.notOwn || state == WeaponStates.Unusable)
 		{
 			SetWeaponState(id, WeaponStates.brandNew);
 		}
@@ -375,7 +375,7 @@ public partial class SaveData : Singleton<SaveData>
 		}
 		foreach (var id in rewardWeapons)
 		{
-			file.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Locked });
+			file.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Unusable });
 		}
 		return file;
 	}
@@ -398,7 +398,7 @@ public partial class SaveData : Singleton<SaveData>
 		{
 			if (!user.weapons.Any(w => w.id == id))
 			{
-				user.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Locked });
+				user.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Unusable });
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -146,13 +147,13 @@ public class InputTests : MenuWindowTest
 		Assert.False(Pad.GetKey(InputKeys.ChangeWeapon));
 		Input.ReleaseAll();
 
-		Singleton<SaveData>.Instance.SaveAll();
+		// A restart: memory holds the defaults until the Logo loads the save; the input then runs on it.
+		Save.SaveAll();
 		EngineLoop.Reset();
-		var loaded = new SaveData();
-		loaded.LoadAll();
-		new GameObject("GameInput").AddComponent<GameInputStgInput>();
+		Save.KeyAssigns = new SaveData().KeyAssigns;
+		Program.RegisterScenes();
+		SceneManager.LoadScene("Logo");
 		EngineLoop.Step();
-		loaded.ApplyKeySettings();
 		Input.Press("Z");
 		EngineLoop.Step();
 		Assert.True(Pad.GetKey(InputKeys.ChangeWeapon));

@@ -40,7 +40,7 @@ public class SaveDataTests : EngineTest
 		Assert.Equal(99999, loaded.GetHighScore(Difficulties.Hard, 0));
 		Assert.Equal(SaveData.WeaponStates.brandNew, loaded.GetWeaponState(3001));
 		Assert.Equal(SaveData.WeaponStates.notUse, loaded.GetWeaponState(1001));
-		Assert.Equal(SaveData.WeaponStates.Locked, loaded.GetWeaponState(8004));
+		Assert.Equal(SaveData.WeaponStates.Unusable, loaded.GetWeaponState(8004));
 		Assert.Equal(3, loaded.GetOwnWeaponCount());
 		Assert.Equal(3001, loaded.Weapon1ID);
 		Assert.Equal(180, loaded.Armor);
@@ -74,7 +74,7 @@ public class SaveDataTests : EngineTest
 		Assert.False(sd.IsMissionCleared(Difficulties.Easy, 11));
 		Assert.Equal(0, sd.GetHighScore(Difficulties.None, 0));
 
-		// A locked reward becomes brand new when given; an owned weapon keeps its state.
+		// An Unusable reward becomes brand new when given; an owned weapon keeps its state.
 		sd.GiveWeapon(8004);
 		sd.GiveWeapon(1001);
 		Assert.Equal(SaveData.WeaponStates.brandNew, sd.GetWeaponState(8004));
