@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Camera effect that inverts the picture within a distance band from the camera; Inverse sweeps
-/// the edge of the effect from one distance to another over a time. Headless, it only keeps the
-/// state the effect would be drawn from.
+/// the edge of the effect from one distance to another over a time; it keeps the distances the
+/// effect is drawn from.
 /// </summary>
 public class InverseProjector : MonoBehaviour
 {

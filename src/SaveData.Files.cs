@@ -5,7 +5,8 @@ using UnityEngine;
 public partial class SaveData
 {
 	/// <summary>
-	/// Settings shared by every player of the machine (file "WDTMCommon").
+	/// Settings shared by every player of the machine (CommonData.json, saved under the id
+	/// "WDTMCommon").
 	/// </summary>
 	[Serializable]
 	private class CommonFile
@@ -23,7 +24,7 @@ public partial class SaveData
 	}
 
 	/// <summary>
-	/// The player's progress and equipment (file "WDTMUser").
+	/// The player's progress and equipment (UserData.json, saved under the id "WDTMUser").
 	/// </summary>
 	[Serializable]
 	private class UserFile

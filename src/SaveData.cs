@@ -34,7 +34,7 @@ public partial class SaveData : Singleton<SaveData>
 	private const string UserId = "WDTMUser";
 	private const int CommonVersion = 1;
 	private const int UserVersion = 1;
-	// The project has no AES key or IV; null for both makes SaveDataUtility write plain JSON.
+	// No AES key or IV: SaveDataUtility writes and reads plain JSON.
 	private const string AesIV = null;
 	private const string AesKey = null;
 
@@ -298,8 +298,8 @@ public partial class SaveData : Singleton<SaveData>
 	#region Defaults and helpers
 
 	/// <summary>
-	/// SaveDataUtility fixes its folders when first touched; they follow persistentDataPath here,
-	/// which the host or a test may have pointed elsewhere since.
+	/// Points SaveDataUtility's folders at the current persistentDataPath before each load and
+	/// save: SaveData and SaveData/Backup below it.
 	/// </summary>
 	private static void UseDataPath()
 	{

@@ -45,9 +45,8 @@ using UnityEngine;
 //   Rect(name, parent)             an active child object with a RectTransform
 //   SoundTable()                   a SoundMaster table whose rows have (stand-in) clips; use it
 //                    wherever a window holds sound tables (a row without a clip throws when played)
-// Tables: Scenes.MenuManager loads every MenuManager table whose data/tables/<Name>.json exists.
-// Rows in table files end with a comma (the loader allows trailing commas), so rows are added by
-// inserting lines before the closing "]}" line.
+// Tables: Scenes.MenuManager loads every MenuManager table whose data/tables/<Name>.json exists
+// ({"values":[rows]}, one row a line; JsonUtility reads a comma after the last row as well).
 // ============================================================================================
 
 /// <summary>What a menu window builder needs of the MenuManager scene being built.</summary>
