@@ -14,8 +14,7 @@ public class TextTests : EngineTest
 		KeySettingPlace.Manager.Notify(MenuEvent.OnEventKeySettingMenuOpen, 0);
 		Assert.Equal("攻撃", KeySettingPlace.RowText<KeySettingWindowActionTextView>(Entry.Attack));
 		Assert.Equal("割り当てるボタンを押してください", KeySettingPlace.KeyInput.ViewReference.DescriptionText);
-		// The DEFAULT entry has no row in the text table.
-		Assert.Equal("NoData", KeySettingPlace.RowText<KeySettingWindowActionTextView>(Entry.DEFAULT));
+		Assert.Equal("初期設定に戻す", KeySettingPlace.RowText<KeySettingWindowActionTextView>(Entry.DEFAULT));
 
 		KeySettingPlace.Manager.ViewModelReference.Language = Languages.Chinese;
 		KeySettingPlace.Manager.Notify(MenuEvent.OnEventKeySettingMenuOpen, 0);

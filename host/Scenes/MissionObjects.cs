@@ -48,7 +48,7 @@ public static partial class Mission
 		var go = GameData.Inactive("SoundManager");
 		for (int i = 0; i < 4; i++) { go.AddComponent<AudioSource>(); }
 		var sound = go.AddComponent<SoundManager>();
-		sound.soundMaster = (SoundMaster)Table(typeof(SoundMaster));
+		sound.soundMaster = MenuScene.SoundTable();
 		go.SetActive(true);
 		return sound;
 	}
