@@ -19,7 +19,7 @@ public partial class SaveData : Singleton<SaveData>
 		used,
 		brandNew,
 		/// <summary>A reward weapon not given yet.</summary>
-		Locked,
+		Unusable,
 	}
 
 	public enum QuestLevelStates
@@ -34,7 +34,7 @@ public partial class SaveData : Singleton<SaveData>
 	private const string UserId = "WDTMUser";
 	private const int CommonVersion = 1;
 	private const int UserVersion = 1;
-	// The project has no AES key or IV; null for both makes SaveDataUtility write plain JSON.
+	// No AES key or IV: SaveDataUtility writes and reads plain JSON.
 	private const string AesIV = null;
 	private const string AesKey = null;
 
@@ -149,11 +149,11 @@ public partial class SaveData : Singleton<SaveData>
 		}
 	}
 
-	/// <summary>A weapon not owned yet (or a locked reward) becomes owned and brand new.</summary>
+	/// <summary>A weapon not owned yet (or an Unusable reward) becomes owned and brand new.</summary>
 	public void GiveWeapon(int id)
 	{
 		var state = GetWeaponState(id);
-		if (state == WeaponStates.notOwn || state == WeaponStates.Locked)
+		if (state == WeaponStates.notOwn || state == WeaponStates.Unusable)
 		{
 			SetWeaponState(id, WeaponStates.brandNew);
 		}
@@ -298,8 +298,8 @@ public partial class SaveData : Singleton<SaveData>
 	#region Defaults and helpers
 
 	/// <summary>
-	/// SaveDataUtility fixes its folders when first touched; they follow persistentDataPath here,
-	/// which the host or a test may have pointed elsewhere since.
+	/// Points SaveDataUtility's folders at the current persistentDataPath before each load and
+	/// save: SaveData and SaveData/Backup below it.
 	/// </summary>
 	private static void UseDataPath()
 	{
@@ -375,7 +375,7 @@ public partial class SaveData : Singleton<SaveData>
 		}
 		foreach (var id in rewardWeapons)
 		{
-			file.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Locked });
+			file.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Unusable });
 		}
 		return file;
 	}
@@ -398,7 +398,7 @@ public partial class SaveData : Singleton<SaveData>
 		{
 			if (!user.weapons.Any(w => w.id == id))
 			{
-				user.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Locked });
+				user.weapons.Add(new WeaponRecord { id = id, state = WeaponStates.Unusable });
 			}
 		}
 
