@@ -132,6 +132,18 @@ public class MissionTests : MissionTest
 	}
 
 	[Fact]
+	public void AnAntHitOnTheFrameItAppearsBleeds()
+	{
+		StartMission();
+		var ant = MissionScene.Common.TimeManager.transform.Find("ENA001 (1)").GetComponent<EnemyObject>();
+		// the timeline shows it in this frame's update; its Start runs only in the next frame
+		StepUntil(() => ant.gameObject.activeSelf, 5 * Second);
+		ant.Damage(Status.MasterData.WeaponMaster[1001], ant.transform.position, Vector3.back);
+		Assert.False(ant.IsDead);
+		Assert.Equal(ant.transform.position, UiUtil.Find("MissionCommon:BloodEffectFast").transform.position);
+	}
+
+	[Fact]
 	public void EachKilledAntThrowsOnePieceOfEachKind()
 	{
 		StartMission();

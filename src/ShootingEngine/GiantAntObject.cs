@@ -179,6 +179,26 @@ namespace ShootingEngine
 		{
 			base.Start();
 
+			FindDamageEffects();
+			if (partsManager == null)
+			{
+				partsManager = UiUtil.Find("MissionCommon:AntParts")
+					.GetComponent<EnemyPartsManager>();
+			}
+
+			if (player == null)
+			{
+				player = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/Player")
+					.GetComponent<Player>();
+			}
+		}
+
+		/// <summary>
+		/// The blood effects, looked up at Start, or at the first hit when a shot meets the enemy on
+		/// the frame it appears, before its Start has run.
+		/// </summary>
+		private void FindDamageEffects()
+		{
 			if (damageEffectFast == null)
 			{
 				if (this.CharacterID == 2300)
@@ -192,17 +212,6 @@ namespace ShootingEngine
 					damageEffect = UiUtil.FindComponent<ParticleSystem>("MissionCommon:GreenBloodEffect");
 				else
 					damageEffect = UiUtil.FindComponent<ParticleSystem>("MissionCommon:BloodEffect");
-			}
-			if (partsManager == null)
-			{
-				partsManager = UiUtil.Find("MissionCommon:AntParts")
-					.GetComponent<EnemyPartsManager>();
-			}
-
-			if (player == null)
-			{
-				player = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/Player")
-					.GetComponent<Player>();
 			}
 		}
 
@@ -866,6 +875,7 @@ namespace ShootingEngine
 			float oldHp = Armor;
 
 			base.Damage(weapon, position, normal, forceMultiplier);
+			FindDamageEffects();
 
 			// 死亡エフェクトなど
 			if (IsDead)
