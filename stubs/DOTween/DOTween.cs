@@ -75,17 +75,6 @@ namespace DG.Tweening
             return n;
         }
 
-        /// <summary>Kills every tween at once, without completing them and without callbacks.</summary>
-        public static void Clear(bool destroy = false) => TweenManager.Clear();
-
-        /// <summary>Number of tweens alive and not nested in a sequence.</summary>
-        public static int TotalPlayingTweens()
-        {
-            int n = 0;
-            foreach (var t in TweenManager.Snapshot()) if (t.active && !t.isSequenced && t.isPlaying) n++;
-            return n;
-        }
-
         internal static Vector3 LerpV3(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         internal static Color LerpColor(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }

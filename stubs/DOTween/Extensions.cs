@@ -10,7 +10,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         { if (t != null) t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease; return t; }
 
-        public static T SetLoops<T>(this T t, int loops) where T : Tween => SetLoops(t, loops, LoopType.Restart);
         /// <summary>loops = -1 loops forever; 0 counts as 1.</summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
@@ -25,12 +24,6 @@ namespace DG.Tweening
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         { if (t != null && !t.started) t.delay = Math.Max(0f, delay); return t; }
-
-        /// <summary>true: the tween runs in unscaled time, ignoring Time.timeScale.</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        { if (t != null) t.ignoreTimeScale = isIndependentUpdate; return t; }
-
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
@@ -47,12 +40,8 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.isSequenced) t.isPlaying = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active && !t.isSequenced) t.isPlaying = false; return t; }
         public static void Kill(this Tween t, bool complete = false) { if (t != null && !t.isSequenced) t.DoKill(complete); }
-        /// <summary>Sends the tween to its end and fires OnComplete; no effect on infinite loops.</summary>
-        public static void Complete(this Tween t) { if (t != null && !t.isSequenced) t.DoComplete(); }
         public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
-        public static bool IsActive(this Tween t) => t != null && t.active;
         public static float Duration(this Tween t, bool includeLoops = true)
             => t == null ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration;
     }
@@ -75,12 +64,8 @@ namespace DG.Tweening
             => F(t, () => t.position.x, v => { var p = t.position; p.x = v; t.position = p; }, endValue, duration);
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
             => F(t, () => t.position.y, v => { var p = t.position; p.y = v; t.position = p; }, endValue, duration);
-        public static Tweener DOMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
-            => F(t, () => t.position.z, v => { var p = t.position; p.z = v; t.position = p; }, endValue, duration);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
             => V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
-            => F(t, () => t.localPosition.x, v => { var p = t.localPosition; p.x = v; t.localPosition = p; }, endValue, duration);
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
             => F(t, () => t.localPosition.y, v => { var p = t.localPosition; p.y = v; t.localPosition = p; }, endValue, duration);
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
@@ -91,8 +76,6 @@ namespace DG.Tweening
             => V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         public static Tweener DOScale(this Transform t, float endValue, float duration)
             => DOScale(t, new Vector3(endValue, endValue, endValue), duration);
-        public static Tweener DOScaleX(this Transform t, float endValue, float duration)
-            => F(t, () => t.localScale.x, v => { var s = t.localScale; s.x = v; t.localScale = s; }, endValue, duration);
         public static Tweener DOScaleY(this Transform t, float endValue, float duration)
             => F(t, () => t.localScale.y, v => { var s = t.localScale; s.y = v; t.localScale = s; }, endValue, duration);
 
@@ -104,8 +87,6 @@ namespace DG.Tweening
             => C(g, () => g.color, v => g.color = v, endValue, duration);
         public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration)
             => F(r, () => r.color.a, v => { var c = r.color; c.a = v; r.color = c; }, endValue, duration);
-        public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration)
-            => C(r, () => r.color, v => r.color = v, endValue, duration);
         public static Tweener DOIntensity(this Light l, float endValue, float duration)
             => F(l, () => l.intensity, v => l.intensity = v, endValue, duration);
     }

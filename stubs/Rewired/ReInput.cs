@@ -43,8 +43,6 @@ namespace Rewired
         }
 
         public bool GetButton(string element) => Key(element, out var k) && Input.GetKey(k);
-        public bool GetButtonDown(string element) => Key(element, out var k) && Input.GetKeyDown(k);
-        public bool GetButtonUp(string element) => Key(element, out var k) && Input.GetKeyUp(k);
         public float GetAxis(string axis) => axis == "Horizontal" || axis == "Vertical" ? Input.GetAxis(axis) : 0f;
     }
 }

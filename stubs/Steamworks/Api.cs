@@ -61,7 +61,6 @@ namespace Steamworks
     public static class SteamUser
     {
         public static CSteamID GetSteamID() => new CSteamID(SteamState.LocalUser);
-        public static bool BLoggedOn() => true;
     }
 
     public static class SteamUtils
@@ -71,7 +70,6 @@ namespace Steamworks
 
     public static class SteamFriends
     {
-        public static string GetPersonaName() => SteamState.LocalName;
         public static EPersonaState GetPersonaState() => SteamState.personaState;
         /// <summary>Name of a known user (the local one or one added by a test), else "[unknown]".</summary>
         public static string GetFriendPersonaName(CSteamID steamIDFriend)
@@ -82,9 +80,6 @@ namespace Steamworks
 
         /// <summary>Test hook: the user's online state (offline shows as a network error in the rankings).</summary>
         public static void SetPersonaStateForTest(EPersonaState state) => SteamState.personaState = state;
-        /// <summary>Test hook: the overlay opens or closes (GameOverlayActivated_t on the next frame).</summary>
-        public static void SetOverlayActiveForTest(bool active)
-            => Dispatcher.Post(new GameOverlayActivated_t { m_bActive = (byte)(active ? 1 : 0) });
     }
 
     public static class SteamApps

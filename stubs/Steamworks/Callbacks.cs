@@ -11,7 +11,6 @@ namespace Steamworks
         public static bool Init() { SteamState.initialized = true; return true; }
         /// <summary>Stops the client; results not yet delivered are dropped.</summary>
         public static void Shutdown() { SteamState.initialized = false; Dispatcher.Clear(); }
-        public static bool IsSteamRunning() => true;
         /// <summary>Delivers the callbacks and call results posted before the current frame.</summary>
         public static void RunCallbacks() => Dispatcher.Run();
         /// <summary>Test hook: forgets boards, achievements, pending results and test settings.</summary>
@@ -58,7 +57,6 @@ namespace Steamworks
             handle = hAPICall;
             if (!pending.Contains(this)) pending.Add(this);
         }
-        public bool IsActive() => handle != SteamAPICall_t.Invalid;
         public void Cancel() { handle = SteamAPICall_t.Invalid; pending.Remove(this); }
         public void Dispose() => Cancel();
 

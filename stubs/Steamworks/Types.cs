@@ -18,8 +18,6 @@ namespace Steamworks
         public bool Equals(AppId_t other) => m_AppId == other.m_AppId;
         public static bool operator ==(AppId_t x, AppId_t y) => x.m_AppId == y.m_AppId;
         public static bool operator !=(AppId_t x, AppId_t y) => !(x == y);
-        public static explicit operator AppId_t(uint value) => new AppId_t(value);
-        public static explicit operator uint(AppId_t that) => that.m_AppId;
     }
 
     public struct CSteamID : IEquatable<CSteamID>
@@ -32,8 +30,6 @@ namespace Steamworks
         public bool Equals(CSteamID other) => m_SteamID == other.m_SteamID;
         public static bool operator ==(CSteamID x, CSteamID y) => x.m_SteamID == y.m_SteamID;
         public static bool operator !=(CSteamID x, CSteamID y) => !(x == y);
-        public static explicit operator CSteamID(ulong value) => new CSteamID(value);
-        public static explicit operator ulong(CSteamID that) => that.m_SteamID;
     }
 
     public struct CGameID : IEquatable<CGameID>
@@ -47,7 +43,6 @@ namespace Steamworks
         public bool Equals(CGameID other) => m_GameID == other.m_GameID;
         public static bool operator ==(CGameID x, CGameID y) => x.m_GameID == y.m_GameID;
         public static bool operator !=(CGameID x, CGameID y) => !(x == y);
-        public static explicit operator CGameID(ulong value) => new CGameID(value);
         public static explicit operator ulong(CGameID that) => that.m_GameID;
     }
 

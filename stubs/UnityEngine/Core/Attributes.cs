@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
-    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
+    public abstract class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
@@ -82,8 +82,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
     }
 }
 

@@ -19,35 +19,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type t) => gameObject.GetComponentInChildren(t, false);
-        public Component GetComponentInChildren(Type t, bool includeInactive) => gameObject.GetComponentInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => gameObject.GetComponentsInChildren(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInChildren(includeInactive, results);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => gameObject.GetComponentsInChildren(t, includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type t) => gameObject.GetComponentInParent(t);
-        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive) => gameObject.GetComponentsInParent<T>(includeInactive);
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInParent(includeInactive, results);
-
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, parameter, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(methodName, value, options);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, options);
 
         // Engine hooks for built-in components (other stand-in parts override these).
         /// <summary>Called every frame on every enabled built-in component of an active GameObject.</summary>
@@ -79,7 +56,6 @@ namespace UnityEngine
         internal int m_Order;
         internal ScriptInfo m_Info;
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);
 
         // ---- coroutines ----
@@ -95,19 +71,12 @@ namespace UnityEngine
             if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Coroutines.Start(this, e, methodName);
         }
-        [Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
         // ---- invoke ----
         public void Invoke(string methodName, float time) => Invoker.Add(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invoker.Cancel(this, null);
-        public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
-        public bool IsInvoking() => Invoker.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
     }
 
     public class ScriptableObject : Object
@@ -123,11 +92,5 @@ namespace UnityEngine
             Messaging.InvokeByName(so, "OnEnable", null, false);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className)
-        {
-            var t = Registry.FindType(className);
-            return t == null ? null : CreateInstance(t);
-        }
-        public void SetDirty() { }
     }
 }

@@ -162,10 +162,6 @@ namespace UnityEngine
         {
             if (routine != null && routine.m_Owner == (object)owner) Finish(routine);
         }
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (var co in s_All.ToArray()) if (co.m_Owner == (object)owner && co.m_MethodName == methodName) Finish(co);
-        }
         internal static void StopAll(MonoBehaviour owner)
         {
             if (s_All.Count == 0) return;
@@ -187,11 +183,6 @@ namespace UnityEngine
         {
             foreach (var e in s_Entries) if (e.Owner == (object)owner && (method == null || e.Method == method)) e.Dead = true;
             s_Entries.RemoveAll(e => e.Dead);
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (var e in s_Entries) if (!e.Dead && e.Owner == (object)owner && (method == null || e.Method == method)) return true;
-            return false;
         }
         internal static void Run()
         {

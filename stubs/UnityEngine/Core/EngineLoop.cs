@@ -33,9 +33,6 @@ namespace UnityEngine
             Step(Math.Max(0, n));
         }
 
-        /// <summary>Creates objects as a scene load does: Awake/OnEnable of everything made in <paramref name="build"/> run after it returns (fields set in it are seen by Awake); Start runs on the next frame.</summary>
-        public static void Build(Action build) => Lifecycle.Deferred(build);
-
         /// <summary>Destroys everything, clears scenes, time, input, coroutines, timers and the preferences cache.</summary>
         public static void Reset()
         {
@@ -166,19 +163,12 @@ namespace UnityEngine
 
         public static float time => s_InFixed ? s_FixedTime : s_Time;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
-        public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static float realtimeSinceStartup => s_Real;
-        public static double realtimeSinceStartupAsDouble => s_Real;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoad;
-        public static float fixedTime => s_FixedTime;
-        public static float fixedUnscaledTime => s_FixedTime;
-        public static float smoothDeltaTime => s_DeltaTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int frameCount => EngineLoop.FrameCount;
-        public static bool inFixedTimeStep => s_InFixed;
 
         internal static void Advance(float unscaled)
         {

@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_Scene != null && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
         public void SetActive(bool value)
         {
             EnsureAlive();
@@ -59,28 +58,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c; return null; }
-        public Component GetComponent(string type) { foreach (var c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => Walk(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Walk(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => Up(includeInactive).SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Up(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive) => Up(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInParent<T>(includeInactive)); }
 
         // depth-first over this object and its descendants (inactive ones skipped unless asked, like the engine)
         internal IEnumerable<GameObject> Walk(bool includeInactive)
@@ -96,21 +82,9 @@ namespace UnityEngine
                 if (includeInactive || t.m_GameObject.activeInHierarchy) yield return t.m_GameObject;
         }
 
-        // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Messaging.Send(new[] { this }, methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Messaging.Send(Walk(false).ToArray(), methodName, parameter, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Messaging.Send(Up(false).ToArray(), methodName, value, options);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
-
         // ---- lookups ----
         public static GameObject Find(string name) => Registry.FindGameObject(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Registry.ActiveGameObjects().FirstOrDefault(g => g.m_Tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Registry.ActiveGameObjects().Where(g => g.m_Tag == tag).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -47,7 +47,6 @@ namespace UnityEngine
         public static void ReleaseAll() { foreach (var k in new List<string>(s_Held)) Release(k); foreach (var a in new List<string>(s_Axes.Keys)) s_Axes[a] = 0f; }
         /// <summary>Sets an axis value (e.g. "Horizontal", "Vertical", "Mouse X"), -1..1.</summary>
         public static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
-        public static void SetMousePosition(Vector3 position) => s_Mouse = position;
 
         internal static void BeginFrame()
         {
@@ -71,29 +70,6 @@ namespace UnityEngine
             if (Enum.TryParse(name, false, out KeyCode k) && !int.TryParse(name, out _)) return k.ToString();
             return name;
         }
-        /// <summary>The engine's key names ("space", "left shift", "joystick button 0", "up", "[1]") to KeyCode names.</summary>
-        static string FromEngineName(string name)
-        {
-            var n = name.Trim().ToLowerInvariant();
-            switch (n)
-            {
-                case "up": return "UpArrow";
-                case "down": return "DownArrow";
-                case "left": return "LeftArrow";
-                case "right": return "RightArrow";
-                case "enter": return "KeypadEnter";
-                case "left ctrl": return "LeftControl";
-                case "right ctrl": return "RightControl";
-                case "left cmd": return "LeftCommand";
-                case "right cmd": return "RightCommand";
-            }
-            if (n.Length == 1 && char.IsDigit(n[0])) return "Alpha" + n;
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return "Keypad" + n[1];
-            var compact = n.Replace(" ", "");
-            foreach (var kn in Enum.GetNames(typeof(KeyCode)))
-                if (string.Equals(kn, compact, StringComparison.OrdinalIgnoreCase)) return kn;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         static bool In(HashSet<string> set, KeyCode key)
         {
@@ -110,18 +86,8 @@ namespace UnityEngine
         // ---- game side ----
         public static bool GetKey(KeyCode key) => In(s_Frame, key);
         public static bool GetKeyDown(KeyCode key) => In(s_Down, key);
-        public static bool GetKeyUp(KeyCode key) => In(s_Up, key);
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-        static KeyCode Parse(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), FromEngineName(name));
 
-        public static bool GetMouseButton(int button) => s_Frame.Contains("Mouse" + button);
         public static bool GetMouseButtonDown(int button) => s_Down.Contains("Mouse" + button);
-        public static bool GetMouseButtonUp(int button) => s_Up.Contains("Mouse" + button);
-        public static Vector3 mousePosition => s_Mouse;
-        public static Vector2 mouseScrollDelta => new Vector2(0f, Axis("Mouse ScrollWheel"));
-        public static bool mousePresent => true;
 
         static bool Button(HashSet<string> set, string buttonName)
         {
@@ -132,9 +98,7 @@ namespace UnityEngine
                 foreach (var k in axisKeys) if (set.Contains(k)) return true;
             return false;
         }
-        public static bool GetButton(string buttonName) => Button(s_Frame, buttonName);
         public static bool GetButtonDown(string buttonName) => Button(s_Down, buttonName);
-        public static bool GetButtonUp(string buttonName) => Button(s_Up, buttonName);
 
         static float Axis(string axisName) => s_Axes.TryGetValue(axisName, out var v) ? Mathf.Clamp(v, -1f, 1f) : 0f;
         public static float GetAxis(string axisName) => GetAxisRaw(axisName);
@@ -147,11 +111,5 @@ namespace UnityEngine
             if (s_Frame.Contains(keys[2]) || s_Frame.Contains(keys[3])) k += 1f;
             return k;
         }
-
-        public static bool anyKey => s_Frame.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
-        public static string inputString => "";
-        public static string[] GetJoystickNames() => new[] { "Headless Pad" };
-        public static void ResetInputAxes() { s_Axes.Clear(); s_Frame.Clear(); s_Down.Clear(); s_Up.Clear(); }
     }
 }

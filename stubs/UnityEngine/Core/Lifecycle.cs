@@ -309,23 +309,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        internal static Type FindType(string name)
-        {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                var t = a.GetType(name, false);
-                if (t != null) return t;
-            }
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-                var t = types.FirstOrDefault(x => x.Name == name);
-                if (t != null) return t;
-            }
-            return null;
-        }
     }
 
     internal static class Messaging

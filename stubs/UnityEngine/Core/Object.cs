@@ -52,16 +52,8 @@ namespace UnityEngine
         internal virtual void OnEngineCopied() { }
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
 
         // ---- Destroy ----
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -73,8 +65,6 @@ namespace UnityEngine
         }
         [Obsolete("use Object.Destroy instead.")]
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
@@ -93,17 +83,11 @@ namespace UnityEngine
 
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
         public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
         public static Object FindObjectOfType(Type type, bool includeInactive) => Registry.FindObjects(type, includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Registry.FindObjects(typeof(T), false).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Registry.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Registry.FindObjects(type, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => Registry.FindObjects(type, includeInactive).ToArray();
     }
 
     public class UnityException : Exception { public UnityException() { } public UnityException(string message) : base(message) { } }
     public class MissingReferenceException : Exception { public MissingReferenceException() { } public MissingReferenceException(string message) : base(message) { } }
-    public class MissingComponentException : Exception { public MissingComponentException() { } public MissingComponentException(string message) : base(message) { } }
-    public class UnassignedReferenceException : Exception { public UnassignedReferenceException() { } public UnassignedReferenceException(string message) : base(message) { } }
 }

@@ -5,7 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
@@ -32,21 +31,7 @@ namespace UnityEngine
             s_PersistentDataPath = path == null ? null : Path.GetFullPath(path);
             PlayerPrefs.ClearCache();
         }
-        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool isBatchMode => true;
-        public static bool runInBackground { get; set; } = true;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Company";
-        public static string identifier => companyName + "." + productName;
-        public static string unityVersion => "2017.4.0f1";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         /// <summary>True once the game has called Quit (the host ends its loop).</summary>
@@ -62,7 +47,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
             quitting?.Invoke();
         }
-        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         internal static void Reset() { QuitRequested = false; }
     }
 
@@ -84,10 +68,7 @@ namespace UnityEngine
 
         public static int width => s_Width;
         public static int height => s_Height;
-        public static float dpi => 96f;
         public static bool fullScreen { get => s_Mode != FullScreenMode.Windowed; set => s_Mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-        public static FullScreenMode fullScreenMode { get => s_Mode; set => s_Mode = value; }
-        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
         public static Resolution[] resolutions
         {
             get
@@ -97,9 +78,7 @@ namespace UnityEngine
                 return r;
             }
         }
-        public static int sleepTimeout { get; set; }
         public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
         public static void SetResolution(int width, int height, FullScreenMode mode, int preferredRefreshRate = 0)
         {
             if (width <= 0 || height <= 0) return;
@@ -108,33 +87,20 @@ namespace UnityEngine
         internal static void Reset() { s_Width = 1920; s_Height = 1080; s_Mode = FullScreenMode.FullScreenWindow; }
     }
 
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
     }
 
     public static class QualitySettings
     {
-        public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-        public static string[] names => new[] { "Low", "Medium", "High" };
         static int s_Level = 2;
-        public static int GetQualityLevel() => s_Level;
-        public static void SetQualityLevel(int index) => s_Level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = index;
     }
 
     public static class SystemInfo
     {
         public static string deviceName => Environment.MachineName;
         public static string deviceModel => "Headless";
-        public static string deviceUniqueIdentifier => "headless-" + Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int processorCount => Environment.ProcessorCount;
-        public static int systemMemorySize => 8192;
-        public static string graphicsDeviceName => "Null";
     }
 
     /// <summary>One line of the engine log.</summary>
@@ -151,8 +117,6 @@ namespace UnityEngine
         public static int MaxMessages { get; set; } = 10000;
         /// <summary>Raised for every log line.</summary>
         public static event Action<LogType, string> Logged;
-        public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
 
         static void Write(LogType type, object message, Object context)
         {
@@ -166,33 +130,17 @@ namespace UnityEngine
             Application.RaiseLog(text, "", type);
         }
         public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args), context);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), context);
         public static void LogError(object message) => Write(LogType.Error, message, null);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args), context);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception, null);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message, context); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, string.Format(format, args), null); }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
         internal static void Clear() { lock (Messages) Messages.Clear(); }
     }
 }

@@ -31,19 +31,9 @@ namespace UnityEngine
         }
         internal static void ClearCache() { lock (s_Lock) s_Store = null; }
 
-        static void Remove(string key) { var d = Data; d.ints.Remove(key); d.floats.Remove(key); d.strings.Remove(key); }
-        public static void SetInt(string key, int value) { lock (s_Lock) { Remove(key); Data.ints[key] = value; Save(); } }
-        public static void SetFloat(string key, float value) { lock (s_Lock) { Remove(key); Data.floats[key] = value; Save(); } }
-        public static void SetString(string key, string value) { lock (s_Lock) { Remove(key); Data.strings[key] = value ?? ""; Save(); } }
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) { lock (s_Lock) return Data.ints.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) { lock (s_Lock) return Data.floats.TryGetValue(key, out var v) ? v : defaultValue; }
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) { lock (s_Lock) return Data.strings.TryGetValue(key, out var v) ? v : defaultValue; }
         public static bool HasKey(string key) { lock (s_Lock) { var d = Data; return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key); } }
-        public static void DeleteKey(string key) { lock (s_Lock) { Remove(key); Save(); } }
-        public static void DeleteAll() { lock (s_Lock) { s_Store = new Store(); Save(); } }
         public static void Save()
         {
             lock (s_Lock)

@@ -46,14 +46,8 @@ namespace UnityEngine
 
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z);
-            set { m_AnchoredPosition = new Vector2(value.x, value.y); m_LocalPosition.z = value.z; }
-        }
         public Rect rect
         {
             get
@@ -85,16 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var pr = ParentRect;
-            int i = (int)axis;
-            float parentSize = i == 0 ? pr.width : pr.height;
-            float span = i == 0 ? m_AnchorMax.x - m_AnchorMin.x : m_AnchorMax.y - m_AnchorMin.y;
-            var sd = m_SizeDelta;
-            if (i == 0) sd.x = size - parentSize * span; else sd.y = size - parentSize * span;
-            m_SizeDelta = sd;
-        }
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
             int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
@@ -121,6 +105,5 @@ namespace UnityEngine
             if (fourCornersArray == null || fourCornersArray.Length < 4) return;
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -30,14 +30,6 @@ namespace UnityEngine
             if (o != null) s_Cache[key] = o;
             return o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static Object[] LoadAll(string path, Type systemTypeInstance) => (Object[])Array.CreateInstance(systemTypeInstance, 0);
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, GuessType(path));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { asset = Load(path, type) }; r.Complete(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         internal static void ClearCache() => s_Cache.Clear();
 
         static Type GuessType(string path)
@@ -75,10 +67,5 @@ namespace UnityEngine
             o.SetEngineName(name);
             return o;
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

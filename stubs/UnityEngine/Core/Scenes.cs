@@ -13,13 +13,7 @@ namespace UnityEngine
         public AsyncOperation() { }
         public bool isDone => m_Done;
         public float progress => m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation { get => m_AllowActivation; set => m_AllowActivation = value; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_Done) value?.Invoke(this); else m_Completed += value; }
-            remove => m_Completed -= value;
-        }
         Action<AsyncOperation> m_Completed;
         internal void Complete()
         {
@@ -51,19 +45,11 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_Data = data; }
         public int handle => m_Data?.handle ?? 0;
         public string name { get => m_Data?.name; set { if (m_Data != null) m_Data.name = value; } }
-        public string path => m_Data?.path ?? "";
-        public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public int rootCount => m_Data?.roots.Count ?? 0;
-        public bool isDirty => false;
-        public bool IsValid() => m_Data != null;
         public GameObject[] GetRootGameObjects() => m_Data == null || !m_Data.isLoaded ? new GameObject[0] : m_Data.roots.Where(g => !g.m_Destroyed).ToArray();
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
         public bool Equals(Scene other) => ReferenceEquals(m_Data, other.m_Data);
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.Equals(b);
-        public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
         public override string ToString() => name ?? "";
     }
 
@@ -144,11 +130,7 @@ namespace UnityEngine.SceneManagement
         {
             if (builder == null) s_Builders.Remove(sceneName); else s_Builders[sceneName] = builder;
         }
-        /// <summary>The scene list of the build, giving build indices (LoadScene(int), Scene.buildIndex).</summary>
-        public static void SetBuildScenes(params string[] sceneNames) => s_BuildScenes = sceneNames ?? new string[0];
 
-        public static int sceneCount => SceneRegistry.Loaded.Count;
-        public static int sceneCountInBuildSettings => s_BuildScenes.Length;
         public static Scene GetActiveScene() => new Scene(SceneRegistry.Active);
         public static bool SetActiveScene(Scene scene)
         {
@@ -159,33 +141,11 @@ namespace UnityEngine.SceneManagement
             try { activeSceneChanged?.Invoke(new Scene(old), scene); } catch (Exception e) { Lifecycle.Report(e, null); }
             return true;
         }
-        public static Scene GetSceneAt(int index) => new Scene(SceneRegistry.Loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(SceneRegistry.Loaded.FirstOrDefault(s => s.name == name || s.path == name));
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(SceneRegistry.Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
-        public static Scene CreateScene(string sceneName)
-        {
-            var s = new SceneData { name = sceneName, path = "", isLoaded = true };
-            SceneRegistry.Loaded.Add(s);
-            return new Scene(s);
-        }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go == null || !scene.IsValid() || go.transform.parent != null) return;
-            SceneRegistry.MoveToScene(go, scene.m_Data);
-        }
 
-        static string NameOf(int buildIndex)
-        {
-            if (buildIndex < 0 || buildIndex >= s_BuildScenes.Length) throw new ArgumentException("Scene with build index " + buildIndex + " is not in the build list.");
-            return s_BuildScenes[buildIndex];
-        }
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, null);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { var op = new AsyncOperation(); Queue(sceneName, mode, op); return op; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 
         static void Queue(string name, LoadSceneMode mode, AsyncOperation op)
         {
@@ -195,7 +155,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene, UnloadSceneOptions.None);
         public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options)
         {
@@ -206,8 +165,6 @@ namespace UnityEngine.SceneManagement
         }
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) => UnloadScene(GetSceneByName(sceneName));
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(int sceneBuildIndex) => UnloadScene(GetSceneByBuildIndex(sceneBuildIndex));
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(Scene scene)
         {

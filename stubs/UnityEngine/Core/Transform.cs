@@ -44,15 +44,12 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-        public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
         public Transform GetChild(int index)
         {
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
         }
-        public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.m_Parent) if (t == parent) return true; return false; }
-        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null, true); }
         public Transform Find(string n)
         {
             if (n == null) return null;
@@ -67,7 +64,6 @@ namespace UnityEngine
             }
             return t;
         }
-        [Obsolete] public Transform FindChild(string n) => Find(n);
         public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : SceneManagement.SceneRegistry.RootIndex(m_GameObject);
         public void SetSiblingIndex(int index)
         {
@@ -76,8 +72,6 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Math.Clamp(index, 0, list.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         // ---- local pose ----
@@ -128,44 +122,23 @@ namespace UnityEngine
         }
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.rotation = rotation; this.position = position; }
-
         // ---- conversions ----
         public Vector3 TransformPoint(Vector3 p)
         {
             for (var t = this; t != null; t = t.m_Parent) p = t.m_LocalRotation * Vector3.Scale(p, t.m_LocalScale) + t.localPosition;
             return p;
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
             return InvScale(Quaternion.Inverse(m_LocalRotation) * (p - localPosition), m_LocalScale);
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-        public Vector3 TransformVector(Vector3 v)
-        {
-            for (var t = this; t != null; t = t.m_Parent) v = t.m_LocalRotation * Vector3.Scale(v, t.m_LocalScale);
-            return v;
-        }
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            if (m_Parent != null) v = m_Parent.InverseTransformVector(v);
-            return InvScale(Quaternion.Inverse(m_LocalRotation) * v, m_LocalScale);
-        }
         static Vector3 InvScale(Vector3 v, Vector3 s) => new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 
         // ---- motion ----
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             var q = Quaternion.Euler(eulers);
@@ -173,13 +146,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var q = Quaternion.AngleAxis(angle, axis);
@@ -187,8 +153,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var d = worldPosition - position;

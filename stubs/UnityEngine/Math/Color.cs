@@ -12,22 +12,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
-        public float this[int index]
-        {
-            get => index switch { 0 => r, 1 => g, 2 => b, 3 => a, _ => throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!") };
-            set
-            {
-                switch (index)
-                {
-                    case 0: r = value; break;
-                    case 1: g = value; break;
-                    case 2: b = value; break;
-                    case 3: a = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-                }
-            }
-        }
-
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color green => new Color(0f, 1f, 0f, 1f);
         public static Color blue => new Color(0f, 0f, 1f, 1f);
@@ -37,73 +21,23 @@ namespace UnityEngine
         public static Color cyan => new Color(0f, 1f, 1f, 1f);
         public static Color magenta => new Color(1f, 0f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
-
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-        public float maxColorComponent => MathF.Max(MathF.Max(r, g), b);
-        public Color linear => new Color(ToLinear(r), ToLinear(g), ToLinear(b), a);
-        public Color gamma => new Color(ToGamma(r), ToGamma(g), ToGamma(b), a);
-        static float ToLinear(float c) => c <= 0.04045f ? c / 12.92f : MathF.Pow((c + 0.055f) / 1.055f, 2.4f);
-        static float ToGamma(float c) => c <= 0.0031308f ? c * 12.92f : 1.055f * MathF.Pow(c, 1f / 2.4f) - 0.055f;
 
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color a, Color b, float t)
             => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
-        {
-            float max = MathF.Max(rgb.r, MathF.Max(rgb.g, rgb.b));
-            float min = MathF.Min(rgb.r, MathF.Min(rgb.g, rgb.b));
-            float d = max - min;
-            V = max;
-            S = max > 0f ? d / max : 0f;
-            if (d <= 0f) { H = 0f; return; }
-            float h;
-            if (max == rgb.r) h = (rgb.g - rgb.b) / d;
-            else if (max == rgb.g) h = 2f + (rgb.b - rgb.r) / d;
-            else h = 4f + (rgb.r - rgb.g) / d;
-            h /= 6f;
-            if (h < 0f) h += 1f;
-            H = h;
-        }
-        public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            if (S == 0f) return new Color(V, V, V, 1f);
-            float h = (H - MathF.Floor(H)) * 6f;
-            int i = (int)MathF.Floor(h);
-            float f = h - i;
-            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-            Color c = (i % 6) switch
-            {
-                0 => new Color(V, t, p),
-                1 => new Color(q, V, p),
-                2 => new Color(p, V, t),
-                3 => new Color(p, q, V),
-                4 => new Color(t, p, V),
-                _ => new Color(V, p, q),
-            };
-            if (!hdr) { c.r = Mathf.Clamp01(c.r); c.g = Mathf.Clamp01(c.g); c.b = Mathf.Clamp01(c.b); }
-            return c;
-        }
-
         public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
         public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-        public static Color operator *(float d, Color a) => a * d;
         public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
         public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
         public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
         public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 
         public bool Equals(Color o) => r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
         public override bool Equals(object other) => other is Color c && Equals(c);
         public override int GetHashCode() => ((Vector4)this).GetHashCode();
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F3";
@@ -119,32 +53,11 @@ namespace UnityEngine
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-        public byte this[int index]
-        {
-            get => index switch { 0 => r, 1 => g, 2 => b, 3 => a, _ => throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!") };
-            set
-            {
-                switch (index)
-                {
-                    case 0: r = value; break;
-                    case 1: g = value; break;
-                    case 2: b = value; break;
-                    case 3: a = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
-                }
-            }
-        }
-
         static byte ToByte(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255f);
         public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
-        public static Color32 Lerp(Color32 a, Color32 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Color32 LerpUnclamped(Color32 a, Color32 b, float t) => new Color32(
-            (byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             formatProvider ??= CultureInfo.InvariantCulture.NumberFormat;

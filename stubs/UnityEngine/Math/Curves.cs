@@ -53,12 +53,7 @@ namespace UnityEngine
             }
         }
         public int length => m_Curve?.Length ?? 0;
-        public Keyframe this[int index] => m_Curve[index];
-        public WrapMode preWrapMode { get => m_PreInfinity; set => m_PreInfinity = value; }
-        public WrapMode postWrapMode { get => m_PostInfinity; set => m_PostInfinity = value; }
 
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-            => Linear(timeStart, value, timeEnd, value);
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
@@ -69,39 +64,6 @@ namespace UnityEngine
         {
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        /// <summary>Adds a key with smooth tangents (slope between its neighbours); -1 if a key already sits at that time.</summary>
-        public int AddKey(float time, float value)
-        {
-            int i = AddKey(new Keyframe(time, value));
-            if (i < 0) return i;
-            Keyframe prev = i > 0 ? m_Curve[i - 1] : m_Curve[i], next = i < m_Curve.Length - 1 ? m_Curve[i + 1] : m_Curve[i];
-            float slope = next.time > prev.time ? (next.value - prev.value) / (next.time - prev.time) : 0f;
-            m_Curve[i].inTangent = slope;
-            m_Curve[i].outTangent = slope;
-            return i;
-        }
-        public int AddKey(Keyframe key)
-        {
-            var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
-            int i = 0;
-            while (i < list.Count && list[i].time < key.time) i++;
-            if (i < list.Count && list[i].time == key.time) return -1;
-            list.Insert(i, key);
-            m_Curve = list.ToArray();
-            return i;
-        }
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            return AddKey(key);
-        }
-        public void RemoveKey(int index)
-        {
-            var list = new List<Keyframe>(m_Curve);
-            list.RemoveAt(index);
-            m_Curve = list.ToArray();
         }
 
         public float Evaluate(float time)
@@ -170,22 +132,6 @@ namespace UnityEngine
     {
         [SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public GradientColorKey[] colorKeys
-        {
-            get => (GradientColorKey[])m_ColorKeys.Clone();
-            set { var a = (GradientColorKey[])(value ?? new GradientColorKey[0]).Clone(); Array.Sort(a, (p, q) => p.time.CompareTo(q.time)); m_ColorKeys = a; }
-        }
-        public GradientAlphaKey[] alphaKeys
-        {
-            get => (GradientAlphaKey[])m_AlphaKeys.Clone();
-            set { var a = (GradientAlphaKey[])(value ?? new GradientAlphaKey[0]).Clone(); Array.Sort(a, (p, q) => p.time.CompareTo(q.time)); m_AlphaKeys = a; }
-        }
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
 
         public Color Evaluate(float time)
         {

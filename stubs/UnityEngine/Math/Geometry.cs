@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
             => $"Origin: {m_Origin.ToString(format, formatProvider)}, Dir: {m_Direction.ToString(format, formatProvider)}";
     }
@@ -25,9 +24,6 @@ namespace UnityEngine
         Vector2 m_Origin, m_Direction;
 
         public Ray2D(Vector2 origin, Vector2 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-        public Vector2 origin { get => m_Origin; set => m_Origin = value; }
-        public Vector2 direction { get => m_Direction; set => m_Direction = value.normalized; }
-        public Vector2 GetPoint(float distance) => m_Origin + m_Direction * distance;
         public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
     }
 
@@ -42,19 +38,9 @@ namespace UnityEngine
         public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
         public Plane(Vector3 a, Vector3 b, Vector3 c) { m_Normal = Vector3.Cross(b - a, c - a).normalized; m_Distance = -Vector3.Dot(m_Normal, a); }
 
-        public Vector3 normal { get => m_Normal; set => m_Normal = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
-        public Plane flipped => new Plane(-m_Normal, -m_Distance);
-
         public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
-        public void Set3Points(Vector3 a, Vector3 b, Vector3 c) { this = new Plane(a, b, c); }
-        public void Flip() { m_Normal = -m_Normal; m_Distance = -m_Distance; }
-        public void Translate(Vector3 translation) { m_Distance += Vector3.Dot(m_Normal, translation); }
-        public static Plane Translate(Plane plane, Vector3 translation) { plane.Translate(translation); return plane; }
-        public Vector3 ClosestPointOnPlane(Vector3 point) => point - m_Normal * GetDistanceToPoint(point);
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
         public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
-        public bool SameSide(Vector3 a, Vector3 b) => GetSide(a) == GetSide(b);
 
         /// <summary>Distance along the ray to the plane; false if parallel or the plane is behind (enter then negative or 0).</summary>
         public bool Raycast(Ray ray, out float enter)
@@ -67,7 +53,6 @@ namespace UnityEngine
         }
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F1";
@@ -85,13 +70,7 @@ namespace UnityEngine
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
         public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        public void Set(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-        public Vector2 center { get => new Vector2(x + width / 2f, y + height / 2f); set { x = value.x - width / 2f; y = value.y - height / 2f; } }
         public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
         public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
         public float xMin { get => MathF.Min(x, x + width); set { float xm = xMax; x = value; width = xm - x; } }
@@ -100,10 +79,6 @@ namespace UnityEngine
         public float yMax { get => MathF.Max(y, y + height); set => height = value - y; }
 
         public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        public bool Contains(Vector3 point) => Contains((Vector2)point);
-        public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        public static Vector2 NormalizedToPoint(Rect r, Vector2 n) => new Vector2(Mathf.Lerp(r.x, r.xMax, n.x), Mathf.Lerp(r.y, r.yMax, n.y));
-        public static Vector2 PointToNormalized(Rect r, Vector2 p) => new Vector2(Mathf.InverseLerp(r.x, r.xMax, p.x), Mathf.InverseLerp(r.y, r.yMax, p.y));
 
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);
@@ -126,53 +101,16 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
         public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
         public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
         public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
 
         public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
-        public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-        public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
         public bool Intersects(Bounds b)
         {
             Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
             return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-        }
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
-        public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-        /// <summary>Slab test; distance is where the ray enters (negative if it starts inside).</summary>
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-            for (int i = 0; i < 3; i++)
-            {
-                if (MathF.Abs(d[i]) < 1E-12f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) { distance = 0f; return false; }
-                    continue;
-                }
-                float inv = 1f / d[i];
-                float t1 = (lo[i] - o[i]) * inv, t2 = (hi[i] - o[i]) * inv;
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                if (t1 > tmin) tmin = t1;
-                if (t2 < tmax) tmax = t2;
-                if (tmin > tmax) { distance = 0f; return false; }
-            }
-            if (tmax < 0f) { distance = 0f; return false; }
-            distance = tmin;
-            return true;
         }
 
         public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;

@@ -19,11 +19,6 @@ namespace UnityEngine
             return n;
         }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         /// <summary>Layer index of a name, or -1 if no layer has that name.</summary>
         public static int NameToLayer(string layerName)
         {
@@ -31,9 +26,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++) if (names[i] == layerName) return i;
             return -1;
         }
-
-        /// <summary>Name of a layer, or "" for an unnamed or out-of-range layer.</summary>
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 
         /// <summary>Mask with a bit for each named layer (unknown names add nothing).</summary>
         public static int GetMask(params string[] layerNames)

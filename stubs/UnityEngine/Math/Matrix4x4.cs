@@ -51,18 +51,8 @@ namespace UnityEngine
         }
 
         public static Matrix4x4 zero => default;
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-        }
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-        }
 
         public Vector3 MultiplyPoint(Vector3 p)
         {
@@ -73,10 +63,6 @@ namespace UnityEngine
             w = 1f / w;
             return new Vector3(x * w, y * w, z * w);
         }
-        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-            m00 * p.x + m01 * p.y + m02 * p.z + m03,
-            m10 * p.x + m11 * p.y + m12 * p.z + m13,
-            m20 * p.x + m21 * p.y + m22 * p.z + m23);
         public Vector3 MultiplyVector(Vector3 v) => new Vector3(
             m00 * v.x + m01 * v.y + m02 * v.z,
             m10 * v.x + m11 * v.y + m12 * v.z,
@@ -90,72 +76,14 @@ namespace UnityEngine
                     r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
             return r;
         }
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-            m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-            m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-            m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-            m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 
-        public static Matrix4x4 Translate(Vector3 v)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
-            return m;
-        }
-        public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
-        public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             Vector3 r = q * new Vector3(s.x, 0f, 0f), u = q * new Vector3(0f, s.y, 0f), f = q * new Vector3(0f, 0f, s.z);
             return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0f), new Vector4(u.x, u.y, u.z, 0f), new Vector4(f.x, f.y, f.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
         }
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up) => TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
 
         // OpenGL-style projection (view space looks down -Z), clip z in [-1, 1].
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cot = 1f / MathF.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            float nf = 1f / (zNear - zFar);
-            return new Matrix4x4 { m00 = cot / aspect, m11 = cot, m22 = (zFar + zNear) * nf, m23 = 2f * zFar * zNear * nf, m32 = -1f };
-        }
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) => new Matrix4x4
-        {
-            m00 = 2f / (right - left), m11 = 2f / (top - bottom), m22 = -2f / (zFar - zNear),
-            m03 = -(right + left) / (right - left), m13 = -(top + bottom) / (top - bottom), m23 = -(zFar + zNear) / (zFar - zNear), m33 = 1f,
-        };
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 r = default;
-                for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
-                return r;
-            }
-        }
-
-        public bool isIdentity => this == identity;
-        public Vector3 lossyScale => new Vector3(GetColumn(0).magnitude, GetColumn(1).magnitude, GetColumn(2).magnitude);
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 r = ((Vector3)GetColumn(0)).normalized, u = ((Vector3)GetColumn(1)).normalized, f = ((Vector3)GetColumn(2)).normalized;
-                return Quaternion.FromAxes(r, u, f);
-            }
-        }
-        public Vector3 GetPosition() => new Vector3(m03, m13, m23);
-
-        public float determinant => Determinant(this);
-        public static float Determinant(Matrix4x4 m)
-        {
-            float s0 = m.m00 * m.m11 - m.m10 * m.m01, s1 = m.m00 * m.m12 - m.m10 * m.m02, s2 = m.m00 * m.m13 - m.m10 * m.m03;
-            float s3 = m.m01 * m.m12 - m.m11 * m.m02, s4 = m.m01 * m.m13 - m.m11 * m.m03, s5 = m.m02 * m.m13 - m.m12 * m.m03;
-            float c5 = m.m22 * m.m33 - m.m32 * m.m23, c4 = m.m21 * m.m33 - m.m31 * m.m23, c3 = m.m21 * m.m32 - m.m31 * m.m22;
-            float c2 = m.m20 * m.m33 - m.m30 * m.m23, c1 = m.m20 * m.m32 - m.m30 * m.m22, c0 = m.m20 * m.m31 - m.m30 * m.m21;
-            return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-        }
 
         public Matrix4x4 inverse => Inverse(this);
         public static Matrix4x4 Inverse(Matrix4x4 m)
@@ -192,13 +120,10 @@ namespace UnityEngine
             return r;
         }
 
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.Equals(b);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !a.Equals(b);
         public bool Equals(Matrix4x4 o) => GetColumn(0).Equals(o.GetColumn(0)) && GetColumn(1).Equals(o.GetColumn(1)) && GetColumn(2).Equals(o.GetColumn(2)) && GetColumn(3).Equals(o.GetColumn(3));
         public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
         public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F5";

@@ -12,28 +12,8 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-        public float this[int index]
-        {
-            get => index switch { 0 => x, 1 => y, 2 => z, 3 => w, _ => throw new IndexOutOfRangeException("Invalid Quaternion index!") };
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
-        public Quaternion normalized => Normalize(this);
-        public void Normalize() { this = Normalize(this); }
         public static Quaternion Normalize(Quaternion q)
         {
             float m = MathF.Sqrt(Dot(q, q));
@@ -56,15 +36,6 @@ namespace UnityEngine
             float h = angle * Mathf.Deg2Rad * 0.5f;
             float s = MathF.Sin(h) / m;
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, MathF.Cos(h));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            float cw = Mathf.Clamp(q.w, -1f, 1f);
-            angle = 2f * MathF.Acos(cw) * Mathf.Rad2Deg;
-            float s = MathF.Sqrt(1f - cw * cw);
-            axis = s > 1E-06f ? new Vector3(q.x / s, q.y / s, q.z / s) : Vector3.right;
         }
 
         public static Quaternion Euler(float x, float y, float z)
@@ -144,8 +115,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromAxes(r, u, f);
         }
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
@@ -162,7 +131,6 @@ namespace UnityEngine
             Vector3 c = Vector3.Cross(a, b);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
         public static float Angle(Quaternion a, Quaternion b)
         {
@@ -187,12 +155,6 @@ namespace UnityEngine
             float s = MathF.Sin(theta);
             float wa = MathF.Sin((1f - t) * theta) / s, wb = MathF.Sin(t * theta) / s;
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, MathF.Min(1f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
@@ -220,7 +182,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F1";

@@ -37,24 +37,18 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
-        public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-        public static Vector3 negativeInfinity => new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized => Normalize(this);
 
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
         public void Normalize() { this = Normalize(this); }
-        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
         public static Vector3 Normalize(Vector3 value)
         {
             float m = value.magnitude;
             return m > kEpsilon ? value / m : zero;
         }
-        public static float Magnitude(Vector3 v) => v.magnitude;
-        public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b)
             => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -74,56 +68,6 @@ namespace UnityEngine
         }
         public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
             => v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
-        public static Vector3 Project(Vector3 v, Vector3 onNormal)
-        {
-            float sq = Dot(onNormal, onNormal);
-            return sq < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sq);
-        }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) => -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float denom = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denom < kEpsilonNormalSqrt) return 0f;
-            return MathF.Acos(Mathf.Clamp(Dot(from, to) / denom, -1f, 1f)) * Mathf.Rad2Deg;
-        }
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float a = Angle(from, to);
-            return Dot(axis, Cross(from, to)) < 0f ? -a : a;
-        }
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            float ma = a.magnitude, mb = b.magnitude;
-            if (ma < kEpsilon || mb < kEpsilon) return LerpUnclamped(a, b, t);
-            Vector3 na = a / ma, nb = b / mb;
-            float len = ma + (mb - ma) * t;
-            float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-            float theta = MathF.Acos(dot);
-            if (theta < 1E-05f) return LerpUnclamped(a, b, t);
-            Vector3 axis;
-            if (MathF.PI - theta < 1E-05f)
-            {
-                axis = Cross(na, MathF.Abs(na.x) < 0.9f ? right : up).normalized;
-            }
-            else axis = Cross(na, nb).normalized;
-            return Quaternion.AngleAxis(theta * t * Mathf.Rad2Deg, axis) * na * len;
-        }
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float mc = current.magnitude, mt = target.magnitude;
-            if (mc < kEpsilon || mt < kEpsilon) return MoveTowards(current, target, maxMagnitudeDelta);
-            float theta = MathF.Acos(Mathf.Clamp(Dot(current / mc, target / mt), -1f, 1f));
-            float t = theta > 0f ? MathF.Min(1f, maxRadiansDelta / theta) : 1f;
-            Vector3 dir = SlerpUnclamped(current / mc, target / mt, t).normalized;
-            return dir * Mathf.MoveTowards(mc, mt, maxMagnitudeDelta);
-        }
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-        {
-            normal = normal.normalized;
-            tangent = (tangent - Project(tangent, normal)).normalized;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);

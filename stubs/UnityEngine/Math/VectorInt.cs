@@ -8,28 +8,8 @@ namespace UnityEngine
     {
         public int x, y;
         public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public int this[int i]
-        {
-            get => i switch { 0 => x, 1 => y, _ => throw new IndexOutOfRangeException("Invalid Vector2Int index addressed: " + i + "!") };
-            set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException("Invalid Vector2Int index addressed: " + i + "!"); }
-        }
-        public static Vector2Int zero => new Vector2Int(0, 0);
-        public static Vector2Int one => new Vector2Int(1, 1);
-        public static Vector2Int up => new Vector2Int(0, 1);
-        public static Vector2Int down => new Vector2Int(0, -1);
-        public static Vector2Int left => new Vector2Int(-1, 0);
-        public static Vector2Int right => new Vector2Int(1, 0);
-        public float magnitude => MathF.Sqrt(x * x + y * y);
-        public int sqrMagnitude => x * x + y * y;
-        public void Set(int newX, int newY) { x = newX; y = newY; }
-        public static float Distance(Vector2Int a, Vector2Int b) => (a - b).magnitude;
-        public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-        public static Vector2Int operator -(Vector2Int a) => new Vector2Int(-a.x, -a.y);
-        public static Vector2Int operator *(Vector2Int a, int d) => new Vector2Int(a.x * d, a.y * d);
         public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
         public bool Equals(Vector2Int o) => this == o;
         public override bool Equals(object other) => other is Vector2Int v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
@@ -41,37 +21,8 @@ namespace UnityEngine
     {
         public int x, y, z;
         public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-        public int this[int i]
-        {
-            get => i switch { 0 => x, 1 => y, 2 => z, _ => throw new IndexOutOfRangeException("Invalid Vector3Int index addressed: " + i + "!") };
-            set
-            {
-                switch (i)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3Int index addressed: " + i + "!");
-                }
-            }
-        }
-        public static Vector3Int zero => new Vector3Int(0, 0, 0);
-        public static Vector3Int one => new Vector3Int(1, 1, 1);
-        public static Vector3Int up => new Vector3Int(0, 1, 0);
-        public static Vector3Int down => new Vector3Int(0, -1, 0);
-        public static Vector3Int left => new Vector3Int(-1, 0, 0);
-        public static Vector3Int right => new Vector3Int(1, 0, 0);
-        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-        public int sqrMagnitude => x * x + y * y + z * z;
-        public void Set(int newX, int newY, int newZ) { x = newX; y = newY; z = newZ; }
-        public static float Distance(Vector3Int a, Vector3Int b) => (a - b).magnitude;
-        public static Vector3Int operator +(Vector3Int a, Vector3Int b) => new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3Int operator -(Vector3Int a, Vector3Int b) => new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3Int operator -(Vector3Int a) => new Vector3Int(-a.x, -a.y, -a.z);
-        public static Vector3Int operator *(Vector3Int a, int d) => new Vector3Int(a.x * d, a.y * d, a.z * d);
         public static bool operator ==(Vector3Int a, Vector3Int b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Vector3Int a, Vector3Int b) => !(a == b);
-        public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
         public bool Equals(Vector3Int o) => this == o;
         public override bool Equals(object other) => other is Vector3Int v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 4) ^ (z.GetHashCode() >> 4);

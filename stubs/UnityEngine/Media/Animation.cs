@@ -10,10 +10,7 @@ namespace UnityEngine
     {
         /// <summary>Settable here so that a scene or test can give a clip (art is missing) its length.</summary>
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
-        public bool empty => length <= 0f;
 
         public AnimationClip() { }
         public AnimationClip(string name, float length, WrapMode wrapMode = WrapMode.Default) { this.name = name; this.length = length; this.wrapMode = wrapMode; }
@@ -30,7 +27,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length => clip != null ? clip.length : 0f;
-        public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
         internal int startFrame = -1;
     }
 
@@ -41,7 +37,6 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
 
         AnimationState Find(string name)
         {
@@ -59,9 +54,7 @@ namespace UnityEngine
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
         }
         public void RemoveClip(string clipName) => states.RemoveAll(s => s.name == clipName);
-        public void RemoveClip(AnimationClip clip) => states.RemoveAll(s => s.clip == clip);
         public AnimationClip GetClip(string name) => Find(name)?.clip;
-        public int GetClipCount() => states.Count;
 
         public bool isPlaying { get { foreach (var s in states) if (s.enabled) return true; return false; } }
         public bool IsPlaying(string name) { var s = Find(name); return s != null && s.enabled; }
@@ -80,10 +73,8 @@ namespace UnityEngine
         }
 
         public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { var s = Find(name); if (s != null) { s.enabled = false; s.time = 0f; } }
         public void Rewind() { foreach (var s in states) s.time = 0f; }
         public void Rewind(string name) { var s = Find(name); if (s != null) s.time = 0f; }
-        public void Sample() { }
 
         public IEnumerator GetEnumerator() => states.GetEnumerator();
 

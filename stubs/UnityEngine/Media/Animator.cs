@@ -24,17 +24,9 @@ namespace UnityEngine
         internal bool looping;
 
         public int fullPathHash => fullHash;
-        public int shortNameHash => shortHash;
-        public int nameHash => fullHash;
-        public int tagHash => tag;
-        public float normalizedTime => norm;
-        public float length => len;
-        public float speed => spd;
-        public float speedMultiplier => 1f;
         public bool loop => looping;
         // A name matches either the short state name or "Layer.State".
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == fullHash || h == shortHash; }
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == this.tag;
     }
 
     public class Animator : Behaviour
@@ -89,10 +81,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isInitialized => true;
-        public int layerCount => 1;
-        public string GetLayerName(int layer) => "Base Layer";
-
         // ---- parameters ----
         static double Default(AnimatorControllerParameter d) => d.type == AnimatorControllerParameterType.Float ? d.defaultFloat : d.type == AnimatorControllerParameterType.Int ? d.defaultInt : d.defaultBool ? 1 : 0;
 
@@ -118,10 +106,6 @@ namespace UnityEngine
             var p = pars[index];
             return new AnimatorControllerParameter { name = p.name, type = p.type, defaultFloat = (float)p.def, defaultInt = (int)p.def, defaultBool = p.def != 0 };
         }
-        public AnimatorControllerParameter[] parameters
-        {
-            get { var a = new AnimatorControllerParameter[pars.Count]; for (int i = 0; i < a.Length; i++) a[i] = GetParameter(i); return a; }
-        }
 
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => Get(id, AnimatorControllerParameterType.Bool).v = value ? 1 : 0;
@@ -129,13 +113,9 @@ namespace UnityEngine
         public bool GetBool(int id) => Read(id) != 0;
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => Get(id, AnimatorControllerParameterType.Float).v = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => (float)Read(id);
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
         public void SetInteger(int id, int value) => Get(id, AnimatorControllerParameterType.Int).v = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => (int)Read(id);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => Get(id, AnimatorControllerParameterType.Trigger).v = 1;
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
@@ -149,7 +129,6 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(cur, curTime);
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => Info(next, nextTime);
-        public bool IsInTransition(int layerIndex) => next != null;
 
         RuntimeAnimatorController.State Find(int hash) => controller?.Find(hash);
 
@@ -184,12 +163,6 @@ namespace UnityEngine
         {
             if (seconds <= 0f) { Enter(s, offset); return; }
             next = s; nextTime = offset * s.length; transTime = 0f; transDur = seconds;
-        }
-
-        public void Rebind()
-        {
-            foreach (var p in pars) p.v = p.def;
-            Enter(controller?.DefaultState ?? entry, 0f);
         }
 
         /// <summary>Steps the animator by deltaTime seconds (scaled by speed).</summary>

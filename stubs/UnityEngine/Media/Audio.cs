@@ -8,9 +8,6 @@ namespace UnityEngine
     {
         /// <summary>Seconds; settable here so that a scene or test can give a clip (art is missing) its length.</summary>
         public float length { get; set; }
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
-        public int samples => (int)(length * frequency);
 
         public AudioClip() { }
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
@@ -18,7 +15,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
     }
 
@@ -28,10 +24,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         bool playing, paused;
         float delay;            // seconds left before a delayed Play starts
@@ -44,17 +37,12 @@ namespace UnityEngine
         public bool isPlaying => (playing && !paused) || oneShots.Count > 0;
 
         public void Play() { Begin(0f); }
-        public void Play(ulong delaySamples) { Begin(clip != null ? delaySamples / (float)clip.frequency : 0f); }
-        public void PlayDelayed(float delay) { Begin(delay); }
         /// <summary>Without a clip there is nothing to play, as in the engine.</summary>
         void Begin(float wait) { playing = clip != null; paused = false; pos = 0f; delay = wait; startFrame = Time.frameCount; }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShots.Add((clip.length, Time.frameCount)); }
 
         public void Stop() { playing = false; paused = false; pos = 0f; oneShots.Clear(); }
-        public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
 
         internal override void OnEngineActiveChanged(bool live) { if (!live) Stop(); else if (playOnAwake && clip != null) Play(); }
 
@@ -83,15 +71,8 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => values.Remove(name);
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine.Video
     {
         /// <summary>Seconds; settable here so that a scene or test can give a clip (art is missing) its length.</summary>
         public double length { get; set; }
-        public double frameRate { get; set; } = 30.0;
-        public ulong frameCount => (ulong)(length * frameRate);
 
         public VideoClip() { }
         public VideoClip(string name, double length) { this.name = name; this.length = length; }
@@ -30,7 +28,6 @@ namespace UnityEngine.Video
         public VideoRenderMode renderMode { get; set; } = VideoRenderMode.MaterialOverride;
         public RenderTexture targetTexture { get; set; }
         public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.Direct;
-        public ushort controlledAudioTrackCount { get; set; } = 1;
         public bool playOnAwake { get; set; } = true;
         public bool isLooping { get; set; }
         public float playbackSpeed { get; set; } = 1f;
@@ -43,18 +40,10 @@ namespace UnityEngine.Video
         /// <summary>Playback position in seconds.</summary>
         public double time { get; set; }
         public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isPrepared => prepared;
         public double length => clip != null ? clip.length : 0.0;
-        public long frame => (long)(time * (clip != null ? clip.frameRate : 30.0));
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) => tracks[trackIndex] = enabled;
-        public bool IsAudioTrackEnabled(ushort trackIndex) => !tracks.TryGetValue(trackIndex, out bool e) || e;
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => targets[trackIndex] = source;
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => targets.TryGetValue(trackIndex, out var s) ? s : null;
-
-        /// <summary>Preparation completes on the next frame.</summary>
-        public void Prepare() { if (!prepared) preparing = true; }
 
         public void Play()
         {

@@ -32,18 +32,15 @@ namespace UnityEngine
         }
         /// <summary>Set while a camera renders; nothing renders here, so it stays null.</summary>
         public static Camera current { get; internal set; }
-        public static Camera[] allCameras { get { var l = Enabled(); l.Sort((a, b) => a.depth.CompareTo(b.depth)); return l.ToArray(); } }
 
         float m_Aspect = -1f;
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderTexture targetTexture { get; set; }
 
@@ -54,8 +51,6 @@ namespace UnityEngine
         {
             get { Rect r = rect; return new Rect(r.x * TargetWidth, r.y * TargetHeight, r.width * TargetWidth, r.height * TargetHeight); }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect
         {
             get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
@@ -96,35 +91,5 @@ namespace UnityEngine
             return new Ray(near, dir.normalized);
         }
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                // the engine's view space looks down -z
-                Matrix4x4 flip = Matrix4x4.Scale(new Vector3(1f, 1f, -1f));
-                return flip * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-            }
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                float n = nearClipPlane, f = farClipPlane;
-                var m = new Matrix4x4();
-                if (orthographic)
-                {
-                    m.m00 = 1f / (orthographicSize * aspect); m.m11 = 1f / orthographicSize;
-                    m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
-                }
-                else
-                {
-                    m.m00 = F / aspect; m.m11 = F;
-                    m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
-                }
-                return m;
-            }
-        }
     }
 }

@@ -60,7 +60,6 @@ namespace UnityEngine
         internal Vector3 ClosestPointInternal(Vector3 p) => WorldShape().ClosestPoint(p);
 
         public Bounds bounds => m_Enabled && gameObject.activeInHierarchy ? WorldShape().GetBounds() : new Bounds(Vector3.zero, Vector3.zero);
-        public Vector3 ClosestPoint(Vector3 position) => ClosestPointInternal(position);
 
         internal static float MaxAbs(float a, float b) => Mathf.Max(Mathf.Abs(a), Mathf.Abs(b));
     }
@@ -82,7 +81,6 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
 
         internal override WShape WorldShape()
         {
@@ -119,6 +117,5 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         /// <summary>Names of the properties this shader declares (the standard shader's usual ones, or what the host adds).</summary>
         internal readonly HashSet<string> m_Properties = new HashSet<string>();
-        public int renderQueue { get; internal set; } = 2000;
 
         /// <summary>Stable name-to-id table: the first name asked gets 1, the next 2, and so on.</summary>
         public static int PropertyToID(string name)
@@ -39,8 +38,6 @@ namespace UnityEngine
             return s;
         }
 
-        /// <summary>Host/test side: declares properties on a shader.</summary>
-        public void DeclareProperties(params string[] names) { foreach (var n in names) m_Properties.Add(n); }
     }
 
     public class Material : Object
@@ -70,7 +67,6 @@ namespace UnityEngine
         public Material() : this(Shader.Find("Standard")) { }
 
         public Shader shader { get; set; }
-        public int renderQueue { get => m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); set => m_RenderQueue = value; }
 
         static string N(int id) => Shader.IdToName(id);
 
@@ -81,8 +77,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => m_Floats[name] = value;
         public void SetFloat(int nameID, float value) => SetFloat(N(nameID), value);
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
-        public float GetFloat(int nameID) => GetFloat(N(nameID));
 
         public void SetColor(string name, Color value) => m_Colors[name] = value;
         public void SetColor(int nameID, Color value) => SetColor(N(nameID), value);
@@ -92,23 +86,15 @@ namespace UnityEngine
 
 
         public void SetTexture(string name, Texture value) => m_Textures[name] = value;
-        public void SetTexture(int nameID, Texture value) => SetTexture(N(nameID), value);
-        public Texture GetTexture(string name) => m_Textures.TryGetValue(name, out var v) ? v : null;
-        public Texture GetTexture(int nameID) => GetTexture(N(nameID));
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public void SetTextureOffset(string name, Vector2 value) => m_Offsets[name] = value;
-        public void SetTextureOffset(int nameID, Vector2 value) => SetTextureOffset(N(nameID), value);
         public Vector2 GetTextureOffset(string name) => m_Offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
         public void SetTextureScale(string name, Vector2 value) => m_Scales[name] = value;
-        public void SetTextureScale(int nameID, Vector2 value) => SetTextureScale(N(nameID), value);
         public Vector2 GetTextureScale(string name) => m_Scales.TryGetValue(name, out var v) ? v : Vector2.one;
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
 
     }
 
@@ -135,34 +121,22 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public int depth { get; set; }
 
-        public bool Create() { m_Created = true; return true; }
-        public void Release() { m_Created = false; }
-        public bool IsCreated() => m_Created;
     }
 
     public class Sprite : Object
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
         public Rect textureRect => rect;
-        public Bounds bounds => new Bounds(new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f),
-                                           new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 
         /// <summary>A placeholder asset made by the engine (Resources.Load and the like).</summary>
         public Sprite() { }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
 
     public static class Graphics
     {
-        /// <summary>Nothing is drawn here; the call only records the last target.</summary>
-        public static void Blit(Texture source, RenderTexture dest) { LastBlitTarget = dest; }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { LastBlitTarget = dest; }
-        public static void Blit(Texture source, Material mat, int pass = -1) { LastBlitTarget = null; }
         internal static RenderTexture LastBlitTarget;
     }
 
@@ -170,7 +144,6 @@ namespace UnityEngine
     {
         public static float ambientIntensity { get; set; } = 1f;
         public static float reflectionIntensity { get; set; } = 1f;
-        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static bool fog { get; set; }
         public static float fogDensity { get; set; } = 0.01f;
         public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
-    public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
 
     public class ParticleSystem : Component
     {
@@ -16,7 +15,6 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             public ParticleSystemCurveMode mode { get; set; }
-            public float constant { get => constantMax; set { constantMin = constantMax = value; } }
             public float constantMin { get; set; }
             public float constantMax { get; set; }
             public float curveMultiplier { get; set; }
@@ -39,7 +37,6 @@ namespace UnityEngine
                     default: return constantMax;
                 }
             }
-            internal float Max => mode == ParticleSystemCurveMode.TwoConstants ? Mathf.Max(constantMin, constantMax) : Evaluate(0f);
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
@@ -47,12 +44,9 @@ namespace UnityEngine
         public struct MinMaxGradient
         {
             public ParticleSystemGradientMode mode { get; set; }
-            public Color color { get => colorMax; set { colorMin = colorMax = value; } }
             public Color colorMin { get; set; }
             public Color colorMax { get; set; }
             public Gradient gradient { get; set; }
-            public Gradient gradientMin { get; set; }
-            public Gradient gradientMax { get; set; }
 
             public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
             public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
@@ -69,7 +63,6 @@ namespace UnityEngine
             }
 
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
-            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
 
 
@@ -86,17 +79,9 @@ namespace UnityEngine
             public Vector3 position { get => m_Position; set { m_Position = value; m_Pos = true; } }
             public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Vel = true; } }
             public Vector3 rotation3D { get => m_Rotation3D; set { m_Rotation3D = value; m_Rot = true; } }
-            public float rotation { get => m_Rotation3D.z; set => rotation3D = new Vector3(0f, 0f, value); }
             public Color32 startColor { get => m_Color; set { m_Color = value; m_Col = true; } }
             public float startSize { get => m_StartSize; set { m_StartSize = value; m_Size = true; } }
             public float startLifetime { get => m_StartLifetime; set { m_StartLifetime = value; m_Life = true; } }
-            public bool applyShapeToPosition { get; set; }
-            public void ResetPosition() => m_Pos = false;
-            public void ResetVelocity() => m_Vel = false;
-            public void ResetRotation() => m_Rot = false;
-            public void ResetStartColor() => m_Col = false;
-            public void ResetStartSize() => m_Size = false;
-            public void ResetStartLifetime() => m_Life = false;
         }
 
         // settings (the modules are views on these, as in the engine)
@@ -122,16 +107,9 @@ namespace UnityEngine
             else { m_State = State.Stopped; m_Emitting = false; m_Particles.Clear(); m_Time = 0f; }
         }
 
-        public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
         public LightsModule lights => new LightsModule(this);
 
         public bool isPlaying => m_State == State.Playing;
-        public bool isPaused => m_State == State.Paused;
-        public bool isStopped => m_State == State.Stopped;
-        public bool isEmitting => m_State == State.Playing && m_Emitting;
-        public int particleCount => m_Particles.Count;
-        public float time { get => m_Time; set => m_Time = Mathf.Max(0f, value); }
 
         IEnumerable<ParticleSystem> Targets(bool withChildren)
         {
@@ -147,11 +125,8 @@ namespace UnityEngine
             m_State = State.Playing; m_Emitting = true;
         }
 
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) { foreach (var ps in Targets(withChildren)) if (ps.m_State == State.Playing) ps.m_State = State.Paused; }
 
         public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             foreach (var ps in Targets(withChildren))
@@ -163,15 +138,7 @@ namespace UnityEngine
             }
         }
 
-        public void Clear() => Clear(true);
-        public void Clear(bool withChildren) { foreach (var ps in Targets(withChildren)) ps.m_Particles.Clear(); }
 
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren)
-        {
-            foreach (var ps in Targets(withChildren)) if ((ps.m_State == State.Playing && ps.m_Emitting) || ps.m_Particles.Count > 0) return true;
-            return false;
-        }
 
         public void Emit(int count)
         {
@@ -199,16 +166,6 @@ namespace UnityEngine
             });
         }
 
-        /// <summary>Advances the system by t seconds (from the start when restart).</summary>
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
-        {
-            foreach (var ps in Targets(withChildren))
-            {
-                if (restart) { ps.m_Particles.Clear(); ps.m_Time = 0f; ps.m_Emitted = 0f; ps.m_Emitting = true; }
-                ps.Advance(t);
-                ps.m_State = State.Paused;
-            }
-        }
 
         internal override void OnEngineFrame(float dt)
         {
@@ -251,28 +208,12 @@ namespace UnityEngine
         {
             readonly ParticleSystem s;
             internal MainModule(ParticleSystem s) { this.s = s; }
-            public float duration { get => s.m_Duration; set => s.m_Duration = value; }
-            public bool loop { get => s.m_Loop; set => s.m_Loop = value; }
-            public bool playOnAwake { get => s.m_PlayOnAwake; set => s.m_PlayOnAwake = value; }
-            public int maxParticles { get => s.m_MaxParticles; set => s.m_MaxParticles = value; }
-            public MinMaxCurve startDelay { get => s.m_StartDelay; set => s.m_StartDelay = value.constant; }
-            public MinMaxCurve startLifetime { get => s.m_StartLifetime; set => s.m_StartLifetime = value; }
-            public float startLifetimeMultiplier { get => s.m_StartLifetime.constant; set { var c = s.m_StartLifetime; c.constant = value; s.m_StartLifetime = c; } }
-            public MinMaxCurve startSpeed { get => s.m_StartSpeed; set => s.m_StartSpeed = value; }
-            public float startSpeedMultiplier { get => s.m_StartSpeed.constant; set { var c = s.m_StartSpeed; c.constant = value; s.m_StartSpeed = c; } }
-            public MinMaxCurve startSize { get => s.m_StartSize; set => s.m_StartSize = value; }
-            public float startSizeMultiplier { get => s.m_StartSize.constant; set { var c = s.m_StartSize; c.constant = value; s.m_StartSize = c; } }
-            public MinMaxGradient startColor { get => s.m_StartColor; set => s.m_StartColor = value; }
-            public float simulationSpeed { get => s.m_SimulationSpeed; set => s.m_SimulationSpeed = value; }
         }
 
         public struct EmissionModule
         {
             readonly ParticleSystem s;
             internal EmissionModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.m_EmissionEnabled; set => s.m_EmissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => s.m_RateOverTime; set => s.m_RateOverTime = value; }
-            public float rateOverTimeMultiplier { get => s.m_RateOverTime.constant; set { var c = s.m_RateOverTime; c.constant = value; s.m_RateOverTime = c; } }
         }
 
         public struct LightsModule
@@ -280,14 +221,6 @@ namespace UnityEngine
             readonly ParticleSystem s;
             internal LightsModule(ParticleSystem s) { this.s = s; }
             public bool enabled { get => s.m_LightsEnabled; set => s.m_LightsEnabled = value; }
-            public float ratio { get => s.m_LightsRatio; set => s.m_LightsRatio = value; }
-            public Light light { get => s.m_LightsLight; set => s.m_LightsLight = value; }
         }
-    }
-
-    public class ParticleSystemRenderer : Renderer
-    {
-        public ParticleSystemRenderMode renderMode { get; set; }
-        public Mesh mesh { get; set; }
     }
 }

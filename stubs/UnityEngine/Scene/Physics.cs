@@ -23,31 +23,19 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider => m_Collider;
         public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 
     public struct ContactPoint
     {
         internal Vector3 m_Point, m_Normal; internal Collider m_This, m_Other; internal float m_Separation;
-        public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
-        public Collider thisCollider => m_This;
-        public Collider otherCollider => m_Other;
-        public float separation => m_Separation;
     }
 
     /// <summary>What a collider's scripts receive about the other collider of a contact.</summary>
     public class Collision
     {
         internal Collider m_Collider; internal ContactPoint[] m_Contacts; internal Vector3 m_RelativeVelocity;
-        public Collider collider => m_Collider;
         public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
         public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
-        public Vector3 relativeVelocity => m_RelativeVelocity;
-        public ContactPoint[] contacts => m_Contacts;
-        public int contactCount => m_Contacts.Length;
-        public ContactPoint GetContact(int index) => m_Contacts[index];
     }
 
     public static class Physics
@@ -72,13 +60,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => CastAll(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => CastAll(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Linecast(start, end, out _, layerMask, queryTriggerInteraction);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             Vector3 d = end - start;
@@ -88,26 +69,6 @@ namespace UnityEngine
         // ---- sphere casts ----
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Cast(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
-        public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Cast(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction, out _);
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Cast(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => CastAll(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction);
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => CastAll(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction);
-
-        // ---- overlaps ----
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var list = new List<Collider>();
-            foreach (var c in Collider.Live())
-                if (Accepts(c, layerMask, queryTriggerInteraction) && (c.ClosestPointInternal(position) - position).sqrMagnitude <= radius * radius)
-                    list.Add(c);
-            return list.ToArray();
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
 
         // ---- query core ----
         static bool Accepts(Collider c, int layerMask, QueryTriggerInteraction q)
@@ -148,9 +109,6 @@ namespace UnityEngine
             hit = hits.Count > 0 ? hits[0] : default(RaycastHit);
             return hits.Count > 0;
         }
-
-        static RaycastHit[] CastAll(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, QueryTriggerInteraction q)
-            => Hits(origin, direction, radius, maxDistance, layerMask, q).ToArray();
 
         // ---- the step: integrate bodies, then find contacts and send the messages ----
         struct PairState { public Collider A, B; public bool Trigger; }

@@ -27,8 +27,6 @@ namespace UnityEngine
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         /// <summary>Nothing is drawn here: a renderer counts as visible when it is enabled on an active GameObject.</summary>
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public int sortingOrder { get; set; }
 
         public Material sharedMaterial
         {
@@ -66,24 +64,6 @@ namespace UnityEngine
 
         internal virtual Mesh BoundsMesh { get { var f = GetComponent<MeshFilter>(); return f != null ? f.sharedMesh : null; } }
 
-        /// <summary>World-space box around the mesh (or around the position when there is none).</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Mesh mesh = BoundsMesh;
-                if (mesh == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds lb = mesh.bounds;
-                Vector3 min = Vector3.positiveInfinity, max = Vector3.negativeInfinity;
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 c = lb.center + Vector3.Scale(lb.extents, new Vector3((i & 1) != 0 ? 1 : -1, (i & 2) != 0 ? 1 : -1, (i & 4) != 0 ? 1 : -1));
-                    Vector3 w = transform.TransformPoint(c);
-                    min = Vector3.Min(min, w); max = Vector3.Max(max, w);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
     }
 
 
@@ -92,8 +72,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
         internal override Mesh BoundsMesh => sharedMesh;
     }
 
@@ -138,9 +116,6 @@ namespace UnityEngine
 
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set { m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; RecalculateBounds(); } }
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; }
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; }
 
         public int subMeshCount
@@ -153,12 +128,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>All triangle indices of every sub-mesh, in order.</summary>
-        public int[] triangles
-        {
-            get { var all = new List<int>(); foreach (var s in m_SubMeshes) all.AddRange(s); return all.ToArray(); }
-            set { subMeshCount = 1; m_SubMeshes[0] = value != null ? (int[])value.Clone() : new int[0]; }
-        }
 
         void CheckSub(int submesh) { if (submesh < 0 || submesh >= m_SubMeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds."); }
         public int[] GetTriangles(int submesh) { CheckSub(submesh); return (int[])m_SubMeshes[submesh].Clone(); }
@@ -169,14 +138,7 @@ namespace UnityEngine
             CheckSub(submesh);
             m_SubMeshes[submesh] = triangles != null ? (int[])triangles.Clone() : new int[0];
         }
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetTriangles(triangles, submesh);
 
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Colors = new Color[0];
-            m_SubMeshes = new List<int[]> { new int[0] };
-            bounds = default(Bounds);
-        }
 
         public void RecalculateBounds()
         {
@@ -186,30 +148,12 @@ namespace UnityEngine
             bounds = new Bounds((min + max) * 0.5f, max - min);
         }
 
-        /// <summary>Area-weighted face normals summed per vertex.</summary>
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            foreach (var t in m_SubMeshes)
-                for (int i = 0; i + 2 < t.Length; i += 3)
-                {
-                    int a = t[i], b = t[i + 1], c = t[i + 2];
-                    if (a >= n.Length || b >= n.Length || c >= n.Length) continue;
-                    Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                    n[a] += f; n[b] += f; n[c] += f;
-                }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public Vector2 size { get; set; } = Vector2.one;
         internal override Mesh BoundsMesh => null;
     }
 
@@ -231,8 +175,6 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { if (positions == null) return; for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
         public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, m_Positions.Length); Array.Copy(m_Positions, positions, n); return n; }
 
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
@@ -243,13 +185,8 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool emitting { get; set; } = true;
-        public int positionCount => 0;
         public void Clear() { }
     }
 

@@ -26,14 +26,8 @@ namespace UnityEngine
         public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Sleeping = false; } }
         /// <summary>Radians per second.</summary>
         public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = Vector3.ClampMagnitude(value, maxAngularVelocity); m_Sleeping = false; } }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public Vector3 centerOfMass { get; set; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
-
-        public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; m_AngularVelocity = Vector3.zero; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() => m_Sleeping;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -65,20 +59,6 @@ namespace UnityEngine
             AddForce(force, mode);
             AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
         }
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
-        {
-            Vector3 c = worldCenterOfMass;
-            Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
-            Vector3 d = c - from;
-            float dist = (c - explosionPosition).magnitude;
-            if (explosionRadius > 0f && dist > explosionRadius) return;
-            float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
-            AddForce((d.sqrMagnitude > 1e-12f ? d.normalized : Vector3.up) * explosionForce * scale, mode);
-        }
-
-        public void MovePosition(Vector3 position) { m_MovePos = position; m_HasMovePos = true; }
-        public void MoveRotation(Quaternion rot) { m_MoveRot = rot; m_HasMoveRot = true; }
 
         internal void Integrate(float dt)
         {

@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         public Font() { }
         public Font(string name) { this.name = name; }
-        public int fontSize { get; set; }
-        public bool dynamic => true;
     }
 
     public struct UIVertex
@@ -43,13 +41,7 @@ namespace UnityEngine
         float m_ScaleFactor = 1f;
 
         public RenderMode renderMode { get => m_RenderMode; set { m_RenderMode = value; Place(); } }
-        public Camera worldCamera { get => m_WorldCamera; set { m_WorldCamera = value; Place(); } }
-        public float scaleFactor { get => m_ScaleFactor; set { m_ScaleFactor = value > 0f ? value : 1f; Place(); } }
         public float planeDistance { get; set; } = 100f;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
 
         public bool isRootCanvas
         {
@@ -60,18 +52,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (var t = transform.parent; t != null; t = t.parent) { var c = t.GetComponent<Canvas>(); if (c != null) root = c; }
-                return root;
-            }
-        }
-
-        /// <summary>Runs pending layouts and mesh rebuilds now.</summary>
-        public static void ForceUpdateCanvases() => UI.CanvasUpdates.Run();
 
         internal override void OnEngineAttached() => Place();
         internal override void OnEngineFrame(float dt) => Place();
@@ -106,9 +86,7 @@ namespace UnityEngine
     {
         float m_Alpha = 1f;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-        public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     /// <summary>Holds what a Graphic (or a script) hands over to be drawn: vertices, material, texture, colour.</summary>
@@ -119,17 +97,6 @@ namespace UnityEngine
         Material m_Material;
         Texture m_Texture;
         Color m_Color = Color.white;
-
-        public bool cull { get; set; }
-        public bool cullTransparentMesh { get; set; }
-        public int materialCount { get; set; } = 1;
-        public bool hasMoved => false;
-
-        /// <summary>Stand-in only: the vertices last handed over (read by tests).</summary>
-        public IReadOnlyList<UIVertex> vertices => m_Vertices;
-        /// <summary>Stand-in only: triangle indices of the last mesh (quads from SetVertices are split in two triangles).</summary>
-        public IReadOnlyList<int> indices => m_Indices;
-        public Texture texture => m_Texture;
 
         /// <summary>Vertices as quads (four per quad), as the engine takes them.</summary>
         public void SetVertices(List<UIVertex> vertices) => SetVertices(vertices?.ToArray() ?? new UIVertex[0], vertices?.Count ?? 0);
@@ -146,29 +113,8 @@ namespace UnityEngine
             m_Indices.Clear(); m_Indices.AddRange(indices);
         }
         public void SetMaterial(Material material, Texture texture) { m_Material = material; m_Texture = texture; }
-        public void SetMaterial(Material material, int index) { m_Material = material; }
-        public Material GetMaterial() => m_Material;
-        public Material GetMaterial(int index) => m_Material;
-        public void SetTexture(Texture texture) => m_Texture = texture;
         public void Clear() { m_Vertices.Clear(); m_Indices.Clear(); }
         public void SetColor(Color color) => m_Color = color;
-        public Color GetColor() => m_Color;
-        public void SetAlpha(float alpha) => m_Color.a = alpha;
-        public float GetAlpha() => m_Color.a;
-
-        /// <summary>Alpha times the alpha of every CanvasGroup above (up to one that ignores its parents).</summary>
-        public float GetInheritedAlpha()
-        {
-            float a = m_Color.a;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g == null || !g.enabled) continue;
-                a *= g.alpha;
-                if (g.ignoreParentGroups) break;
-            }
-            return a;
-        }
     }
 
     public static class RectTransformUtility
@@ -207,8 +153,5 @@ namespace UnityEngine
             localPoint = new Vector2(local.x, local.y);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-            => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var p) && rect.rect.Contains(p);
     }
 }

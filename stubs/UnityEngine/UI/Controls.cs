@@ -22,34 +22,12 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-
-        /// <summary>Interactable itself and not blocked by a CanvasGroup above it.</summary>
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g == null || !g.enabled) continue;
-                if (!g.interactable) return false;
-                if (g.ignoreParentGroups) break;
-            }
-            return true;
-        }
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es != null && !es.alreadySelecting) es.SetSelectedGameObject(gameObject);
-        }
     }
 
     public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
     }
 
     public class Slider : Selectable
@@ -61,18 +39,8 @@ namespace UnityEngine.UI
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public Direction direction { get; set; }
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         protected virtual void Set(float input, bool sendCallback = true)
         {
@@ -93,9 +61,6 @@ namespace UnityEngine.UI
         [SerializeField] int m_NumberOfSteps;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public Direction direction { get; set; }
-        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
         public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value); } }
         /// <summary>0..1, snapped to the steps when there are more than one.</summary>
         public float value
@@ -108,7 +73,6 @@ namespace UnityEngine.UI
             }
             set => Set(value);
         }
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         void Set(float input, bool sendCallback = true)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
         internal Rect m_LastRect;
 
         public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Material material
         {
@@ -30,14 +29,12 @@ namespace UnityEngine.UI
         }
         public virtual Material materialForRendering => material;
         public virtual Texture mainTexture => Texture2D.whiteTexture;
-        public int depth => -1;
 
         public CanvasRenderer canvasRenderer
         {
             get { var cr = GetComponent<CanvasRenderer>(); return cr != null ? cr : gameObject.AddComponent<CanvasRenderer>(); }
         }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
 
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetLayoutDirty() { }
@@ -92,9 +89,6 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize() { }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => canvasRenderer.SetColor(targetColor);
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
-
         protected override void OnEnable() { CanvasUpdates.Add(this); SetAllDirty(); }
         protected override void OnDisable()
         {
@@ -138,7 +132,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     /// <summary>Text: holds the string and its settings; there is no font rendering, so no glyph mesh is made.</summary>
@@ -155,13 +148,8 @@ namespace UnityEngine.UI
             get => m_Text;
             set { value = value ?? string.Empty; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); }
         }
-        public Font font { get => m_Font; set { m_Font = value; SetAllDirty(); } }
         public int fontSize { get => m_FontSize; set { m_FontSize = value; SetVerticesDirty(); } }
-        public FontStyle fontStyle { get => m_FontStyle; set { m_FontStyle = value; SetVerticesDirty(); } }
         public TextAnchor alignment { get => m_Alignment; set { m_Alignment = value; SetVerticesDirty(); } }
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
-        public float lineSpacing { get; set; } = 1f;
         public override Texture mainTexture => Texture2D.whiteTexture;
 
         protected override void OnPopulateMesh(VertexHelper toFill) => toFill.Clear();
@@ -171,8 +159,6 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
-        public enum OriginHorizontal { Left = 0, Right = 1 }
-        public enum OriginVertical { Bottom = 0, Top = 1 }
 
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
@@ -183,14 +169,8 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get => m_Sprite; set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set { m_OverrideSprite = value; SetAllDirty(); } }
-        public Type type { get => m_Type; set { m_Type = value; SetVerticesDirty(); } }
-        public FillMethod fillMethod { get => m_FillMethod; set { m_FillMethod = value; SetVerticesDirty(); } }
         public float fillAmount { get => m_FillAmount; set { float v = Mathf.Clamp01(value); if (v == m_FillAmount) return; m_FillAmount = v; SetVerticesDirty(); } }
-        public int fillOrigin { get => m_FillOrigin; set { m_FillOrigin = value; SetVerticesDirty(); } }
-        public bool fillClockwise { get; set; } = true;
-        public bool fillCenter { get; set; } = true;
         public bool preserveAspect { get; set; }
-        public float pixelsPerUnit => 1f;
         public override Texture mainTexture => overrideSprite != null && overrideSprite.texture != null ? overrideSprite.texture : Texture2D.whiteTexture;
 
         /// <summary>Makes the rect the sprite's pixel size.</summary>
@@ -239,7 +219,6 @@ namespace UnityEngine.UI
         Texture m_Texture;
         Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
         public Texture texture { get => m_Texture; set { if (m_Texture == value) return; m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); } }
-        public Rect uvRect { get => m_UVRect; set { m_UVRect = value; SetVerticesDirty(); } }
         public override Texture mainTexture => m_Texture != null ? m_Texture : Texture2D.whiteTexture;
 
         public override void SetNativeSize()
@@ -265,7 +244,6 @@ namespace UnityEngine.UI
 
         public VertexHelper() { }
         public int currentVertCount => m_Verts.Count;
-        public int currentIndexCount => m_Indices.Count;
 
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
         public void Dispose() => Clear();
@@ -275,19 +253,8 @@ namespace UnityEngine.UI
         {
             var v = UIVertex.simpleVert; v.position = position; v.color = color; v.uv0 = uv0; m_Verts.Add(v);
         }
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0, Vector2 uv1, Vector3 normal, Vector4 tangent)
-        {
-            var v = UIVertex.simpleVert; v.position = position; v.color = color; v.uv0 = uv0; v.uv1 = uv1; v.normal = normal; v.tangent = tangent; m_Verts.Add(v);
-        }
         public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
 
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = currentVertCount;
-            for (int i = 0; i < 4; i++) m_Verts.Add(verts[i]);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
         /// <summary>Replaces the content with a triangle list (three vertices per triangle).</summary>
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
         {
@@ -302,8 +269,6 @@ namespace UnityEngine.UI
             stream.Clear();
             foreach (int i in m_Indices) stream.Add(m_Verts[i]);
         }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = m_Verts[i];
-        public void SetUIVertex(UIVertex vertex, int i) => m_Verts[i] = vertex;
 
         internal void FillCanvasRenderer(CanvasRenderer cr) => cr.SetMesh(m_Verts, m_Indices);
     }
@@ -312,7 +277,6 @@ namespace UnityEngine.UI
 
     public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
     {
-        public Graphic graphic => GetComponent<Graphic>();
         public abstract void ModifyMesh(VertexHelper vh);
         protected void Changed() { var g = m_GameObject != null ? m_GameObject.GetComponent<Graphic>() : null; if (g != null) g.SetVerticesDirty(); }
         protected override void OnEnable() => Changed();
@@ -328,7 +292,6 @@ namespace UnityEngine.UI
 
         public Color effectColor { get => m_EffectColor; set { m_EffectColor = value; Changed(); } }
         public Vector2 effectDistance { get => m_EffectDistance; set { m_EffectDistance = value; Changed(); } }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set { m_UseGraphicAlpha = value; Changed(); } }
 
         protected void ApplyShadow(List<UIVertex> source, List<UIVertex> output, Color32 c, float x, float y)
         {
@@ -357,16 +320,6 @@ namespace UnityEngine.UI
             output.AddRange(stream);
             vh.Clear();
             vh.AddUIVertexTriangleStream(output);
-        }
-    }
-
-    public class Outline : Shadow
-    {
-        protected override void Offsets(List<Vector2> offsets)
-        {
-            var d = effectDistance;
-            offsets.Add(new Vector2(d.x, d.y)); offsets.Add(new Vector2(d.x, -d.y));
-            offsets.Add(new Vector2(-d.x, d.y)); offsets.Add(new Vector2(-d.x, -d.y));
         }
     }
 }

@@ -27,11 +27,8 @@ namespace UnityEngine.Events
         }
 
         protected void Add(Delegate d) { if (d != null) Calls.Add(d); }
-        protected void Remove(Delegate d) { var c = Calls; int i = c.LastIndexOf(d); if (i >= 0) c.RemoveAt(i); }
-        public void RemoveAllListeners() => Calls.Clear();
         /// <summary>Snapshot so listeners may add or remove listeners while being called.</summary>
         protected Delegate[] Snapshot() => Calls.ToArray();
-        public int GetPersistentEventCount() => 0;
         public override string ToString() => GetType().Name + " (" + Calls.Count + " listeners)";
     }
 
@@ -39,23 +36,17 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Snapshot()) a(arg0, arg1); }
     }
 }
