@@ -12,13 +12,7 @@ public static partial class Scenes
 	{
 		// Both live on from the scenes before; placed only when this scene is the first.
 		if (GameInputStgInput.Instance == null) { new GameObject("GameInput").AddComponent<GameInputStgInput>(); }
-		if (SoundManager.Instance == null)
-		{
-			var sound = GameData.Inactive("SoundManager");
-			for (int i = 0; i < 4; i++) { sound.AddComponent<AudioSource>(); }
-			sound.AddComponent<SoundManager>().soundMaster = GameData.Table<SoundMaster>("SoundMaster");
-			sound.SetActive(true);
-		}
+		if (SoundManager.Instance == null) { Mission.SoundManager(); }
 
 		var text = GameData.Inactive("TextManager");
 		text.AddComponent<TextManager>().TextMaster = GameData.Table<TextMaster>("TextMaster");

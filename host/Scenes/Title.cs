@@ -15,13 +15,7 @@ public static partial class Scenes
 		// Both live on from the scenes before; placed only when this scene is the first. The title
 		// menu plays the cursor sound.
 		if (GameInputStgInput.Instance == null) { new GameObject("GameInput").AddComponent<GameInputStgInput>(); }
-		if (SoundManager.Instance == null)
-		{
-			var sound = GameData.Inactive("SoundManager");
-			for (int i = 0; i < 4; i++) { sound.AddComponent<AudioSource>(); }
-			sound.AddComponent<SoundManager>().Set("mixer", new UnityEngine.Audio.AudioMixer()).soundMaster = MenuScene.SoundTable();
-			sound.SetActive(true);
-		}
+		if (SoundManager.Instance == null) { Mission.SoundManager(); }
 		new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
 		var canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
 
