@@ -822,7 +822,7 @@ public class QuestMenuViewModel :ViewModelBase
 		{
 			// The reward is given only while weapon 7002 is still locked, which keeps the popup
 			// and the grant from repeating.
-			if (Singleton<SaveData>.Instance.GetWeaponState(7002) != SaveData.WeaponStates.Unusable)
+			if (Singleton<SaveData>.Instance.GetWeaponState(7002) != SaveData.WeaponStates.Locked)
 			{
 				return;
 			}

@@ -20,6 +20,8 @@ public partial class SaveData : Singleton<SaveData>
 		brandNew,
 		/// <summary>A reward weapon not given yet.</summary>
 		Unusable,
+		/// <summary>The same state: the quest menu names it so.</summary>
+		Locked = Unusable,
 	}
 
 	public enum QuestLevelStates
