@@ -175,7 +175,19 @@ public class BossTests : StageTest
 	[Fact]
 	public void HectorFallsToThePlayersShots()
 	{
-		LoadHector(true);
+		var arm = LoadHector(true).transform.Find("clav_L").gameObject;
+		// first the left arm, beside the body: 1.5 units to the left, the shots (spreading from the camera) sweep over it and break it
+		Input.Press("A");
+		EngineLoop.Step(9);
+		Input.Release("A");
+		Input.Press("Z");
+		StepUntil(() => !arm.activeSelf || errors.Count > 0, 5 * Second);
+		Input.Release("Z");
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+		Assert.False(arm.activeSelf);
+		Input.Press("D");
+		EngineLoop.Step(9);
+		Input.Release("D");
 		ShootDown(Scene.FullHD.Find("BossLifeGauge").GetComponent<Slider>());
 	}
 

@@ -29,7 +29,7 @@ public static partial class Actors
 	}
 
 	/// <summary>
-	/// Hector (HectorObject) on its HectorTimeLineObject. A side (Left, Right) has its arm (clav_L/clav_R, hit through
+	/// Hector (HectorObject) on its HectorTimeLineObject. A side (Left, Right) has its arm (clav_L/clav_R beside the body on layer Part, hit through
 	/// HectorArmManager, with its damage flash), aim rig, aim points, a weapon manager with one model a HectorWeaponType, and its debris pool.
 	/// </summary>
 	public static HectorObject Hector(MissionScene s, HectorWeaponType left, HectorWeaponType right, int start, params TimeObject[] points)
@@ -42,7 +42,8 @@ public static partial class Actors
 		foreach (var side in new[] { "Left", "Right" })
 		{
 			string lower = side.ToLowerInvariant();
-			var arm = Mission.Child("clav_" + side[0], hector.transform, Mission.LayerOf("EnemyPart"));
+			var arm = Mission.Child("clav_" + side[0], hector.transform, Mission.LayerOf("Part"));
+			arm.transform.localPosition = new Vector3(side == "Left" ? -2.5f : 2.5f, 0, 0);   // beside the body
 			arm.AddComponent<SphereCollider>();
 			arm.AddComponent<HectorArmManager>();
 			arm.AddComponent<MeshRenderer>();
