@@ -290,7 +290,7 @@ public class WeaponSelectViewModel : ViewModelBase
                 // is 0, value becomes -1, and the second check then sets it to 0.
                 value = iHasWeaponCount-1;
             }
-            if (iHasWeaponCount-1 < value)
+            if (iHasWeaponCount-1 < value || value < 0)
             {
 				value = 0;
 			}
@@ -833,7 +833,7 @@ public class WeaponSelectViewModel : ViewModelBase
 					}
 
 					// クエストランクで装備可能な武器制限
-					if( LimitWeaponLevel < int.Parse (itemPanels[j].LevelString) )
+					if( LimitWeaponLevel != -1 && LimitWeaponLevel < int.Parse (itemPanels[j].LevelString) )
 					{
 						if(itemPanels[j].State != SaveData.WeaponStates.notUse)
 						{	// 該当武器の選択肢なし

@@ -137,6 +137,41 @@ public class QuestMenuTests : MenuSceneTest
 	}
 
 	[Fact]
+	public void AQuestsWeaponChangeKeepsToItsLevelLimit()
+	{
+		InstallContent();
+		SaveData.Instance.GiveWeapon(8001);   // level 5
+		SaveData.Instance.Weapon2ID = 8001;
+		LoadMenu();
+		Choose(OperationsHeadquartersMenu.QuestMenu);
+		Press("Return");
+		Press("Return");
+		Press("Return");
+		// quest 1001 has no limit (-1): every weapon held is usable; slot 1's laser puts the cursor on the missile
+		Press("Return");
+		var weapons = Find<WeaponSelectViewModel>();
+		Assert.DoesNotContain(weapons.GenreWeapons.SelectMany(g => g), w => w.State == SaveData.WeaponStates.notUse);
+		Press("Return");
+		Assert.Equal(2001, SaveData.Instance.Weapon1ID);
+
+		// quest 1002 has limit 1: only level 1 is usable; slot 2's weapon opens a genre with none, where the cursor stays
+		Press("Escape");
+		Press("Escape");
+		Press("S");
+		Press("Return");
+		Press("Return");
+		Press("S");
+		Press("Return");
+		Assert.Equal(new[] { 1001, 2001 }, weapons.GenreWeapons.SelectMany(g => g).Where(w => w.State != SaveData.WeaponStates.notUse && w.State != SaveData.WeaponStates.notOwn).Select(w => w.Id));
+		Assert.Equal(8001, weapons.ViewReference.SelectedItemProperty.Id);
+		Press("W");
+		Assert.Equal(0, weapons.SelectedViewItemIndex);
+		Press("Return");
+		Assert.Equal(8001, weapons.ViewReference.SelectedItemProperty.Id);
+		Assert.Equal(2001, SaveData.Instance.Weapon1ID);
+	}
+
+	[Fact]
 	public void BackFromAQuestTheMedalsPopInAndAClearedLevelGivesItsWeapon()
 	{
 		var save = SaveData.Instance;
