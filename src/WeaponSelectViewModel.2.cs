@@ -741,6 +741,7 @@ public class WeaponSelectViewModel : ViewModelBase
 					itemPanels[j].NameString = GetWeaponName (genres.ElementAt (i).ElementAt (j).ID);
 					itemPanels[j].LevelString = genres.ElementAt(i).ElementAt(j).Level.ToString();
 					itemPanels[j].State = Singleton<SaveData>.Instance.GetWeaponState(itemPanels[j].Id);
+					if (itemPanels[j].State == SaveData.WeaponStates.Unusable) { itemPanels[j].State = SaveData.WeaponStates.notOwn; }	// a reward not given yet
 
 					// パッケージ版では選択できない武器を作らせないようにする。
 					if (SystemManager.Instance.ChackAddContent_Steam () == false)
@@ -820,6 +821,7 @@ public class WeaponSelectViewModel : ViewModelBase
 					itemPanels[j].NameString = GetWeaponName (genres.ElementAt (i).ElementAt (j).ID);
 					itemPanels[j].LevelString = genres.ElementAt(i).ElementAt(j).Level.ToString();
 					itemPanels[j].State = Singleton<SaveData>.Instance.GetWeaponState(itemPanels[j].Id);
+					if (itemPanels[j].State == SaveData.WeaponStates.Unusable) { itemPanels[j].State = SaveData.WeaponStates.notOwn; }	// a reward not given yet
 
 					// ジエンド選択時は基本マスター武器は選択不可
 					if((QuestSelectMenuViewModel.questData.MainType == QuestStates.BossQuest &&

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -208,12 +207,6 @@ public class DebugToolTests : EngineTest
 		var menus = new Menu[7];
 		var status = StartMission(s =>
 		{
-			// The picker names 1001-6010, 7001-7002, 8004-8009 and 11011: the table gets a row for each.
-			var ids = Enumerable.Range(0, 60).Select(i => i / 10 * 1000 + i % 10 + 1001).Concat(new[] { 7001, 7002, 8004, 8006, 8007, 8008, 8009, 11011 });
-			var text = File.ReadAllText(GameData.TablePath("WeaponMaster"));
-			text = text.Insert(text.LastIndexOf("]"), string.Concat(ids.Where(id => !text.Contains("\"ID_\":" + id + ",")).Select(id => ",{\"ID_\":" + id + ",\"Name_\":\"W" + id + "\"}")));
-			s.MasterData.Set("weaponMaster", GameData.Fill(typeof(WeaponMaster), text));
-
 			var go = s.Object("WeaponSelector", s.FullHD);
 			go.SetActive(false);
 			selector = go.AddComponent<WeaponSelector>();
@@ -229,7 +222,7 @@ public class DebugToolTests : EngineTest
 
 		selector.gameObject.SetActive(true);
 		EngineLoop.Step();
-		Assert.Equal("W8004", menus[1].GetComponentsInChildren<Text>()[10].text);
+		Assert.Equal("PrototypeB", menus[1].GetComponentsInChildren<Text>()[10].text);
 		Assert.True(menus[0].Interactable && menus[0].Value == 0);
 		Tap("D");
 		for (int i = 0; i < 10; i++) { Tap("S"); }

@@ -84,14 +84,14 @@ public class EquipmentTests : MenuWindowTest
 		// 2002 is not owned: down wraps round to 2001.
 		Keys("S");
 		Assert.Equal(2001, list.ViewReference.SelectedItemProperty.Id);
-		// Right goes to the content genres (7002 first, then 8001) only when installed, else round
-		// to the first.
+		// Right goes to the content genre of 8001 only when installed (7002, a reward not given yet,
+		// is passed), else round to the first.
 		Keys("D");
-		Assert.Equal(installed ? 7002 : 1001, list.ViewReference.SelectedItemProperty.Id);
+		Assert.Equal(installed ? 8001 : 1001, list.ViewReference.SelectedItemProperty.Id);
 		Keys("Escape");
 		Assert.Equal(2001, Save.Weapon2ID);
 		Keys("Return", "D", "Return");
-		Assert.Equal(installed ? 7002 : 1001, Save.Weapon2ID);
+		Assert.Equal(installed ? 8001 : 1001, Save.Weapon2ID);
 	}
 
 	[Fact]

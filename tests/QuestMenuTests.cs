@@ -150,11 +150,12 @@ public class QuestMenuTests : MenuSceneTest
 		// quest 1001 has no limit (-1): every weapon held is usable; slot 1's laser puts the cursor on the missile
 		Press("Return");
 		var weapons = Find<WeaponSelectViewModel>();
-		Assert.DoesNotContain(weapons.GenreWeapons.SelectMany(g => g), w => w.State == SaveData.WeaponStates.notUse);
+		System.Func<int[]> usable = () => weapons.GenreWeapons.SelectMany(g => g).Where(w => w.State != SaveData.WeaponStates.notUse && w.State != SaveData.WeaponStates.notOwn).Select(w => w.Id).ToArray();
+		Assert.Equal(new[] { 1001, 2001, 8001 }, usable());
 		Press("Return");
 		Assert.Equal(2001, SaveData.Instance.Weapon1ID);
 
-		// quest 1002 has limit 1: only level 1 is usable; slot 2's weapon opens a genre with none, where the cursor stays
+		// quest 1002 has limit 1: only level 1 is usable; slot 2's weapon opens its genre, with none usable: up keeps the cursor on the first row
 		Press("Escape");
 		Press("Escape");
 		Press("S");
@@ -162,13 +163,12 @@ public class QuestMenuTests : MenuSceneTest
 		Press("Return");
 		Press("S");
 		Press("Return");
-		Assert.Equal(new[] { 1001, 2001 }, weapons.GenreWeapons.SelectMany(g => g).Where(w => w.State != SaveData.WeaponStates.notUse && w.State != SaveData.WeaponStates.notOwn).Select(w => w.Id));
-		Assert.Equal(8001, weapons.ViewReference.SelectedItemProperty.Id);
+		Assert.Equal(new[] { 1001, 2001 }, usable());
+		Assert.Equal(7, weapons.SelectedViewGenreIndex);
 		Press("W");
 		Assert.Equal(0, weapons.SelectedViewItemIndex);
 		Press("Return");
-		Assert.Equal(8001, weapons.ViewReference.SelectedItemProperty.Id);
-		Assert.Equal(2001, SaveData.Instance.Weapon1ID);
+		Assert.Equal(8001, SaveData.Instance.Weapon2ID);
 	}
 
 	[Fact]
@@ -199,5 +199,15 @@ public class QuestMenuTests : MenuSceneTest
 		Press("Return");
 		Press("S");
 		Assert.Equal(1, Find<QuestSelectMenuViewModel>().ViewReference.SelectedQuestIndex);
+
+		// back on the top menu, the weapon window lists the level's weapon after the laser; slot 1 takes it
+		Press("Escape");
+		Press("Escape");
+		EngineLoop.Step(60);
+		Choose(OperationsHeadquartersMenu.WeponSelect);
+		Press("Return");
+		Press("S");
+		Press("Return");
+		Assert.Equal(1002, save.Weapon1ID);
 	}
 }

@@ -92,6 +92,17 @@ public class ResultTests : EngineTest
 		LeaveScore();
 		StepUntil(() => menu.MenuModeList.Last() == OperationsHeadquartersMenu.TopMenu, 60 * 3);
 		Assert.DoesNotContain(OperationsHeadquartersMenu.ResultMenu, menu.MenuModeList);
+		// the weapon window lists 3004 after the missile; slot 1 takes it
+		EngineLoop.Step(60);
+		Choose("S");
+		Choose("Return");
+		StepUntil(() => menu.ViewModelReference.MenuMode == OperationsHeadquartersMenu.WeponSelect, 120);
+		Choose("Return");
+		Choose("D");
+		Choose("D");
+		Assert.Equal(3004, Object.FindObjectOfType<WeaponSelectViewModel>().ViewReference.SelectedItemProperty.Id);
+		Choose("Return");
+		Assert.Equal(3004, Singleton<SaveData>.Instance.Weapon1ID);
 	}
 
 	[Fact]
