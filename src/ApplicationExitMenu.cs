@@ -222,7 +222,7 @@ public class ApplicationExitMenu : MonoBehaviour
 
 		// The selection moves only when the direction changes, so holding the stick advances one
 		// item, not one per frame.
-		if (prevDirection != direction)
+		if (prevDirection != direction && direction != 0)
 		{
 			int index = value;
 			// Skips rejected items. Running past either end keeps the current index; there is no
