@@ -13,6 +13,6 @@ public class Billboard : MonoBehaviour {
     /// </summary>
     private void OnWillRenderObject() {
         angle += Time.deltaTime * rotationSpeed;
-        transform.rotation = Camera.current.transform.rotation * Quaternion.AngleAxis(angle, Camera.current.transform.rotation * Vector3.forward);
+        transform.rotation = Camera.current.transform.rotation * Quaternion.AngleAxis(angle, Vector3.forward);
     }
 }
