@@ -334,7 +334,7 @@ public class ColorSelectWindowViewModel : ViewModelBase
                     // after a reset.
                     ViewReference.Color01 = new Color( 0.03529412f, 0.31764707f, 0.5058824f, 1 );
                     ViewReference.Color02 = new Color( 0.6745098f, 0.6745098f, 0.7294118f, 1 );
-                    this.Subject.Notify( MenuEvent.OnEventFooterPanelPushTitle, GetText("FooterPanel/WeponSelect/ColorSelect"));
+                    this.Subject.Notify( MenuEvent.OnEventFooterPanelPopTitle, 0 );
                     this.Subject.Notify( MenuEvent.OnPropertyViewModelReferenceData, 0 );
                 }
                 break;
@@ -345,8 +345,8 @@ public class ColorSelectWindowViewModel : ViewModelBase
                     IsActive = true;
                     IsInput = true;
                     ViewReference.IsDefaultCursorActive = true;
-                    // Pops the title pushed when the dialog opened. The Yes branch pushes a title
-                    // instead of popping.
+                    // Pops the title pushed when the dialog opened. The Yes branch pops it
+                    // as well.
                     this.Subject.Notify( MenuEvent.OnEventFooterPanelPopTitle, 0 );
                     this.Subject.Notify( MenuEvent.OnPropertyViewModelReferenceData, 0 );
                 }
