@@ -321,7 +321,7 @@ public class CountQuestStateTask : IQuestGameStateTask
                                             // The rescue position is optional; a missing or
                                             // non-Vector3 third argument only skips the rescue
                                             // call.
-                                            if (param[2] is Vector3)
+                                            if (param.Length > 2 && param[2] is Vector3)
                                             {
                                                 status.InfoManager.OnRescue((Vector3)param[2]);
                                             }
