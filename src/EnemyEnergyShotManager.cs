@@ -145,11 +145,11 @@ public class EnemyEnergyShotManager : BulleteManagerBase<EnemyNormalShot>
 					float localHitPosX=0;
 					float localHitPosZ=0;
 					if (info.CountAtOnce > 1) {
-						// Only the fractional part of CountAtOnce/(CountAtOnce-1) is used; e.g. 3
-						// bullets give 0.5 per step, so positions at 0, 0.5 and 1 across the
+						// One is subtracted from CountAtOnce/(CountAtOnce-1), leaving 1/(CountAtOnce-1);
+						// e.g. 3 bullets give 0.5 per step, so positions at 0, 0.5 and 1 across the
 						// spread width.
 						var maxTime = info.CountAtOnce / (float)(info.CountAtOnce - 1);
-						maxTime -= Mathf.Floor(maxTime);
+						maxTime -= 1f;
 
 						localHitPosX = Mathf.Lerp (minLocalPos.x, maxLocalPos.x, maxTime * countAtOnce);
 						localHitPosZ = Mathf.Lerp (minLocalPos.z, maxLocalPos.z, maxTime * countAtOnce);
