@@ -44,6 +44,7 @@ public class EnemyEventShot : IDisappearableShot
 	{
 		shot = info;
 		this.target = target;
+		time = 0;
 		targetOffset = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
 
 		// Life is LifeLength plus up to 10% random extra, so bullets arriving together land
