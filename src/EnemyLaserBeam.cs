@@ -74,7 +74,7 @@ public class EnemyLaserBeam : ShotBase
 
             // When shotPoint is set, Move replaces this from the muzzle projection. Otherwise the
             // tail starts from the spawn point.
-            startPosition = transform.position;
+            startPosition = transform.localPosition;
 
             lineRenderer.positionCount = 0;
         }
