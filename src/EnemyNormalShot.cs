@@ -310,6 +310,7 @@ public class EnemyNormalShot : ShotBase
             if (!hit && shot.DestroyAtHit)
             {
                 DestroyBullet();
+                return;
             }
             
         }
@@ -381,20 +382,21 @@ public class EnemyNormalShot : ShotBase
     public void SetTargetDistance(SphereCollider playerCollider, float distance, Vector3 shotPosition)
     {
         hit = false;
-        // A zero distance gives a straight, non-falling shot and returns early, keeping the
-        // previous scale, colour, timers and player collider.
+        // A zero distance gives a straight, non-falling shot.
         if (distance == 0)
         {
             InitialVerticalVelocity = 0;
             fall = false;
-            return;
+        }
+        else
+        {
+            // e.g. distance 20 at Velocity 10 gives 2 s of flight; the initial vertical speed is
+            // chosen so the arc lands after that time.
+            var flyingTime = distance / Velocity;
+            InitialVerticalVelocity = ShootingEngine.MathUtil.GetInitialVelocityToLand(-shot.Gravity, flyingTime);
+            fall = true;
         }
         this.playerCollider = playerCollider;
-        // e.g. distance 20 at Velocity 10 gives 2 s of flight; the initial vertical speed is
-        // chosen so the arc lands after that time.
-        var flyingTime = distance / Velocity;
-        InitialVerticalVelocity = ShootingEngine.MathUtil.GetInitialVelocityToLand(-shot.Gravity, flyingTime);
-        fall = true;
         time = 0;
         destroyTime = 0;
         originPositionOffset = shotPosition - transform.position;
