@@ -1508,11 +1508,13 @@ public class GameStatus : MonoBehaviour
 	private void EndCombo() {
         // Combo returns the pending comboScore while one is still being paid out, so a hit in a
         // fresh combo never drops an unpaid total. comboScore is replaced here, not added to.
-        comboScore = Combo;
-        comboScoreLevel = GetComboLevel(combo);
-        // The payout drains at a tenth of the combo per frame and never slower than 1, for example
-        // a combo of 57 pays 5 a frame and a combo of 4 pays 1 a frame.
-        comboScoreIncrease = Mathf.Max(1, combo / 10);
+        if (combo > 0) {
+            comboScore = Combo;
+            comboScoreLevel = GetComboLevel(combo);
+            // The payout drains at a tenth of the combo per frame and never slower than 1, for example
+            // a combo of 57 pays 5 a frame and a combo of 4 pays 1 a frame.
+            comboScoreIncrease = Mathf.Max(1, combo / 10);
+        }
         comboTime = 0f;
         combo = 0;
 	}
