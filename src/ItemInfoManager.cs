@@ -34,7 +34,7 @@ public class ItemInfoManager : MonoBehaviour, IGetItemEvent
 				case ItemTypes.Recovery:
 				case ItemTypes.BigRecovery:
 					actives[0]=true;
-					obj.transform.GetChild(0).GetComponentInChildren<ImageNum>().Value = param;
+					obj.transform.GetChild(0).GetComponentInChildren<ImageNum>(true).Value = param;
 					break;
 				case ItemTypes.Weapon:
 					actives[1] = true;

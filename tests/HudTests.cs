@@ -77,4 +77,18 @@ public class HudTests : StageTest
 		EngineLoop.RunSeconds(1.6f);
 		Assert.False(popup.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void APopupThatShowedArmourShowsARecoveryWhenItComesBack()
+	{
+		LoadTargets();
+		Status.Damage(80);
+		Status.GetItem(ItemTypes.Armor, Scene.Player.transform.position);
+		EngineLoop.RunSeconds(1.6f);
+		// the pool of four hands the armour pop-up out again on the fourth recovery
+		for (int i = 0; i < 4; i++) { Status.GetItem(ItemTypes.Recovery, Scene.Player.transform.position); }
+		var popups = Scene.FullHD.Find("ItemInfo").Cast<Transform>().Where(p => p.gameObject.activeSelf).ToList();
+		Assert.Equal(4, popups.Count);
+		Assert.All(popups, p => Assert.Equal(20, p.GetComponentInChildren<ImageNum>().Value));
+	}
 }
