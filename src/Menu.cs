@@ -215,7 +215,7 @@ public class Menu : MonoBehaviour
 
 		// The selection moves only when the direction changes, so holding the stick advances one
 		// item, not one per frame.
-		if (prevDirection != direction)
+		if (prevDirection != direction && direction != 0)
 		{
 			int index = value;
 			// Skips items the isMenuItemEnabled callback rejects. Running past either end keeps

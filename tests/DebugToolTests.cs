@@ -145,10 +145,10 @@ public class DebugToolTests : EngineTest
 	}
 
 	/// <summary>The debug title menu: main (mission, weapon 1, weapon 2), weapon, mission and difficulty menus.</summary>
-	static ResultController Result()
+	static ResultController Result(int missionNo = 0)
 	{
 		new GameObject("GameInput").AddComponent<GameInputStgInput>();
-		new GameObject("CommonData").AddComponent<CommonData>();
+		new GameObject("CommonData").AddComponent<CommonData>().MissionNo = missionNo;
 		var go = GameData.Inactive("ResultController");
 		var rc = go.AddComponent<ResultController>();
 		rc.mainMenu = Menu("MainMenu", 3, false, rc.OnSelectMission, rc.OnSelectWeapon1, rc.OnSelectWeapon2);
@@ -183,6 +183,20 @@ public class DebugToolTests : EngineTest
 		StepUntil(() => SceneManager.Requested.Contains("Startup"), 5);
 		Assert.Equal(4, CommonData.Instance.MissionNo);
 		Assert.Equal(Difficulties.Normal, CommonData.Instance.Difficulty);
+	}
+
+	[Fact]
+	public void ResultMenuAfterMissionFiveLetsTheStickGoOnARowThatCannotBeChosen()
+	{
+		var rc = Result(5);
+		Tap("Return");
+		Assert.Equal(4, rc.missionMenu.Value);
+		// down finds no row to choose and stays; letting the stick go must not loop forever
+		var tap = new System.Threading.Thread(() => Tap("S")) { IsBackground = true };
+		tap.Start();
+		Assert.True(tap.Join(5000), "the menu hangs when the stick is let go");
+		Tap("W");
+		Assert.Equal(3, rc.missionMenu.Value);
 	}
 
 	[Fact]
