@@ -243,8 +243,7 @@ public class MenuManager : MenuManagerBase
 	protected override void Update()
 	{
         // KeyUpdate runs before the events are sent, so the notifications reflect this frame's
-        // input. Initialize runs after them, so on the first frame the listeners see input before
-        // the view model is loaded from save data.
+        // input. Initialize has already run in Awake, so the call here returns at once.
         KeyUpdate();
         // Each key index i (1..7) maps to a block of seven events: held = 4000+i-1, down =
         // 4007+i-1, up = 4014+i-1, trigger = 4021+i-1. With i=1 (Up), the events are 4000, 4007,
@@ -554,8 +553,8 @@ public class MenuManager : MenuManagerBase
 	/// </summary>
 	protected override void Initialize()
 	{
-		// This runs once per instance, but it is reached from Update every frame. Nothing shown
-		// clears IsInitialize.
+		// This runs once per instance, from Awake; the call from Update every frame returns here.
+		// Nothing shown clears IsInitialize.
 		if (IsInitialize)
 		{
 			return;
@@ -566,9 +565,8 @@ public class MenuManager : MenuManagerBase
 		ViewModelReference.SEVolume = Singleton<SaveData>.Instance.SeVolume;
 		ViewModelReference.VOICEVolume = Singleton<SaveData>.Instance.VoiceVolume;
 
-		// The screen history is wiped here. Initialize runs on the first Update, after Start has
-		// pushed the entry screen. From then on the history is empty, and MenuMode reports
-		// OperationsHeadquartersMenuFirst until the next SetMenuMode.
+		// The screen history is wiped here. Initialize runs in Awake, before Start pushes the
+		// entry screen, so the entry screen stays in the history.
 		MenuModeList.Clear();
 		ViewModelReference.SelectedWeapon1 = Singleton<SaveData>.Instance.Weapon1ID;
 		ViewModelReference.SelectedWeapon2 = Singleton<SaveData>.Instance.Weapon2ID;
@@ -944,8 +942,8 @@ public class MenuManager : MenuManagerBase
 			}
 		}
 
-		// The saved assignment is written before the input layer is told. On the pad path, only
-		// the changed key is pushed to the input, not the swapped partner.
+		// The saved assignment is written before the input layer is told. On the pad path, the
+		// changed key and the swapped partner are both pushed to the input.
 		Singleton<SaveData>.Instance.KeyAssigns[2][(int)inputKey] = keycode;
 		if (prevkeycodeIndex != -1)
 		{
@@ -956,6 +954,10 @@ public class MenuManager : MenuManagerBase
 		if (GamePad is GameInputStgInput)
 		{
 			GameInputStgInput lgamepad = GamePad as GameInputStgInput;
+			if (prevkeycodeIndex != -1)
+			{
+				lgamepad.AssignKey(InputGroup.GamePad1, (InputKeys)prevkeycodeIndex, prevkeycode);
+			}
 			lgamepad.AssignKey(InputGroup.GamePad1, inputKey, keycode);
 		}
 

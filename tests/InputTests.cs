@@ -190,6 +190,7 @@ public class InputTests : MenuWindowTest
 		Assert.Equal("RB", Saved[pad][(int)InputKeys.Fire1]);
 		Assert.Equal("RB2", Saved[pad][(int)InputKeys.ChangeWeapon]);
 		Assert.Equal("RB", Find<GameInputStgInput>().GetAssignKey(InputGroup.GamePad1, InputKeys.Fire1));
+		Assert.Equal("RB2", Find<GameInputStgInput>().GetAssignKey(InputGroup.GamePad1, InputKeys.ChangeWeapon));
 		Manager.AssignKey(InputKeys.Up, "Down");
 		Assert.Equal("Up", Saved[pad][(int)InputKeys.Down]);
 
