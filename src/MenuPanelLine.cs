@@ -106,14 +106,15 @@ public class MenuPanelLine : MenuManagerBase{
 	}
 
 	/// <summary>
-	/// The state info is read once before the loop, so the loop only ends if the panel was already
-	/// in HideMenuLinePanel when the coroutine started.
+	/// The state info is re-read every frame, so the loop ends once the panel reaches
+	/// HideMenuLinePanel.
 	/// </summary>
 	IEnumerator WaitAnime()
 	{
 		AnimatorStateInfo stateInfo = PanelAnimator.GetCurrentAnimatorStateInfo(0);
 		while (true)
 		{
+			stateInfo = PanelAnimator.GetCurrentAnimatorStateInfo(0);
 			if (stateInfo.IsName("HideMenuLinePanel"))
 			{
 				// Each panel reports once to the model, which counts the reports until every line
