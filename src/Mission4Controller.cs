@@ -342,6 +342,10 @@ public class Mission4Controller : MonoBehaviour
             return (int)o;
 
         }
+        if (o is long)
+        {
+            return (long)o;
+        }
         if (o is double)
         {
             // A double such as 1.321177E-05 narrows to float, which can lose digits beyond about
