@@ -111,6 +111,9 @@ public class MissionClearGameStateTask : IGameStateTask
 			if(!QuestSelectMenuViewModel.questFlag)
 			{
 				Debug.LogWarning("MissionClear");
+				end = false;
+				skip = false;
+				skipTime = 0f;
 				Time.timeScale = 1f;
 				UiUtil.FindComponent<ShootingUI>("MissionCommon:Canvas").Fade(1, 1f, () => {
 					SingletonMonoBehaviour <CommonData>.Instance.ClearMission(status.MasterData.WeaponRewardMaster);

@@ -173,6 +173,7 @@ public class MissionTests : MissionTest
 		Assert.InRange(tm.Time, Mission.Period3 + Mission.EventLength, Mission.Period3 + Mission.EventLength + 2);
 
 		// the clear command slows the game; from the mission end on, Submit leaves for the menus
+		Status.GetItem(ItemTypes.Weapon, Vector3.zero);
 		PlayTo(Mission.ClearTime);
 		Assert.Equal(GameStates.MissonClear, Status.State);
 		Assert.False(Status.IsControllable);
@@ -180,7 +181,12 @@ public class MissionTests : MissionTest
 		StepUntil(() => Status.GetGameStateTaskValue<bool>(GameStates.MissonClear, 0), 10 * Second);
 		Assert.InRange(tm.Time, Mission.EndTime, Mission.EndTime + 2);
 		Tap("Return");
+		// a second press during the fade leaves once, with the weapon picked up
+		Tap("Return");
 		StepUntil(() => SceneManager.Requested.Contains("MenuManager"), 2 * Second);
+		EngineLoop.RunSeconds(2f);
+		Assert.Single(SceneManager.Requested, "MenuManager");
+		Assert.Single(CommonData.Instance.BootyWeaponsIds);
 		Assert.Equal(MissionResuts.Clear, CommonData.Instance.MissionResult);
 		Assert.True(Singleton<SaveData>.Instance.IsMissionCleared(Difficulties.Normal, 1));
 	}
