@@ -36,7 +36,7 @@ public class OtherVoiceObject : TimeObject {
         {
             if (SoundId != 0) {
                 this.TimeLength = (int)(SingletonMonoBehaviour<SoundManager>.Instance.GetSoundLength(SoundId) * TimeManager.Fps);
-            } else if(SoundIds != 0) {
+            } else if(textIDs.Length > 0 && SoundIds != 0) {
                 this.TimeLength = (int)(SingletonMonoBehaviour<SoundManager>.Instance.GetSoundLength(SoundIds) * TimeManager.Fps);
             }
         }
