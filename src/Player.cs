@@ -236,9 +236,9 @@ public class Player : MonoBehaviour, IConsumeEnergyEvent, IRecoverEnergyEvent, I
 	// 武器解除、選択イベント
 	public void OnWeaponSelected(WeaponMasterRecord oldWeapon, WeaponMasterRecord newWeapon) {
 		if(oldWeapon != null) {
-			weaponManagers[oldWeapon.TypeID].OnSelected(oldWeapon, false);
+			GetWeaponManager(oldWeapon).OnSelected(oldWeapon, false);
 		}
-		weaponManagers[newWeapon.TypeID].OnSelected(newWeapon, true);
+		GetWeaponManager(newWeapon).OnSelected(newWeapon, true);
 	}
 
 	public void GetMovingRange(out float xNear, out float xFar, out float zNear, out float zFar) {
@@ -332,7 +332,7 @@ public class Player : MonoBehaviour, IConsumeEnergyEvent, IRecoverEnergyEvent, I
 		if (transform.localPosition.z < (zNear - 0.1f) || transform.localPosition.z > (zFar + 0.1f)) {
 			outOfScreenCount++;
 			if (outOfScreenCount > 15) {
-				if (action != PlayerAction.Die || action != PlayerAction.MissionClear || action != PlayerAction.OutOfScreen) {
+				if (action != PlayerAction.Die && action != PlayerAction.MissionClear && action != PlayerAction.OutOfScreen) {
 					return PlayerAction.OutOfScreen;
 				}
 			}
