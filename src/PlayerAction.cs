@@ -299,8 +299,8 @@ public class PlayerActionBoost : PlayerActionNormal {
 				dir = -dir;
 			}
 		}
-		startPosition = player.transform.position + player.transform.parent.localToWorldMatrix.MultiplyVector(Vector3.down) * 1.5f;
 		rippleDir = player.transform.parent.localToWorldMatrix.MultiplyVector(new Vector3(-dir.x, 0, -dir.y));
+		startPosition = player.transform.position + player.transform.parent.localToWorldMatrix.MultiplyVector(Vector3.down) * 1.5f + rippleDir * (player.BoostCurve.Evaluate(prev / status.BoostTime) * player.BoostDistance);
         emitParams.rotation3D = MathUtil.LookVectorToEuler(rippleDir);
 
 		// イージングをかけて移動
