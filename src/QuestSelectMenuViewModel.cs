@@ -395,7 +395,7 @@ public class QuestSelectMenuViewModel : ViewModelBase
 			{
 				// An armour medal at or above the armour limit uses the fixed ArmorMedal2 text
 				// with no number.
-				if(questInfomation.ArmorMedal >= questInfomation.LimitArmor)
+				if(questInfomation.LimitArmor != -1 && questInfomation.ArmorMedal >= questInfomation.LimitArmor)
 				{
 					questInfoData.MedalDescriptionText[2] = GetText("QuestSelectMenu/ArmorMedal2");
 				}
@@ -534,7 +534,8 @@ public class QuestSelectMenuViewModel : ViewModelBase
 
 		// When the same rank is reopened, the remembered selectIndex is restored. When fewer than
 		// five rows remain below it, the list start is shifted. For example, with viewListMax 8
-		// and selectIndex 6, scrollCount is 2, so ListSetup gets 6 - (2 - 5) = 9.
+		// and selectIndex 6, scrollCount is 2, so ListSetup gets 6 + (2 - 5) = 3; the start never
+		// moves so far up that the selected row leaves the view.
 		if (QuestMenuViewModel.selectIndex == QuestMenuViewModel.oldSelectIndex)
 		{
 			int scrollCount = viewListMax - selectIndex;
@@ -544,7 +545,7 @@ public class QuestSelectMenuViewModel : ViewModelBase
 			}
 			else
 			{
-				ScrollList.ListSetup(selectIndex - (scrollCount - 5));
+				ScrollList.ListSetup(Mathf.Max(selectIndex + (scrollCount - 5), selectIndex - (viewListMax - 1)));
 			}
 
 			SetQuestInfoViewList(selectIndex);
