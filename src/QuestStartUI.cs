@@ -35,6 +35,7 @@ public class QuestStartUI : MonoBehaviour
 
 	void OnDisable()
 	{
+		DOTween.Kill (this);
 		rectTransform.localPosition = originalPos;
 		DescriptionTextObj.SetActive (false);
 		anim [1].gameObject.SetActive (false);
@@ -69,7 +70,7 @@ public class QuestStartUI : MonoBehaviour
 		var movePos=new Vector3(0,rectTransform.localPosition.y,rectTransform.localPosition.z);
 		// The panel slides to x = 0 and keeps its y and z; only after it arrives do the
 		// description and start button appear.
-		DOTween.To(()=>{return tweenObj.GetComponent<RectTransform>().localPosition;},x=>{tweenObj.GetComponent<RectTransform>().localPosition=x;},movePos,0.8f).SetEase(Ease.OutCubic).OnComplete(()=>{
+		DOTween.To(()=>{return tweenObj.GetComponent<RectTransform>().localPosition;},x=>{tweenObj.GetComponent<RectTransform>().localPosition=x;},movePos,0.8f).SetEase(Ease.OutCubic).SetTarget(this).OnComplete(()=>{
 			DescriptionTextObj.SetActive(true);
 			// Lets ShootingUI accept the quest start input only once the intro has finished.
 			GetComponentInParent<ShootingUI>().questActiveButton=true;

@@ -25,6 +25,7 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         { if (t != null && !t.started) t.delay = Math.Max(0f, delay); return t; }
 
+        public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
