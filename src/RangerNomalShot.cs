@@ -11,8 +11,8 @@ public class RangerNomalShot : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Starts at the parent's local position, taken in this object's own parent space.
-        transform.localPosition = transform.parent.localPosition;
+        // Starts at the parent's origin, the same as a reused shot.
+        transform.localPosition = Vector3.zero;
     }
 
     // Update is called once per frame
