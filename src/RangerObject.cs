@@ -121,6 +121,8 @@ public class RangerObject : MoveObject
 	/// </summary>
 	private float groundPathLength = -1f;
 
+	private int groundPathEndTime;
+
 	private bool isDead;
 
 	private void Start()
@@ -157,7 +159,7 @@ public class RangerObject : MoveObject
 				{
 					position = Vector3.Lerp(base.transform.position, zero, 1f / (float)num2);
 				}
-				rotation = Quaternion.LookRotation(position - base.transform.position, identity * Vector3.up);
+				rotation = position != base.transform.position ? Quaternion.LookRotation(position - base.transform.position, identity * Vector3.up) : identity;
 				UpdateAnimator(tlo, num, position, rotation);
 				return;
 			}
@@ -305,12 +307,13 @@ public class RangerObject : MoveObject
 		}
 		int num = positionObjects[afterIndex].StartTime - endTime;
 		// Rebuild the path when the timeline changed, when the cache was never built, or when the
-		// frame gap changed. groundPathLength is tested before pList.Length, so pList is never
+		// frame gap or segment changed. groundPathLength is tested before pList.Length, so pList is never
 		// read while it is still null.
-		if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1)
+		if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1 || groundPathEndTime != endTime)
 		{
 			tloHash = tlo.GetHashCode();
 			modifiedNo = tlo.ModifiedNo;
+			groundPathEndTime = endTime;
 			pList = new Vector3[num + 1];
 			normalList = new Vector3[num + 1];
 			lengthList = new float[num + 1];
@@ -658,8 +661,9 @@ public class RangerObject : MoveObject
 		{
 			return;
 		}
-		if (QuestSelectMenuViewModel.questFlag && QuestSelectMenuViewModel.questData.MainType == QuestStates.DefenseQuest && QuestSelectMenuViewModel.questData.Id != 1048 && skinMesh.materials != outline_mat)
+		if (QuestSelectMenuViewModel.questFlag && QuestSelectMenuViewModel.questData.MainType == QuestStates.DefenseQuest && QuestSelectMenuViewModel.questData.Id != 1048 && !outlineApplied)
 		{
+			outlineApplied = true;
 			skinMesh.materials = outline_mat;
 		}
 		// Cached once from the mesh. Indices 1 and 2 are tinted, so the mesh needs at least three
@@ -815,6 +819,8 @@ public class RangerObject : MoveObject
 
 	[SerializeField]
 	private Material[] outline_mat;
+
+	private bool outlineApplied;
 
 	private bool isHit;
 
