@@ -390,6 +390,13 @@ public class RankingWindowViewModel : ViewModelBase
 		// true, which keeps scrolling blocked.
 		switch(SteamRankingsManager.Instance.erroType)
 		{
+			case RankingErrorType.NETWORK_ERROR :
+			case RankingErrorType.RANKING_GET_ERROR :
+				ViewReference.InfoText = GetText("GeneralWindow/RankingGetError");
+				Subject.Notify(MenuEvent.OnPropertyViewModelReferenceData, 0);
+				IsSearching = false;
+				yield break;
+
 			case RankingErrorType.GAME_RANKING_NOT_FOUND :
 				ViewReference.InfoText = GetText("Ranking/NoRanking");
 				Subject.Notify(MenuEvent.OnPropertyViewModelReferenceData, 0);
