@@ -14,6 +14,7 @@ public partial class RingObject : MoveObject
     int tloHash = 0;
     int modifiedNo = 0;
     float groundPathLength = -1.0f;
+    int cachedEndTime = 0;
 
     /// <summary>
     /// Per-frame samples from the previous point's EndTime to the next point's StartTime: ground
@@ -87,10 +88,10 @@ public partial class RingObject : MoveObject
                 }
 
                 // Faces along this call's step, taking up from the target rotation.
-                rotation = Quaternion.LookRotation(
-                    position - transform.position,
-                    targetRotation * Vector3.up
-                    );
+                var step = position - transform.position;
+                rotation = step != Vector3.zero
+                    ? Quaternion.LookRotation(step, targetRotation * Vector3.up)
+                    : targetRotation;
                 return;
             }
         }
@@ -193,10 +194,11 @@ public partial class RingObject : MoveObject
 
         // groundPathLength < 0 must stay before pList.Length, because a cache reset leaves pList
         // null.
-        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0.0f || pList.Length != timeLength + 1)
+        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0.0f || pList.Length != timeLength + 1 || cachedEndTime != endTime)
         {
             tloHash = tlo.GetHashCode();
             modifiedNo = tlo.ModifiedNo;
+            cachedEndTime = endTime;
             pList = new Vector3[timeLength + 1];
             normalList = new Vector3[timeLength + 1];
             lengthList = new float[timeLength + 1];
