@@ -131,6 +131,7 @@ public class ScoreNumberView : MonoBehaviour, INumber
 
         if (Value == 0 && Digit != 0)
         {
+            ViewValue = Value;
             SetSprite();
         }else
         { 
