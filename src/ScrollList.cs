@@ -209,17 +209,23 @@ public class ScrollList : MonoBehaviour {
 				//表示内容を可変し再配置するか位置を判定
 				float height = ProtoTypeSize.y * ViewTotal;
 				//上
-				bool case1 = -( ContentsRect.localPosition.y + ProtoTypeSize.y * 2) < PanelObject[i].transform.localPosition.y ;
+				bool case1 = -( ContentsRect.localPosition.y - ProtoTypeSize.y * 2) < PanelObject[i].transform.localPosition.y ;
 				// A panel more than two rows above the visible top is moved down by the full span
 				// of all panels, so it wraps to the bottom.
 				if (case1)
+				{
 				    PanelObject[i].transform.localPosition = new Vector3(ProtoType.transform.localPosition.x, PanelObject[i].transform.localPosition.y - height);
+				    PanelObject[i].GetComponent<IScrollListItem>().ItemUpdate(PositionToIndex(PanelObject[i]), PanelObject[i]);
+				}
 				//下
 				bool case2 = (ContentsRect.localPosition.y + ScrollViewRect.sizeDelta.y + ProtoTypeSize.y) < -PanelObject[i].transform.localPosition.y;
 				// A panel more than one row below the view's bottom edge is moved up by the same
 				// span, so it wraps to the top.
 				if (case2)
+				{
 				    PanelObject[i].transform.localPosition = new Vector3(ProtoType.transform.localPosition.x, PanelObject[i].transform.localPosition.y + height);
+				    PanelObject[i].GetComponent<IScrollListItem>().ItemUpdate(PositionToIndex(PanelObject[i]), PanelObject[i]);
+				}
 			}
 		}
     }
