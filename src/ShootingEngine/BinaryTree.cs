@@ -214,14 +214,22 @@ namespace ShootingEngine
 				return;
 			}
 			// 自分・配下にあるユーザーオブジェクトをチェック
-			GetRangeObjectsTree(ref list, node.Zero, startTime, endTime);
-			GetRangeObjectsTree(ref list, node.One, startTime, endTime);
+			if (wholeLength)
+			{
+				GetRangeObjectsTreeWholeLength(ref list, node.Zero, startTime, endTime);
+				GetRangeObjectsTreeWholeLength(ref list, node.One, startTime, endTime);
+			}
+			else
+			{
+				GetRangeObjectsTree(ref list, node.Zero, startTime, endTime);
+				GetRangeObjectsTree(ref list, node.One, startTime, endTime);
+			}
 
 			// 先祖にあるユーザーオブジェクトをチェック
 			for (; node.IsNull == false; node = node.Parent)
 			{
-				// wholeLength picks WholeEndTime over EndTime for ancestors; the children above
-				// always use EndTime.
+				// wholeLength picks WholeEndTime over EndTime for ancestors, as for the children
+				// above.
 				if (wholeLength)
 				{
 					GetRangeObjectsWholeLength(ref list, node, startTime, endTime);
@@ -324,6 +332,26 @@ namespace ShootingEngine
 		}
 
 		/// <summary>
+		/// 指定したノード以下のユーザーオブジェクトを全長で判定してリストに格納
+		/// </summary>
+		private void GetRangeObjectsTreeWholeLength(ref List<OBJECTT> list, BinaryTreeNode<OBJECTT, NODET> node, int startTime, int endTime)
+		{
+			if (node.IsNull)
+			{
+				return;
+			}
+			int min, max;
+			node.GetRange(out min, out max);
+			if (endTime < min || startTime > max)
+			{
+				return;
+			}
+			GetRangeObjectsWholeLength(ref list, node, startTime, endTime);
+			GetRangeObjectsTreeWholeLength(ref list, node.Zero, startTime, endTime);
+			GetRangeObjectsTreeWholeLength(ref list, node.One, startTime, endTime);
+		}
+
+		/// <summary>
 		/// ノードの内容に従って木を整理
 		/// </summary>
 		public void CheckTree()
@@ -356,8 +384,8 @@ namespace ShootingEngine
 						removedItems.Add(node.Values[i]);
 						node.Values.Remove(node.Values[i]);
 					}
-					else if (node.Values[i].StartTime >= (min + max) / 2 ||
-						node.Values[i].WholeEndTime < (min + max) / 2)
+					else if (min < max && (node.Values[i].StartTime >= (min + max + 1) / 2 ||
+						node.Values[i].WholeEndTime < (min + max + 1) / 2))
 					{
 						Debug.LogWarningFormat("CheckTree: Remove value {0} at {1}", node.Values[i], node);
 						removedItems.Add(node.Values[i]);
