@@ -122,7 +122,7 @@ namespace ShootingEngine
                     // second's share of the combined weight.
                     Vector3 tgPos = Vector3.Lerp(lookAtPositon[0], lookAtPositon[1], t);
                     upVec = Quaternion.AngleAxis(zRot, tgPos - position) * Vector3.up;
-                    rotation = Quaternion.LookRotation(tgPos - position);
+                    rotation = Quaternion.LookRotation(tgPos - position, upVec);
                 }
             }
             else
@@ -337,8 +337,8 @@ namespace ShootingEngine
                 }
                 else if (localTime >= shakePoint.TimeLength - shakePoint.OutTime && shakePoint.OutTime != 0)
                 {
-                    // The subtraction is done in int, so the division by OutTime is integer
-                    // division and ratio steps rather than fading smoothly.
+                    // OutTime is a float, so the division is done in float and ratio fades
+                    // smoothly.
                     ratio = 1.0f - (localTime - (shakePoint.TimeLength - shakePoint.OutTime)) / (shakePoint.OutTime);
                 }
                 else
