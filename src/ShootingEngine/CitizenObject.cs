@@ -59,6 +59,7 @@ namespace ShootingEngine {
         private int tloHash;
         private int modifiedNo;
         private float groundPathLength = -1f;
+        private int cachedWayPointEndTime;
         private Vector3[] pList;
         private Vector3[] normalList;
         private float[] lengthList;
@@ -76,6 +77,8 @@ namespace ShootingEngine {
 
         private bool Hitted;
 
+        private bool skipAnimator;
+
         /// <summary>
         /// Computes where the citizen stands at an absolute time and feeds the animator while
         /// playing; position and rotation are always assigned before any return.
@@ -92,7 +95,10 @@ namespace ShootingEngine {
                     // Recurses one frame past the interpolation segment's end to get its target
                     // pose; that time lies outside the segment, so the call does not come back
                     // here.
+                    bool outerSkipAnimator = skipAnimator;
+                    skipAnimator = true;
                     GetPositionAndRotation(tlo, tlo.StartTime + io.EndTime + 1, fieldMtx, out nextPosition, out nextRotation);
+                    skipAnimator = outerSkipAnimator;
 
                     if (localTime == io.EndTime) {
                         position = nextPosition;
@@ -103,7 +109,8 @@ namespace ShootingEngine {
                         position = Vector3.Lerp(transform.position, nextPosition, 1.0f / (io.EndTime - localTime));
                     }
 
-                    rotation = Quaternion.LookRotation(position - transform.position, nextRotation * Vector3.up);
+                    var lookVec = position - transform.position;
+                    rotation = lookVec != Vector3.zero ? Quaternion.LookRotation(lookVec, nextRotation * Vector3.up) : transform.rotation;
                     UpdateAnimator(tlo, localTime, position, rotation);
                     return;
                 } 
@@ -232,10 +239,11 @@ namespace ShootingEngine {
             int pointTimeLength = localTime2 - wayPointEndTime;
 
             // Rebuilds the per-frame ground samples and cumulative distances for the segment
-            // between two waypoints when the timeline or segment length changes; pList is null
+            // between two waypoints when the timeline, segment start or segment length changes; pList is null
             // only when groundPathLength is negative, which the earlier test catches.
-            if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != (pointTimeLength + 1)) {
+            if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != (pointTimeLength + 1) || cachedWayPointEndTime != wayPointEndTime) {
                 tloHash = tlo.GetHashCode();
+                cachedWayPointEndTime = wayPointEndTime;
 
                 modifiedNo = tlo.ModifiedNo;
                 pList = new Vector3[pointTimeLength + 1];
@@ -401,7 +409,7 @@ namespace ShootingEngine {
         }
 
         private void UpdateAnimator(TimeLineObject tlo, int localTime, Vector3 position, Quaternion rotation) {
-            if (IsActive == false) {
+            if (IsActive == false || skipAnimator) {
                 return;
             }
 
@@ -494,9 +502,9 @@ namespace ShootingEngine {
             animator.SetBool(animatorIdIsSurroundings, isSurroundings);
             animator.SetBool(animatorIdIsRescue, isRescue);
 
-            // Stored from the transform, so it holds last frame's pose when the next call compares
-            // it.
-            prevPosition = transform.position;
+            // The new position is stored for the next speed; the rotation is stored from the
+            // transform, so it holds last frame's facing when the next call compares it.
+            prevPosition = position;
             prevRotation = transform.rotation;
         }
 
