@@ -133,6 +133,8 @@ namespace ShootingEngine
 
 		protected float groundPathLength = -1f;
 
+		private int groundPathEndTime = -1;
+
 		// 敵の耐久力
 		public override float Armor
 		{
@@ -559,7 +561,7 @@ namespace ShootingEngine
 				}
 				else
 				{
-					if (checkTwice)
+					if (checkTwice && points.Length > 0)
 					{
 						if (localTime <= points[0].StartTime)
 						{
@@ -636,12 +638,13 @@ namespace ShootingEngine
 			// cumulative arc length.
 			int localTime1 = positions[index2].StartTime - endTime1;
 			// The cache is rebuilt when the timeline edit number changes, when nothing is cached
-			// yet, or when the span size differs. The size check catches moving to a different
-			// segment.
-			if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != localTime1 + 1)
+			// yet, or when the span start or size differs. The start and size checks catch moving
+			// to a different segment.
+			if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != localTime1 + 1 || groundPathEndTime != endTime1)
 			{
 				tloHash = tlo.GetHashCode();
 				modifiedNo = tlo.ModifiedNo;
+				groundPathEndTime = endTime1;
 
 				pList = new Vector3[localTime1 + 1];
 				normalList = new Vector3[localTime1 + 1];
@@ -979,6 +982,8 @@ namespace ShootingEngine
 		public override void PartDamage(GameObject obj, WeaponMasterRecord weapon, Vector3 position, Vector3 normal, float forceMultiplier = 2.5f)
 		{
 			float oldHp = Armor;
+
+			base.Damage(weapon, position, normal, forceMultiplier);
 
 			// 死亡エフェクトなど
 			if (IsDead)
