@@ -38,6 +38,7 @@ namespace ShootingEngine
         private float[] lengthList;
 
         private float groundPathLength = -1f;
+        private int groundPathStartTime;
 
         protected virtual int WalkAnimationSpeed { get { return 30; } }
 
@@ -85,8 +86,8 @@ namespace ShootingEngine
                     else
                         position = Vector3.Lerp(transform.position, position1, 1f / localTime1);
                     // Faces along the movement this frame, keeping the up direction of the target
-                    // pose.
-                    rotation = Quaternion.LookRotation(position - transform.position, rotation1 * Vector3.up);
+                    // pose; without movement it takes the target rotation.
+                    rotation = position != transform.position ? Quaternion.LookRotation(position - transform.position, rotation1 * Vector3.up) : rotation1;
                     UpdateAnimator(tlo, localTime, position, rotation);
                     return;
                 }
@@ -265,8 +266,9 @@ namespace ShootingEngine
             // The gap is sampled once per frame and snapped to ground; cumulative arc lengths let
             // the tank move at a constant speed along the ground instead of along the flat
             // interpolation.
-            if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != tagTime2 + 1)
+            if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != tagTime2 + 1 || groundPathStartTime != tagTime1)
             {
+                groundPathStartTime = tagTime1;
                 tloHash = tlo.GetHashCode();
                 modifiedNo = tlo.ModifiedNo;
                 pList = new Vector3[tagTime2 + 1];
