@@ -253,9 +253,9 @@ namespace ShootingEngine
 
 			if (pts.Length == 1)
 			{
-				if (FieldRelative)
+				if (FieldRelative && fieldMtx != null)
 				{
-					// fieldMtx is dereferenced without a null check on this path.
+					// fieldMtx is applied only when it is present on this path.
 					return fieldMtx.GetFieldMatrix(StartTime + localTime).MultiplyPoint(GetPoint(pts[0]));
 				}
 				return getPoint(pts[0]);
@@ -374,7 +374,7 @@ namespace ShootingEngine
 
 			if (rotationObject.Length == 1)
 			{
-				if (FieldRelative)
+				if (FieldRelative && fieldMtx != null)
 				{
 					var localMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(rotationObject[0].Rotation), Vector3.one);
 					return MathUtil.GetRotation(localMatrix * fieldMtx.GetFieldMatrix(StartTime + localTime)).eulerAngles;
