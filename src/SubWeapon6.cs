@@ -55,7 +55,7 @@ public class SubWeapon6 : ShotBase
     {
         if (time == weapon.Interval && weapon.ID == 7002)
         {
-            StartCoroutine(EmitShot());
+            shotCoroutine = StartCoroutine(EmitShot());
         }
         Move(Time.deltaTime);
         if (time < 0.0f)
@@ -65,7 +65,7 @@ public class SubWeapon6 : ShotBase
             // next WeaponInfo set.
             time = 10;
             DestroyBullet();
-            StopCoroutine(EmitShot());
+            if (shotCoroutine != null) { StopCoroutine(shotCoroutine); shotCoroutine = null; }
             return;
         }
         time -= Time.deltaTime;
@@ -80,6 +80,8 @@ public class SubWeapon6 : ShotBase
     Vector3 pos;
 
     private bool IsShot;
+
+    private Coroutine shotCoroutine;
 
     private void OnEnable()
     {
@@ -168,21 +170,22 @@ public class SubWeapon6 : ShotBase
                         }
                         else if (_in && _out)
                         {
-                            if (Physics.Raycast(newPoint, normDir, out info, Mathf.Abs(h * 100 / normDir.y), hitLayerMask))
+                            RaycastHit behind;
+                            if (Physics.Raycast(newPoint, normDir, out behind, Mathf.Abs(h * 100 / normDir.y), hitLayerMask & ~(1 << shieldLayer)))
                             {
-                                if (info.transform.gameObject.layer == enemyLayer)
+                                if (behind.transform.gameObject.layer == enemyLayer)
                                 {
-                                    Hit(info.transform, info.point, info.normal);
+                                    Hit(behind.transform, behind.point, behind.normal);
                                     break;
                                 }
-                                else if (info.transform.gameObject.layer == partLayer)
+                                else if (behind.transform.gameObject.layer == partLayer)
                                 {
-                                    Hit(info.transform, info.point, info.normal);
+                                    Hit(behind.transform, behind.point, behind.normal);
                                     break;
                                 }
-                                else if (partFlag == false && info.transform.gameObject.layer == enemyPartLayer)
+                                else if (partFlag == false && behind.transform.gameObject.layer == enemyPartLayer)
                                 {
-                                    HitPart(info.transform, info.point, pos);
+                                    HitPart(behind.transform, behind.point, pos);
                                     partFlag = true;
                                 }
                             }
