@@ -78,6 +78,7 @@ public class TargetUI : MonoBehaviour, IStateChangedEvent
                     // least max lock count + 1 children.
                     Transform icon = base.transform.GetChild(i + 1);
                     icon.gameObject.SetActive(false);
+                    lockEnemyIndex[i] = -1;
                 }
             }
             lockCount = 0;
