@@ -22,13 +22,14 @@ public class TextController : MonoBehaviour {
             // Each record runs for about DisplayTime in total. For 3 s: 2.5 s shown, a 0.4 s fade
             // within a 0.5 s wait, then the text is cleared.
             yield return new WaitWhile(() => words.Count == 0);
+            WordMasterRecord current = words[0];
             UpdateCall();
             yield return new WaitForSeconds(words[0].DisplayTime - 0.5f);
             textscroll.FadeOut(0.4f);
             yield return new WaitForSeconds(0.5f);
             textscroll.FadeIn(0);
             message.text = string.Empty;
-            words.RemoveAt(0);
+            words.Remove(current);
         }
     }
 
