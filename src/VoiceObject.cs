@@ -36,9 +36,9 @@ public class VoiceObject : MoveObject
             {
                 group = Mathf.Max(voiceInfo.group, group);
             }
-            // Random.Range with ints excludes the upper bound, so groupIndex runs from 0 to group
-            // - 1. When every group is 0, the result is 0.
-            int groupIndex = UnityEngine.Random.Range(0, group);
+            // Random.Range with ints excludes the upper bound, so groupIndex runs from 0 to group.
+            // When every group is 0, the result is 0.
+            int groupIndex = UnityEngine.Random.Range(0, group + 1);
             foreach (var voiceInfo in voice.VoiceInfo)
             {
                 // Without text display, every entry's sound plays whatever its group.
