@@ -60,7 +60,7 @@ public class WDObject : FlyingWDObject
                     position = nextPos;
                 else
                     position = Vector3.Lerp(this.transform.position, nextPos, 1f / left);
-                rotation = Quaternion.LookRotation(position - this.transform.position, nextRot * Vector3.up);
+                rotation = position != this.transform.position ? Quaternion.LookRotation(position - this.transform.position, nextRot * Vector3.up) : nextRot;
 
                 UpdateAnimator(tlo, localTime, position, rotation);
 
