@@ -31,9 +31,8 @@ public class TrainingWDObject : FlyingWDObject
                     position = nextPos;
                 else
                     position = Vector3.Lerp(this.transform.position, nextPos, 1f / left);
-                // Faces the move direction. If position equals the current transform, LookRotation
-                // gets a zero vector.
-                rotation = Quaternion.LookRotation(position - this.transform.position, nextRot * Vector3.up);
+                // Faces the move direction; without movement it takes the target rotation.
+                rotation = position != this.transform.position ? Quaternion.LookRotation(position - this.transform.position, nextRot * Vector3.up) : nextRot;
 
                 return;
             }
