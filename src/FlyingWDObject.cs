@@ -10,6 +10,7 @@ public class FlyingWDObject : MoveObject
     protected Vector3[]                 normalList;
     protected float[]                   lengthList;
     protected float                     groundPathLength  = -1f;
+    protected int                       groundPathPrevTime;
 
     protected float                     length;
     protected Vector3                   dir;
@@ -141,12 +142,13 @@ public class FlyingWDObject : MoveObject
         int     length = pots[nextIdx].StartTime - prevTime;
 
         // Rebuilds the cache when the timeline changed, nothing is cached yet, or the segment
-        // frame count differs. pList must be non-null when groundPathLength is 0 or more, or
-        // Length throws.
-        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != length + 1)
+        // start or frame count differs. pList must be non-null when groundPathLength is 0 or more,
+        // or Length throws.
+        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0 || pList.Length != length + 1 || groundPathPrevTime != prevTime)
         {
             tloHash = tlo.GetHashCode();
             modifiedNo = tlo.ModifiedNo;
+            groundPathPrevTime = prevTime;
 	    pList = new Vector3[length + 1];
 	    normalList = new Vector3[length + 1];
 	    lengthList = new float[length + 1];
