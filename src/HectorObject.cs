@@ -451,12 +451,13 @@ public class HectorObject : GiantAntObject
             return vector;
         }
         // The ground path cache is rebuilt when the timeline was edited, when it was cleared, or
-        // when the gap length no longer matches. It holds num + 1 samples, one per tick from
-        // endTime to the next point's start.
-        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1)
+        // when the gap start or length no longer matches. It holds num + 1 samples, one per tick
+        // from endTime to the next point's start.
+        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1 || groundPathEndTime != endTime)
         {
             tloHash = tlo.GetHashCode();
             modifiedNo = tlo.ModifiedNo;
+            groundPathEndTime = endTime;
             pList = new Vector3[num + 1];
             normalList = new Vector3[num + 1];
             lengthList = new float[num + 1];

@@ -133,7 +133,7 @@ namespace ShootingEngine
 
 		protected float groundPathLength = -1f;
 
-		private int groundPathEndTime = -1;
+		protected int groundPathEndTime = -1;
 
 		// 敵の耐久力
 		public override float Armor
