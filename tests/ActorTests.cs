@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Timeline actors and commands (job 20): voices through the call window, commands, tanks.</summary>
+/// <summary>Timeline actors and commands: voices through the call window, commands, tanks.</summary>
 public class ActorTests : StageTest
 {
 	static T Command<T>(int time) where T : TimeObject { return MissionScene.Point<T>(time); }

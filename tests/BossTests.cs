@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Bosses and stage pieces (job 19): the boss state task with the mother ship's parts, phase by phase.</summary>
+/// <summary>Bosses and stage pieces: the boss state task with the mother ship's parts, phase by phase.</summary>
 public class BossTests : StageTest
 {
 	const int Second = TimeManager.Fps;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Mission HUD (job 22): ShootingUI, ShootingUICombo and ItemInfoManager following the game's events.</summary>
+/// <summary>Mission HUD: ShootingUI, ShootingUICombo and ItemInfoManager following the game's events.</summary>
 public class HudTests : StageTest
 {
 	static void Targets(MissionScene s)

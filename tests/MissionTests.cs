@@ -42,7 +42,7 @@ public abstract class MissionTest : EngineTest
 	}
 }
 
-/// <summary>Mission play (job 16): the MissionCommon scene with its timeline, driven by keys.</summary>
+/// <summary>Mission play: the MissionCommon scene with its timeline, driven by keys.</summary>
 public class MissionTests : MissionTest
 {
 	[Fact]
@@ -244,7 +244,7 @@ public class MissionTests : MissionTest
 	}
 }
 
-/// <summary>Sub-weapons (job 17): each is switched to and fired at the first ant.</summary>
+/// <summary>Sub-weapons: each is switched to and fired at the first ant.</summary>
 public class SubWeaponTests : MissionTest
 {
 	[Theory]
@@ -313,7 +313,7 @@ public class SubWeaponTests : MissionTest
 	}
 }
 
-/// <summary>Enemy shots (job 18): every shot kind, fired by a standing ant, hits the player.</summary>
+/// <summary>Enemy shots: every shot kind, fired by a standing ant, hits the player.</summary>
 public class EnemyShotTests : MissionTest
 {
 	/// <summary>An ant (or a shield bearer) standing ahead of the player, facing it, from 2 s on that fires preset at 3 s.</summary>

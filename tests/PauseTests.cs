@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Pause and game over in a mission (job 15): return, re-sortie from a period, retreat.</summary>
+/// <summary>Pause and game over in a mission: return, re-sortie from a period, retreat.</summary>
 public class PauseTests : EngineTest
 {
 	GameStatus status;

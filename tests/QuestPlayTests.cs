@@ -94,7 +94,7 @@ public abstract class StageTest : EngineTest
 	}
 }
 
-/// <summary>Quest play (job 21): QuestGameStatus and its tasks, clear and failure, medals saved.</summary>
+/// <summary>Quest play: QuestGameStatus and its tasks, clear and failure, medals saved.</summary>
 public class QuestPlayTests : StageTest
 {
 	static void Normal(MissionScene s)

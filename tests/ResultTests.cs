@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>After a mission (job 14): ClearMission's booty and records, the score menu, the result menu's choices.</summary>
+/// <summary>After a mission: ClearMission's booty and records, the score menu, the result menu's choices.</summary>
 public class ResultTests : EngineTest
 {
 	MenuManager menu;
