@@ -137,47 +137,47 @@ public class RangerObject : MoveObject
 
 	public override void GetPositionAndRotation(TimeLineObject tlo, int time, IFieldMatrix fieldMtx, out Vector3 position, out Quaternion rotation)
 	{
-		int num = time - tlo.StartTime;
+		int localTime = time - tlo.StartTime;
 		if (Application.isPlaying)
 		{
-			TimeObject pointAtTime = tlo.GetPointAtTime(num);
+			TimeObject pointAtTime = tlo.GetPointAtTime(localTime);
 			if (pointAtTime is InterpObject)
 			{
 				InterpObject interpObject = (InterpObject)pointAtTime;
-				int num2 = interpObject.EndTime - num;
-				Vector3 zero = Vector3.zero;
-				Quaternion identity = Quaternion.identity;
+				int framesLeft = interpObject.EndTime - localTime;
+				Vector3 targetPosition;
+				Quaternion targetRotation;
 				// Finds where the path stands one frame after the interpolation ends, then closes
-				// 1/num2 of the remaining gap each frame. Example: with 4 frames left it moves a
+				// 1/framesLeft of the remaining gap each frame. Example: with 4 frames left it moves a
 				// quarter of the way, so it arrives exactly at the end.
-				GetPositionAndRotation(tlo, tlo.StartTime + interpObject.EndTime + 1, fieldMtx, out zero, out identity);
-				if (num2 == 0)
+				GetPositionAndRotation(tlo, tlo.StartTime + interpObject.EndTime + 1, fieldMtx, out targetPosition, out targetRotation);
+				if (framesLeft == 0)
 				{
-					position = zero;
+					position = targetPosition;
 				}
 				else
 				{
-					position = Vector3.Lerp(base.transform.position, zero, 1f / (float)num2);
+					position = Vector3.Lerp(base.transform.position, targetPosition, 1f / framesLeft);
 				}
-				rotation = position != base.transform.position ? Quaternion.LookRotation(position - base.transform.position, identity * Vector3.up) : identity;
-				UpdateAnimator(tlo, num, position, rotation);
+				rotation = position != base.transform.position ? Quaternion.LookRotation(position - base.transform.position, targetRotation * Vector3.up) : targetRotation;
+				UpdateAnimator(tlo, localTime, position, rotation);
 				return;
 			}
 		}
-		if (tlo.GetCachedPositionAndRotation(num, out position, out rotation))
+		if (tlo.GetCachedPositionAndRotation(localTime, out position, out rotation))
 		{
 			if (Application.isPlaying)
 			{
-				UpdateAnimator(tlo, num, position, rotation);
+				UpdateAnimator(tlo, localTime, position, rotation);
 			}
 		}
 		else
 		{
-			TimeObject pointAtTime2 = tlo.GetPointAtTime(num);
-			if (pointAtTime2 is RepeatObject)
+			TimeObject pointAtTime = tlo.GetPointAtTime(localTime);
+			if (pointAtTime is RepeatObject)
 			{
-				RepeatObject repeatObject = (RepeatObject)pointAtTime2;
-				num = repeatObject.GetRepeadtLocalTime(num);
+				RepeatObject repeatObject = (RepeatObject)pointAtTime;
+				localTime = repeatObject.GetRepeadtLocalTime(localTime);
 			}
 			// In the editor, a changed timeline drops the cached ground path so that it is sampled
 			// again.
@@ -192,7 +192,7 @@ public class RangerObject : MoveObject
 			StayPointObject stayPointObject = null;
 			foreach (TimeObject point in tlo.Points)
 			{
-				if (null == stayPointObject && point is StayPointObject && num >= point.StartTime && num <= point.EndTime)
+				if (null == stayPointObject && point is StayPointObject && localTime >= point.StartTime && localTime <= point.EndTime)
 				{
 					stayPointObject = (StayPointObject)point;
 				}
@@ -207,16 +207,16 @@ public class RangerObject : MoveObject
 			{
 				// Samples 5 frames either side and uses their midpoint, so the facing is taken
 				// across 10 frames of travel rather than from one step.
-				GetPositionAtTime(tlo, num - 5, num + 5, fieldMtx, out position, out rotation);
+				GetPositionAtTime(tlo, localTime - 5, localTime + 5, fieldMtx, out position, out rotation);
 			}
 			if (Application.isPlaying)
 			{
-				UpdateAnimator(tlo, num, position, rotation);
+				UpdateAnimator(tlo, localTime, position, rotation);
 			}
 		}
 	}
 
-	private void GetPositionAtTime(TimeLineObject tlo, int localTime, int localTime2, IFieldMatrix fieldMtx, out Vector3 position, out Quaternion rotation)
+	private void GetPositionAtTime(TimeLineObject tlo, int localTime, int laterLocalTime, IFieldMatrix fieldMtx, out Vector3 position, out Quaternion rotation)
 	{
 		Vector3 up;
 		position = GetPositionAtTime(tlo, localTime, fieldMtx, out up, out rotation);
@@ -226,11 +226,11 @@ public class RangerObject : MoveObject
 		{
 			return;
 		}
-		Vector3 up2;
-		Vector3 vector = GetPositionAtTime(tlo, localTime2, fieldMtx, out up2, out rotation);
-		if (vector != position)
+		Vector3 laterUp;
+		Vector3 laterPosition = GetPositionAtTime(tlo, laterLocalTime, fieldMtx, out laterUp, out rotation);
+		if (laterPosition != position)
 		{
-			up = Vector3.Lerp(up, up2, 0.5f);
+			up = Vector3.Lerp(up, laterUp, 0.5f);
 			Vector3 rkAxis = rotation * Vector3.up;
 			RangerTimeLineObject rangerTimeLineObject = tlo as RangerTimeLineObject;
 			if (rangerTimeLineObject == null)
@@ -244,14 +244,14 @@ public class RangerObject : MoveObject
 				// The fallback probes upward from below, with no layer mask.
 				if (Physics.Raycast(position + rkAxis, rkAxis * -1f, out hitInfo, 2f, CollisionUtil.StageMask))
 				{
-					rotation = Quaternion.LookRotation(vector - position, hitInfo.normal);
+					rotation = Quaternion.LookRotation(laterPosition - position, hitInfo.normal);
 				}
 				else if (Physics.Raycast(position - rkAxis, rkAxis, out hitInfo, 2f))
 				{
-					rotation = Quaternion.LookRotation(vector - position, hitInfo.normal);
+					rotation = Quaternion.LookRotation(laterPosition - position, hitInfo.normal);
 				}
 			}
-			position = Vector3.Lerp(position, vector, 0.5f);
+			position = Vector3.Lerp(position, laterPosition, 0.5f);
 		}
 		else
 		{
@@ -305,23 +305,23 @@ public class RangerObject : MoveObject
 			}
 			return result;
 		}
-		int num = positionObjects[afterIndex].StartTime - endTime;
+		int gapFrames = positionObjects[afterIndex].StartTime - endTime;
 		// Rebuild the path when the timeline changed, when the cache was never built, or when the
 		// frame gap or segment changed. groundPathLength is tested before pList.Length, so pList is never
 		// read while it is still null.
-		if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1 || groundPathEndTime != endTime)
+		if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != gapFrames + 1 || groundPathEndTime != endTime)
 		{
 			tloHash = tlo.GetHashCode();
 			modifiedNo = tlo.ModifiedNo;
 			groundPathEndTime = endTime;
-			pList = new Vector3[num + 1];
-			normalList = new Vector3[num + 1];
-			lengthList = new float[num + 1];
+			pList = new Vector3[gapFrames + 1];
+			normalList = new Vector3[gapFrames + 1];
+			lengthList = new float[gapFrames + 1];
 			groundPathLength = 0f;
 			// One ground sample per frame from endTime to the next point's start, inclusive, so
-			// there are num + 1 entries. lengthList[0] stays 0 and each later entry holds the
+			// there are gapFrames + 1 entries. lengthList[0] stays 0 and each later entry holds the
 			// running path length.
-			for (int i = 0; i <= num; i++)
+			for (int i = 0; i <= gapFrames; i++)
 			{
 				pList[i] = GetPositionOnGround(tlo.InterpPosition(i + endTime, fieldMtx), tlo.InterpRotation(i + endTime, fieldMtx), out normalList[i]);
 				if (i != 0)
@@ -332,28 +332,28 @@ public class RangerObject : MoveObject
 			}
 		}
 		// Target distance along the cached ground path grows with elapsed frames, which gives an
-		// even pace over bumps. Example: num 10, lengthList[9] 9 m, 5 frames past endTime gives
+		// even pace over bumps. Example: gapFrames 10, lengthList[9] 9 m, 5 frames past endTime gives
 		// 4.5 m.
-		float num2 = lengthList[num - 1] * (float)(localTime - endTime) / (float)num;
-		// Walks to the first cumulative length beyond the target, then steps back one so that num3
-		// and num3 + 1 bracket it. If nothing lies beyond it, num3 stays at num - 1, so num3 + 1
+		float targetLength = lengthList[gapFrames - 1] * (localTime - endTime) / gapFrames;
+		// Walks to the first cumulative length beyond the target, then steps back one so that segmentIndex
+		// and segmentIndex + 1 bracket it. If nothing lies beyond it, segmentIndex stays at gapFrames - 1, so segmentIndex + 1
 		// is still a valid index.
-		int num3 = 0;
-		while (num3 < num - 1)
+		int segmentIndex = 0;
+		while (segmentIndex < gapFrames - 1)
 		{
-			if (num2 < lengthList[num3])
+			if (targetLength < lengthList[segmentIndex])
 			{
-				num3--;
+				segmentIndex--;
 				break;
 			}
-			num3++;
+			segmentIndex++;
 		}
-		float num4 = 0f;
-		if (lengthList[num3 + 1] != lengthList[num3])
+		float segmentFraction = 0f;
+		if (lengthList[segmentIndex + 1] != lengthList[segmentIndex])
 		{
-			num4 = (num2 - lengthList[num3]) / (lengthList[num3 + 1] - lengthList[num3]);
+			segmentFraction = (targetLength - lengthList[segmentIndex]) / (lengthList[segmentIndex + 1] - lengthList[segmentIndex]);
 		}
-		up = Vector3.Lerp(normalList[num3], normalList[num3 + 1], num4).normalized;
+		up = Vector3.Lerp(normalList[segmentIndex], normalList[segmentIndex + 1], segmentFraction).normalized;
 		if (positionObjects[afterIndex].Position != positionObjects[beforeIndex].Position)
 		{
 			if (!rangerTimeLineObject.useRotation)
@@ -369,7 +369,7 @@ public class RangerObject : MoveObject
 		{
 			rotation = Quaternion.Euler(positionObjects[afterIndex].Rotation);
 		}
-		return Vector3.Lerp(pList[num3], pList[num3 + 1], num4);
+		return Vector3.Lerp(pList[segmentIndex], pList[segmentIndex + 1], segmentFraction);
 	}
 
 	/// <summary>
@@ -378,8 +378,8 @@ public class RangerObject : MoveObject
 	/// </summary>
 	private Vector3 GetPositionOnGround(Vector3 position, Vector3 rotation, out Vector3 normal)
 	{
-		Quaternion rotation2 = Quaternion.Euler(rotation.x, rotation.y, rotation.z);
-		Vector3 direction = rotation2 * Vector3.down;
+		Quaternion orientation = Quaternion.Euler(rotation.x, rotation.y, rotation.z);
+		Vector3 direction = orientation * Vector3.down;
 		RaycastHit hitInfo;
 		if (Physics.Raycast(position, direction, out hitInfo, 10000f, CollisionUtil.StageMask))
 		{
@@ -479,9 +479,9 @@ public class RangerObject : MoveObject
 		{
 			return base.EmitObjects(timeLineObject, fromTime, toTime);
 		}
-		int num = fromTime - timeLineObject.StartTime;
-		int num2 = toTime - timeLineObject.StartTime;
-		TimeObject pointAtTime = timeLineObject.GetPointAtTime(num);
+		int fromLocalTime = fromTime - timeLineObject.StartTime;
+		int toLocalTime = toTime - timeLineObject.StartTime;
+		TimeObject pointAtTime = timeLineObject.GetPointAtTime(fromLocalTime);
 		foreach (TimeObject point in timeLineObject.Points)
 		{
 			if (!(point is OtherVoiceObject))
@@ -489,10 +489,10 @@ public class RangerObject : MoveObject
 				continue;
 			}
 			OtherVoiceObject otherVoiceObject = point as OtherVoiceObject;
-			int num3 = timeLineObject.StartTime + point.StartTime;
+			int voiceStartTime = timeLineObject.StartTime + point.StartTime;
 			// A voice plays when its absolute start falls inside the emitted range, both ends
 			// included. A nonzero SoundId takes priority over the SoundIds list.
-			if (num3 < fromTime || num3 > toTime)
+			if (voiceStartTime < fromTime || voiceStartTime > toTime)
 			{
 				continue;
 			}
@@ -520,7 +520,7 @@ public class RangerObject : MoveObject
 			int startTime = rangerTurnObject.StartTime;
 			// Flags are cleared every call and set again only while the fromTime–toTime window
 			// overlaps the turn.
-			if ((num >= rangerTurnObject.StartTime && num <= rangerTurnObject.EndTime) || (num2 >= rangerTurnObject.StartTime && num2 <= rangerTurnObject.EndTime))
+			if ((fromLocalTime >= rangerTurnObject.StartTime && fromLocalTime <= rangerTurnObject.EndTime) || (toLocalTime >= rangerTurnObject.StartTime && toLocalTime <= rangerTurnObject.EndTime))
 			{
 				switch (rangerTurnObject.turnTypes)
 				{
@@ -543,7 +543,7 @@ public class RangerObject : MoveObject
 				// Turn shooting starts 38 frames in and stops from EndTime - 38 on. Example: a
 				// turn over 0–200 fires from 38 to 161, and the end state is set from 162.
 				waitTime = 38;
-				int num4 = 80;
+				int shoot3Delay = 80;
 				switch (rangerTurnObject.shotType)
 				{
 				case RangerTurnObject.ShotTypes.Shoot1:
@@ -555,7 +555,7 @@ public class RangerObject : MoveObject
 				case RangerTurnObject.ShotTypes.Shoot3:
 					// Shoot3 delays its begin animation 80 frames and its firing 80 + 38 = 118
 					// frames.
-					if (num - rangerTurnObject.StartTime >= num4)
+					if (fromLocalTime - rangerTurnObject.StartTime >= shoot3Delay)
 					{
 						isTurnShoot3Begin = true;
 					}
@@ -563,18 +563,18 @@ public class RangerObject : MoveObject
 				}
 				if (rangerTurnObject.shotType == RangerTurnObject.ShotTypes.Shoot3)
 				{
-					if (num - rangerTurnObject.StartTime >= num4 + waitTime)
+					if (fromLocalTime - rangerTurnObject.StartTime >= shoot3Delay + waitTime)
 					{
 						rangerShot.UseLight = rangerTimeLineObject.UseLight;
 						rangerShot.Shot();
 					}
 				}
-				else if (num - rangerTurnObject.StartTime >= waitTime)
+				else if (fromLocalTime - rangerTurnObject.StartTime >= waitTime)
 				{
 					rangerShot.UseLight = rangerTimeLineObject.UseLight;
 					rangerShot.Shot();
 				}
-				if (num >= rangerTurnObject.EndTime - waitTime)
+				if (fromLocalTime >= rangerTurnObject.EndTime - waitTime)
 				{
 					rangerShot.StopShot();
 					isTurnShoot1End = true;
@@ -605,14 +605,14 @@ public class RangerObject : MoveObject
 			isShoot3End = false;
 			isStopShoot1Begin = false;
 			isStopShoot1End = false;
-			int startTime2 = rangerShotObject.StartTime;
+			int shotStartTime = rangerShotObject.StartTime;
 			// rotation20 turns the soldier 20 degrees right of the point's rotation while
 			// shooting, and 20 degrees left of it at the end.
-			if (num >= startTime2 && rangerShotObject.rotation20)
+			if (fromLocalTime >= shotStartTime && rangerShotObject.rotation20)
 			{
 				base.transform.rotation = Quaternion.Euler(rangerShotObject.Rotation + Vector3.up * 20f);
 			}
-			if ((num >= rangerShotObject.StartTime && num <= rangerShotObject.EndTime) || (num2 >= rangerShotObject.StartTime && num2 <= rangerShotObject.EndTime))
+			if ((fromLocalTime >= rangerShotObject.StartTime && fromLocalTime <= rangerShotObject.EndTime) || (toLocalTime >= rangerShotObject.StartTime && toLocalTime <= rangerShotObject.EndTime))
 			{
 				switch (rangerShotObject.shotType)
 				{
@@ -627,14 +627,14 @@ public class RangerObject : MoveObject
 					break;
 				}
 				waitTime = 20;
-				if (num - rangerShotObject.StartTime >= waitTime)
+				if (fromLocalTime - rangerShotObject.StartTime >= waitTime)
 				{
 					rangerShot.UseLight = rangerTimeLineObject.UseLight;
 					rangerShot.Shot();
 				}
 			}
 			// The end state fires only when fromTime lands exactly on EndTime.
-			if (num == rangerShotObject.EndTime)
+			if (fromLocalTime == rangerShotObject.EndTime)
 			{
 				isShoot1End = true;
 				isShoot2End = true;
@@ -702,30 +702,30 @@ public class RangerObject : MoveObject
 			localTime = repeatObject.GetRepeadtLocalTime(localTime);
 			pointAtTime = tlo.GetPointAtTime(localTime);
 		}
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
-		bool flag4 = false;
-		bool flag5 = false;
+		bool isStand1 = false;
+		bool isStand3 = false;
+		bool isBress = false;
+		bool isBress2 = false;
+		bool isBress3 = false;
 		isRun = false;
-		bool flag6 = false;
-		bool flag7 = false;
+		bool isGoGo = false;
+		bool isReload = false;
 		switch (rangerTimeLineObject.StartAnimType)
 		{
 		case RangerTimeLineObject.StartAnimTypes.Stand1:
-			flag = true;
+			isStand1 = true;
 			break;
 		case RangerTimeLineObject.StartAnimTypes.Stand3:
-			flag2 = true;
+			isStand3 = true;
 			break;
 		case RangerTimeLineObject.StartAnimTypes.Bress:
-			flag3 = true;
+			isBress = true;
 			break;
 		case RangerTimeLineObject.StartAnimTypes.Bress2:
-			flag4 = true;
+			isBress2 = true;
 			break;
 		case RangerTimeLineObject.StartAnimTypes.Bress3:
-			flag5 = true;
+			isBress3 = true;
 			break;
 		case RangerTimeLineObject.StartAnimTypes.Run:
 			isRun = true;
@@ -737,20 +737,20 @@ public class RangerObject : MoveObject
 			switch (rangerOtherAnimObject.AnimType)
 			{
 			case RangerOtherAnimObject.AnimTypes.GoGo:
-				flag6 = true;
+				isGoGo = true;
 				break;
 			case RangerOtherAnimObject.AnimTypes.Reload:
-				flag7 = true;
+				isReload = true;
 				break;
 			}
 		}
-		float num = 0f;
+		float measuredSpeed = 0f;
 		if (prevPosition != Vector3.zero && position != Vector3.zero)
 		{
-			num = Vector3.Distance(prevPosition, position) / Time.deltaTime;
-			if (float.IsInfinity(num))
+			measuredSpeed = Vector3.Distance(prevPosition, position) / Time.deltaTime;
+			if (float.IsInfinity(measuredSpeed))
 			{
-				num = 0f;
+				measuredSpeed = 0f;
 			}
 		}
 		List<PointObject> positionObjectsFast = rangerTimeLineObject.GetPositionObjectsFast();
@@ -759,26 +759,26 @@ public class RangerObject : MoveObject
 			// Run speed is the straight distance from the first point to the last, divided by the
 			// length in seconds at 60 frames per second. Example: 10 m over 120 frames gives 5
 			// m/s. It is negated for reverse play and written only while run3 is playing.
-			float num2 = Vector3.Distance(positionObjectsFast[0].Position, positionObjectsFast[positionObjectsFast.Count - 1].Position);
-			float num3 = rangerTimeLineObject.TimeLength / 60f;
-			float num4 = num2 / num3;
+			float runDistance = Vector3.Distance(positionObjectsFast[0].Position, positionObjectsFast[positionObjectsFast.Count - 1].Position);
+			float runSeconds = rangerTimeLineObject.TimeLength / 60f;
+			float runSpeed = runDistance / runSeconds;
 			if (rangerTimeLineObject.reversePlay)
 			{
-				num4 = 0f - num4;
+				runSpeed = 0f - runSpeed;
 			}
 			if (animator.GetCurrentAnimatorStateInfo(0).fullPathHash == Animator.StringToHash("Base Layer.run3"))
 			{
-				animator.SetFloat(animatoridMoveSpeesd, num4);
+				animator.SetFloat(animatoridMoveSpeesd, runSpeed);
 			}
 		}
-		animator.SetBool(animatorIdIsStand1, flag);
-		animator.SetBool(animatorIdIsStand3, flag2);
-		animator.SetBool(animatorIdIsBress, flag3);
-		animator.SetBool(animatorIdIsBress2, flag4);
-		animator.SetBool(animatorIdIsBress3, flag5);
+		animator.SetBool(animatorIdIsStand1, isStand1);
+		animator.SetBool(animatorIdIsStand3, isStand3);
+		animator.SetBool(animatorIdIsBress, isBress);
+		animator.SetBool(animatorIdIsBress2, isBress2);
+		animator.SetBool(animatorIdIsBress3, isBress3);
 		animator.SetBool(animatorIdIsRun, isRun);
-		animator.SetBool(animatorIdIsGoGo, flag6);
-		animator.SetBool(animatorIdIsReload, flag7);
+		animator.SetBool(animatorIdIsGoGo, isGoGo);
+		animator.SetBool(animatorIdIsReload, isReload);
 		animator.SetBool(animatorIdIsShoot1Begin, isShoot1Begin);
 		animator.SetBool(animatorIdIsShoot1End, isShoot1End);
 		animator.SetBool(animatorIdIsShoot2Begin, isShoot2Begin);
@@ -873,18 +873,18 @@ public class RangerObject : MoveObject
 		RaycastHit hitInfo;
 		if (QuestSelectMenuViewModel.questFlag && QuestSelectMenuViewModel.questData.MainType == QuestStates.RescueQuest)
 		{
-			Camera main = Camera.main;
+			Camera mainCamera = Camera.main;
 			// The sphere radius follows the object's x scale, and the cast runs toward the main
 			// camera from 1 unit above the feet.
-			float num = base.transform.lossyScale.x * 1f;
-			Vector3 vector = main.transform.position - base.transform.position;
-			float magnitude = vector.magnitude;
-			Vector3 normalized = vector / magnitude;
+			float sphereRadius = base.transform.lossyScale.x * 1f;
+			Vector3 toCamera = mainCamera.transform.position - base.transform.position;
+			float cameraDistance = toCamera.magnitude;
+			Vector3 directionToCamera = toCamera / cameraDistance;
 			QuestGameStatus questGameStatus = UiUtil.FindComponent<QuestGameStatus>("MissionCommon:QuestGameStatus");
-			Debug.DrawLine(base.transform.position + Vector3.up, base.transform.position + Vector3.up + base.transform.lossyScale.x * 1f * normalized * magnitude, Color.red);
+			Debug.DrawLine(base.transform.position + Vector3.up, base.transform.position + Vector3.up + base.transform.lossyScale.x * 1f * directionToCamera * cameraDistance, Color.red);
 			// Only a Player hit counts, and only once. Hitted stops repeat counts until OnEnable
 			// resets it.
-			if (Physics.SphereCast(base.transform.position + Vector3.up, num, normalized * magnitude, out hitInfo) && hitInfo.transform.tag == "Player" && !Hitted)
+			if (Physics.SphereCast(base.transform.position + Vector3.up, sphereRadius, directionToCamera * cameraDistance, out hitInfo) && hitInfo.transform.tag == "Player" && !Hitted)
 			{
 				Hitted = true;
 				for (int i = 0; i < base.transform.childCount; i++)
@@ -924,8 +924,8 @@ public class RangerObject : MoveObject
 	{
 		// Child index 1 must exist. Without a Renderer on it, the soldier is only hidden, with no
 		// parts, sound or count change.
-		Renderer component = base.transform.GetChild(1).GetComponent<Renderer>();
-		if (component == null)
+		Renderer bodyRenderer = base.transform.GetChild(1).GetComponent<Renderer>();
+		if (bodyRenderer == null)
 		{
 			isDead = true;
 			for (int i = 0; i < base.transform.childCount; i++)
@@ -934,16 +934,16 @@ public class RangerObject : MoveObject
 			}
 			return;
 		}
-		int[] array = new int[2] { 1000716, 1000717 };
-		int index = UnityEngine.Random.Range(0, array.Length);
-		SingletonMonoBehaviour<SoundManager>.Instance.Play(array[index]);
+		int[] deathSoundIds = new int[2] { 1000716, 1000717 };
+		int index = UnityEngine.Random.Range(0, deathSoundIds.Length);
+		SingletonMonoBehaviour<SoundManager>.Instance.Play(deathSoundIds[index]);
 		// The materials are read before the children are hidden, so the flying parts keep the
 		// soldier's current tint.
-		Material[] materials = component.materials;
-		Color[] array2 = new Color[materials.Length];
-		for (int j = 0; j < materials.Length; j++)
+		Material[] rendererMaterials = bodyRenderer.materials;
+		Color[] materialColors = new Color[rendererMaterials.Length];
+		for (int j = 0; j < rendererMaterials.Length; j++)
 		{
-			array2[j] = materials[j].color;
+			materialColors[j] = rendererMaterials[j].color;
 		}
 		isDead = true;
 		for (int k = 0; k < base.transform.childCount; k++)
@@ -952,7 +952,7 @@ public class RangerObject : MoveObject
 		}
 		if (partsManager != null)
 		{
-			partsManager.CreateParts(base.transform.position, base.transform.rotation, force, materials, destroyFlag, angle);
+			partsManager.CreateParts(base.transform.position, base.transform.rotation, force, rendererMaterials, destroyFlag, angle);
 		}
 		if (QuestSelectMenuViewModel.questFlag)
 		{
