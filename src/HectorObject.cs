@@ -99,28 +99,28 @@ public class HectorObject : GiantAntObject
             {
                 InterpObject item = (InterpObject)offset;
                 int interval = item.EndTime - localTime;
-                Vector3 position2 = Vector3.zero;
-                Quaternion rotation2 = Quaternion.identity;
+                Vector3 targetPosition;
+                Quaternion targetRotation;
                 // Samples one tick after the segment ends, so the target lies outside this
                 // InterpObject and the recursion does not come back here.
-                GetPositionAndRotation(tlo, tlo.StartTime + item.EndTime + 1, fieldMtx, out position2, out rotation2);
+                GetPositionAndRotation(tlo, tlo.StartTime + item.EndTime + 1, fieldMtx, out targetPosition, out targetRotation);
                 if (interval == 0)
                 {
-                    position = position2;
+                    position = targetPosition;
                 }
                 else
                 {
-                    position = Vector3.Lerp(transform.position, position2, 1f / (float)interval);
+                    position = Vector3.Lerp(transform.position, targetPosition, 1f / interval);
                 }
                 // LookRotation needs a non-zero direction, so when there is no movement the target
                 // rotation is used.
                 if (position != transform.position)
                 {
-                    rotation = Quaternion.LookRotation(position - transform.position, rotation2 * Vector3.up);
+                    rotation = Quaternion.LookRotation(position - transform.position, targetRotation * Vector3.up);
                 }
                 else
                 {
-                    rotation = rotation2;
+                    rotation = targetRotation;
                 }
                 UpdateAnimator(tlo, localTime, ref position, ref rotation);
                 return;
@@ -135,11 +135,11 @@ public class HectorObject : GiantAntObject
         }
         else
         {
-            TimeObject point2 = tlo.GetPointAtTime(localTime);
-            if (point2 is RepeatObject)
+            TimeObject pointAtTime = tlo.GetPointAtTime(localTime);
+            if (pointAtTime is RepeatObject)
             {
-                RepeatObject item2 = (RepeatObject)point2;
-                localTime = item2.GetRepeadtLocalTime(localTime);
+                RepeatObject repeatObject = (RepeatObject)pointAtTime;
+                localTime = repeatObject.GetRepeadtLocalTime(localTime);
             }
             // In the editor, cached path data is cleared when the timeline changed or another
             // timeline is being shown.
@@ -154,62 +154,62 @@ public class HectorObject : GiantAntObject
             JumpObject jumpObject = null;
             StayPointObject stayPointObject = null;
             RotationObject rotationObject = null;
-            foreach (TimeObject point3 in tlo.Points)
+            foreach (TimeObject point in tlo.Points)
             {
-                if (jumpObject == null && point3 is JumpObject && localTime >= point3.StartTime && localTime <= point3.EndTime)
+                if (jumpObject == null && point is JumpObject && localTime >= point.StartTime && localTime <= point.EndTime)
                 {
-                    jumpObject = (JumpObject)point3;
+                    jumpObject = (JumpObject)point;
                 }
-                if (stayPointObject == null && point3 is StayPointObject && ((StayPointObject)point3).IsStay && localTime >= point3.StartTime && localTime <= point3.EndTime)
+                if (stayPointObject == null && point is StayPointObject && ((StayPointObject)point).IsStay && localTime >= point.StartTime && localTime <= point.EndTime)
                 {
-                    stayPointObject = (StayPointObject)point3;
+                    stayPointObject = (StayPointObject)point;
                 }
-                if (rotationObject == null && point3 is RotationObject && localTime >= point3.StartTime && localTime <= point3.EndTime)
+                if (rotationObject == null && point is RotationObject && localTime >= point.StartTime && localTime <= point.EndTime)
                 {
-                    rotationObject = (RotationObject)point3;
+                    rotationObject = (RotationObject)point;
                 }
             }
             // While staying, the position is held, and the body turns toward the stay point's
-            // rotation until num and then back. The turn back only happens if a later position
+            // rotation until turnPeakTime and then back. The turn back only happens if a later position
             // point exists; otherwise the body keeps the stay rotation.
             if (stayPointObject != null)
             {
                 GetPositionAtTime(tlo, stayPointObject.StartTime - 1, stayPointObject.EndTime + 1, fieldMtx, out position, out rotation);
-                Vector3 position3;
-                Quaternion rotation3;
-                GetPositionAtTime(tlo, stayPointObject.StartTime - 1, fieldMtx, out position3, out rotation3);
-                Quaternion rotation4;
-                GetPositionAtTime(tlo, stayPointObject.EndTime + 1, fieldMtx, out position3, out rotation4);
+                Vector3 edgePosition;
+                Quaternion rotationBeforeStay;
+                GetPositionAtTime(tlo, stayPointObject.StartTime - 1, fieldMtx, out edgePosition, out rotationBeforeStay);
+                Quaternion rotationAfterStay;
+                GetPositionAtTime(tlo, stayPointObject.EndTime + 1, fieldMtx, out edgePosition, out rotationAfterStay);
                 if (stayPointObject.LookToRotation && stayPointObject.RotationEnabled)
                 {
                     // The turn peaks at half the stay, or at the shot's emit time for a shot
                     // point.
-                    int num = stayPointObject.TimeLength / 2;
+                    int turnPeakTime = stayPointObject.TimeLength / 2;
                     if (stayPointObject is ShotPointObject)
                     {
-                        num = ((ShotPointObject)stayPointObject).EmitTime;
+                        turnPeakTime = ((ShotPointObject)stayPointObject).EmitTime;
                     }
                     float percent = 0f;
-                    if (localTime - stayPointObject.StartTime < num)
+                    if (localTime - stayPointObject.StartTime < turnPeakTime)
                     {
-                        rotation = rotation3;
-                        percent = (float)(localTime - stayPointObject.StartTime) / (float)num;
+                        rotation = rotationBeforeStay;
+                        percent = (float)(localTime - stayPointObject.StartTime) / turnPeakTime;
                     }
                     else
                     {
-                        rotation = rotation4;
-                        bool flag2 = false;
-                        foreach (TimeObject point4 in tlo.Points)
+                        rotation = rotationAfterStay;
+                        bool hasLaterPositionPoint = false;
+                        foreach (TimeObject point in tlo.Points)
                         {
-                            if (point4 is PointObject && point4.StartTime > stayPointObject.EndTime && ((PointObject)point4).PositionEnabled)
+                            if (point is PointObject && point.StartTime > stayPointObject.EndTime && ((PointObject)point).PositionEnabled)
                             {
-                                flag2 = true;
+                                hasLaterPositionPoint = true;
                                 break;
                             }
                         }
-                        if (flag2)
+                        if (hasLaterPositionPoint)
                         {
-                            percent = 1f - (float)(localTime - stayPointObject.StartTime - num) / (float)(stayPointObject.TimeLength - num);
+                            percent = 1f - (float)(localTime - stayPointObject.StartTime - turnPeakTime) / (stayPointObject.TimeLength - turnPeakTime);
                         }
                         else
                         {
@@ -218,90 +218,90 @@ public class HectorObject : GiantAntObject
                     }
                     // The Bezier with control values 0, 0, 1, 1 gives an eased in-and-out blend.
                     percent = MathUtil.Bezier3D(0f, 0f, 1f, 1f, percent);
-                    Quaternion b = Quaternion.Euler(stayPointObject.Rotation);
-                    rotation = Quaternion.Lerp(rotation, b, percent);
+                    Quaternion stayRotation = Quaternion.Euler(stayPointObject.Rotation);
+                    rotation = Quaternion.Lerp(rotation, stayRotation, percent);
                 }
             }
             else
             {
-                StayPointObject stayPointObject2 = null;
+                StayPointObject lastEndedStayPoint = null;
                 PointObject pointObject = null;
-                foreach (TimeObject point5 in tlo.Points)
+                foreach (TimeObject point in tlo.Points)
                 {
-                    if (point5 is PointObject && point5.StartTime >= localTime && ((PointObject)point5).PositionEnabled)
+                    if (point is PointObject && point.StartTime >= localTime && ((PointObject)point).PositionEnabled)
                     {
-                        pointObject = (PointObject)point5;
+                        pointObject = (PointObject)point;
                         break;
                     }
                     // The last stay point that has already ended is remembered only until the
                     // first upcoming position point is found.
-                    if (point5 is StayPointObject && point5.EndTime < localTime)
+                    if (point is StayPointObject && point.EndTime < localTime)
                     {
-                        stayPointObject2 = (StayPointObject)point5;
+                        lastEndedStayPoint = (StayPointObject)point;
                     }
                 }
                 // Once past a final stay point with no further movement, the body keeps that stay
                 // rotation.
-                if (stayPointObject2 != null && pointObject == null && stayPointObject2.RotationEnabled)
+                if (lastEndedStayPoint != null && pointObject == null && lastEndedStayPoint.RotationEnabled)
                 {
-                    Vector3 up2;
-                    position = GetPositionAtTime(tlo, localTime, fieldMtx, out up2, out rotation);
-                    rotation = Quaternion.Euler(stayPointObject2.Rotation);
+                    Vector3 up;
+                    position = GetPositionAtTime(tlo, localTime, fieldMtx, out up, out rotation);
+                    rotation = Quaternion.Euler(lastEndedStayPoint.Rotation);
                 }
                 else
                 {
                     // The heading is sampled over a window centred on localTime, 30 ticks wide for
                     // a boss and 10 otherwise. Each end is pulled out of any jump or active stay,
                     // so the direction comes from walking segments only.
-                    int num2 = (IsBoss ? 30 : 10);
-                    int localTime2 = localTime - num2 / 2;
-                    int localTime3 = localTime + num2 / 2;
-                    foreach (TimeObject point7 in tlo.Points)
+                    int windowLength = (IsBoss ? 30 : 10);
+                    int windowStart = localTime - windowLength / 2;
+                    int windowEnd = localTime + windowLength / 2;
+                    foreach (TimeObject point in tlo.Points)
                     {
-                        if (point7 is JumpObject)
+                        if (point is JumpObject)
                         {
-                            if (localTime2 >= point7.StartTime && localTime2 <= point7.EndTime)
+                            if (windowStart >= point.StartTime && windowStart <= point.EndTime)
                             {
-                                localTime2 = point7.EndTime + 1;
+                                windowStart = point.EndTime + 1;
                             }
-                            if (localTime3 >= point7.StartTime && localTime3 <= point7.EndTime)
+                            if (windowEnd >= point.StartTime && windowEnd <= point.EndTime)
                             {
-                                localTime3 = point7.StartTime - 1;
+                                windowEnd = point.StartTime - 1;
                             }
                         }
-                        if (point7 is StayPointObject && ((StayPointObject)point7).IsStay)
+                        if (point is StayPointObject && ((StayPointObject)point).IsStay)
                         {
-                            if (localTime2 >= point7.StartTime && localTime2 <= point7.EndTime)
+                            if (windowStart >= point.StartTime && windowStart <= point.EndTime)
                             {
-                                localTime2 = point7.EndTime + 1;
+                                windowStart = point.EndTime + 1;
                                 // When one end is moved out of a stay, the other end is mirrored
                                 // around localTime to keep the window centred. It is nudged by one
                                 // tick if both ends meet, so the heading never has zero length.
-                                localTime3 = localTime + (localTime - localTime2);
-                                if (localTime2 == localTime3)
+                                windowEnd = localTime + (localTime - windowStart);
+                                if (windowStart == windowEnd)
                                 {
-                                    localTime3++;
+                                    windowEnd++;
                                 }
                             }
-                            if (localTime3 >= point7.StartTime && localTime3 <= point7.EndTime)
+                            if (windowEnd >= point.StartTime && windowEnd <= point.EndTime)
                             {
-                                localTime3 = point7.StartTime - 1;
-                                localTime2 = localTime - (localTime3 - localTime);
-                                if (localTime2 == localTime3)
+                                windowEnd = point.StartTime - 1;
+                                windowStart = localTime - (windowEnd - localTime);
+                                if (windowStart == windowEnd)
                                 {
-                                    localTime2--;
+                                    windowStart--;
                                 }
                             }
                         }
                     }
-                    GetPositionAtTime(tlo, localTime2, localTime3, fieldMtx, out position, out rotation);
+                    GetPositionAtTime(tlo, windowStart, windowEnd, fieldMtx, out position, out rotation);
                 }
             }
             if (rotationObject != null)
             {
-                Vector3 rotation5 = rotationObject.GetRotation(localTime);
+                Vector3 extraRotation = rotationObject.GetRotation(localTime);
                 // A rotation point's extra rotation is applied on top of the path-derived facing.
-                rotation *= Quaternion.Euler(rotation5);
+                rotation *= Quaternion.Euler(extraRotation);
             }
             if (Application.isPlaying)
             {
@@ -325,14 +325,14 @@ public class HectorObject : GiantAntObject
         {
             return;
         }
-        Vector3 up2;
-        Vector3 positionAtTime = GetPositionAtTime(tlo, localTime2, fieldMtx, out up2, out rotation);
+        Vector3 nextUp;
+        Vector3 nextPosition = GetPositionAtTime(tlo, localTime2, fieldMtx, out nextUp, out rotation);
         // Two distinct samples give a heading. The ground normal is found by raycasting along the
         // body's up axis, first from above and then from below, within 2 units.
-        if (positionAtTime != position)
+        if (nextPosition != position)
         {
-            up = Vector3.Lerp(up, up2, 0.5f);
-            Vector3 vector = rotation * Vector3.up;
+            up = Vector3.Lerp(up, nextUp, 0.5f);
+            Vector3 bodyUp = rotation * Vector3.up;
             HectorTimeLineObject HectorTLO = tlo as HectorTimeLineObject;
             if (HectorTLO == null)
             {
@@ -344,30 +344,30 @@ public class HectorObject : GiantAntObject
             if (!HectorTLO.BackWalk)
             {
                 RaycastHit hitInfo;
-                if (Physics.Raycast(position + vector, vector * -1f, out hitInfo, 2f, CollisionUtil.StageMask))
+                if (Physics.Raycast(position + bodyUp, bodyUp * -1f, out hitInfo, 2f, CollisionUtil.StageMask))
                 {
-                    rotation = Quaternion.LookRotation(positionAtTime - position, hitInfo.normal);
+                    rotation = Quaternion.LookRotation(nextPosition - position, hitInfo.normal);
                 }
-                else if (Physics.Raycast(position - vector, vector, out hitInfo, 2f, CollisionUtil.StageMask))
+                else if (Physics.Raycast(position - bodyUp, bodyUp, out hitInfo, 2f, CollisionUtil.StageMask))
                 {
-                    rotation = Quaternion.LookRotation(positionAtTime - position, hitInfo.normal);
+                    rotation = Quaternion.LookRotation(nextPosition - position, hitInfo.normal);
                 }
             }
             else
             {
                 RaycastHit hitInfo;
-                if (Physics.Raycast(position + vector, vector * -1f, out hitInfo, 2f, CollisionUtil.StageMask))
+                if (Physics.Raycast(position + bodyUp, bodyUp * -1f, out hitInfo, 2f, CollisionUtil.StageMask))
                 {
-                    rotation = Quaternion.LookRotation(position - positionAtTime, hitInfo.normal);
+                    rotation = Quaternion.LookRotation(position - nextPosition, hitInfo.normal);
                 }
-                else if (Physics.Raycast(position - vector, vector, out hitInfo, 2f, CollisionUtil.StageMask))
+                else if (Physics.Raycast(position - bodyUp, bodyUp, out hitInfo, 2f, CollisionUtil.StageMask))
                 {
-                    rotation = Quaternion.LookRotation(position - positionAtTime, hitInfo.normal);
+                    rotation = Quaternion.LookRotation(position - nextPosition, hitInfo.normal);
                 }
             }
             // The result is the midpoint of the two samples, so the pose is centred between
             // localTime and localTime2.
-            position = Vector3.Lerp(position, positionAtTime, 0.5f);
+            position = Vector3.Lerp(position, nextPosition, 0.5f);
         }
         else
         {
@@ -433,13 +433,13 @@ public class HectorObject : GiantAntObject
             return GetPositionOnGround(tlo.InterpPosition(localTime, fieldMtx), tlo.InterpRotation(localTime, fieldMtx), out up);
         }
         int endTime = posPoints[curPoint].EndTime;
-        int num = posPoints[nextPoint].StartTime - endTime;
+        int gapTicks = posPoints[nextPoint].StartTime - endTime;
 
         // While still inside the current point's time span, the position comes straight from the
         // interpolation rather than from the cache.
         if (localTime <= endTime)
         {
-            Vector3 vector = GetPositionOnGround(tlo.InterpPosition(localTime, fieldMtx), tlo.InterpRotation(localTime, fieldMtx), out up);
+            Vector3 groundPosition = GetPositionOnGround(tlo.InterpPosition(localTime, fieldMtx), tlo.InterpRotation(localTime, fieldMtx), out up);
             if (posPoints[nextPoint].Position != posPoints[curPoint].Position)
             {
                 rotation = Quaternion.LookRotation(posPoints[nextPoint].Position - posPoints[curPoint].Position, up);
@@ -448,22 +448,22 @@ public class HectorObject : GiantAntObject
             {
                 rotation = Quaternion.Euler(posPoints[curPoint].Rotation);
             }
-            return vector;
+            return groundPosition;
         }
         // The ground path cache is rebuilt when the timeline was edited, when it was cleared, or
-        // when the gap start or length no longer matches. It holds num + 1 samples, one per tick
+        // when the gap start or length no longer matches. It holds gapTicks + 1 samples, one per tick
         // from endTime to the next point's start.
-        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != num + 1 || groundPathEndTime != endTime)
+        if (modifiedNo != tlo.ModifiedNo || groundPathLength < 0f || pList.Length != gapTicks + 1 || groundPathEndTime != endTime)
         {
             tloHash = tlo.GetHashCode();
             modifiedNo = tlo.ModifiedNo;
             groundPathEndTime = endTime;
-            pList = new Vector3[num + 1];
-            normalList = new Vector3[num + 1];
-            lengthList = new float[num + 1];
+            pList = new Vector3[gapTicks + 1];
+            normalList = new Vector3[gapTicks + 1];
+            lengthList = new float[gapTicks + 1];
             groundPathLength = 0f;
             tlo.MakeInterpCache(fieldMtx);
-            for (int i = 0; i <= num; i++)
+            for (int i = 0; i <= gapTicks; i++)
             {
                 // Each sample is projected onto the ground. lengthList[i] holds the cumulative
                 // distance from sample 0, and lengthList[0] stays 0.
@@ -477,40 +477,40 @@ public class HectorObject : GiantAntObject
         }
         // With a zero-length gap there is no path to walk, so this uses the current point's stored
         // rotation and its first sample.
-        if (num == 0)
+        if (gapTicks == 0)
         {
             rotation = Quaternion.Euler(posPoints[curPoint].Rotation);
             up = MathUtil.GetMatrix(rotation).MultiplyVector(Vector3.up);
             return pList[0];
         }
         // Maps elapsed time within the gap to a distance along the cached ground path, so the body
-        // moves at even speed over slopes. Example: num 100, total length 50, 40 ticks in gives 20
+        // moves at even speed over slopes. Example: gapTicks 100, total length 50, 40 ticks in gives 20
         // units.
-        float num2 = lengthList[num] * (float)(localTime - endTime) / (float)num;
-        int num3 = 0;
-        // Linear scan for the first cumulative length past num2, then steps back one so num3 is
-        // the segment start. The scan stops at num - 1 so that num3 + 1 stays inside the arrays.
-        for (; num3 < num - 1; num3++)
+        float targetDistance = lengthList[gapTicks] * (localTime - endTime) / gapTicks;
+        int segment = 0;
+        // Linear scan for the first cumulative length past targetDistance, then steps back one so segment is
+        // the segment start. The scan stops at gapTicks - 1 so that segment + 1 stays inside the arrays.
+        for (; segment < gapTicks - 1; segment++)
         {
-            if (num2 < lengthList[num3])
+            if (targetDistance < lengthList[segment])
             {
-                num3--;
+                segment--;
                 break;
             }
         }
-        float num4 = 0f;
+        float segmentBlend = 0f;
         // Guards against dividing by zero when two cached samples land on the same ground point.
-        if (lengthList[num3 + 1] != lengthList[num3])
+        if (lengthList[segment + 1] != lengthList[segment])
         {
-            num4 = (num2 - lengthList[num3]) / (lengthList[num3 + 1] - lengthList[num3]);
+            segmentBlend = (targetDistance - lengthList[segment]) / (lengthList[segment + 1] - lengthList[segment]);
         }
         // Past the end of the path, this clamps to the last segment at full weight.
-        if (num2 > lengthList[lengthList.Length - 1])
+        if (targetDistance > lengthList[lengthList.Length - 1])
         {
-            num3 = lengthList.Length - 2;
-            num4 = 1f;
+            segment = lengthList.Length - 2;
+            segmentBlend = 1f;
         }
-        up = Vector3.Lerp(normalList[num3], normalList[num3 + 1], num4).normalized;
+        up = Vector3.Lerp(normalList[segment], normalList[segment + 1], segmentBlend).normalized;
         if (posPoints[nextPoint].Position != posPoints[curPoint].Position)
         {
             rotation = Quaternion.LookRotation(posPoints[nextPoint].Position - posPoints[curPoint].Position, up);
@@ -519,7 +519,7 @@ public class HectorObject : GiantAntObject
         {
             rotation = Quaternion.Euler(posPoints[nextPoint].Rotation);
         }
-        return Vector3.Lerp(pList[num3], pList[num3 + 1], num4);
+        return Vector3.Lerp(pList[segment], pList[segment + 1], segmentBlend);
     }
 
     /// <summary>
@@ -585,18 +585,18 @@ public class HectorObject : GiantAntObject
     /// <param name="tlo">タイムラインオブジェクト</param>
     public override void SetEnemyID(TimeLineObject tlo)
     {
-        // flag is true only when the timeline object changes, so the enemy is registered with the
+        // isNewTimeLineObject is true only when the timeline object changes, so the enemy is registered with the
         // game state once per timeline object.
-        bool flag = currentTimeLineObject == null || tlo != currentTimeLineObject;
+        bool isNewTimeLineObject = currentTimeLineObject == null || tlo != currentTimeLineObject;
         // When this game-state task flag is already set, the boss spawns with no armor and skips
         // registration.
-        if (flag && status != null && status.State == GameStates.Mission1Boss && (bool)status.GetGameStateTaskValue(GameStates.Mission1Boss, 4000))
+        if (isNewTimeLineObject && status != null && status.State == GameStates.Mission1Boss && (bool)status.GetGameStateTaskValue(GameStates.Mission1Boss, 4000))
         {
             armor = 0f;
             return;
         }
         base.SetEnemyID(tlo);
-        if (flag)
+        if (isNewTimeLineObject)
         {
             status.SendGameStateTaskMessage(ShootUpTimeTaskMessages.AddEnemy);
             if (IsBoss)
@@ -716,7 +716,7 @@ public class HectorObject : GiantAntObject
                 }
         }
         status.Hit();
-        float num = Armor;
+        float previousArmor = Armor;
         if (IsDead)
         {
             DamageEffect.transform.position = base.transform.position;
@@ -754,9 +754,9 @@ public class HectorObject : GiantAntObject
             DamageEffectFast.Play();
             // The damage reaction fires only when HP crosses a 10% band. Example: HP 100, going
             // from 35 to 28 moves from band 3 to band 2.
-            int num2 = (int)(num / (float)enemyInfo.HP * 10f);
-            int num3 = (int)(Armor / (float)enemyInfo.HP * 10f);
-            if (num2 != num3)
+            int previousBand = (int)(previousArmor / enemyInfo.HP * 10f);
+            int currentBand = (int)(Armor / enemyInfo.HP * 10f);
+            if (previousBand != currentBand)
             {
                 if (animator != null)
                 {
@@ -815,7 +815,7 @@ public class HectorObject : GiantAntObject
                 if (timeObject.StartTime >= fromTime && timeObject.StartTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     GameObject field = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/FieldBox");
-                    Vector3 vector = (player.transform.position - headIK.solver.transform.position).normalized;
+                    Vector3 directionToPlayer = (player.transform.position - headIK.solver.transform.position).normalized;
                     leftArmPoint.transform.position = leftAim.solver.transform.position - headIK.solver.transform.right * field.transform.localScale.x / 2;
                     rightArmPoint.transform.position = rightAim.solver.transform.position - headIK.solver.transform.right * -field.transform.localScale.x / 2;
                     leftAim.solver.target = leftAimPoint.transform;
@@ -1049,23 +1049,23 @@ public class HectorObject : GiantAntObject
             timeObject = tlo.GetPointAtTime(localTime);
         }
 
-        float num = 0f;
+        float moveSpeed = 0f;
         // Speed is left at 0 when either position is zero, which marks an unset or missing sample.
         // It is also 0 when deltaTime is 0 and the division gives infinity.
         if (prevPosition != Vector3.zero && position != Vector3.zero)
         {
-            num = Vector3.Distance(prevPosition, position) / UnityEngine.Time.deltaTime;
-            if (float.IsInfinity(num))
+            moveSpeed = Vector3.Distance(prevPosition, position) / UnityEngine.Time.deltaTime;
+            if (float.IsInfinity(moveSpeed))
             {
-                num = 0f;
+                moveSpeed = 0f;
             }
         }
         // A negative MoveSpeed drives the backward walk animation.
         if (HectorTLO.BackWalk)
         {
-            num = -num;
+            moveSpeed = -moveSpeed;
         }
-        animator.SetFloat(animatorIdMoveSpeed, num);
+        animator.SetFloat(animatorIdMoveSpeed, moveSpeed);
         // prevPosition is stored from the transform, not the new position, so the next frame
         // measures from where the body actually is.
         prevPosition = base.transform.position;
