@@ -58,8 +58,7 @@ public class GenocideCannonObject : EnemyObject, IMotherShipPartBody
 				material.EnableKeyword("_EMISSION");
 				material.SetColor("_EmissionColor", new Color(emissionMultiplier, emissionMultiplier, emissionMultiplier, 1f));
 			}
-			Light[] array = lights;
-			foreach (Light light in array)
+			foreach (Light light in lights)
 			{
 				// The light intensity is linear in the emission strength and is zero at 5.
 				// Example: emission 30 gives 25 × 8 / 50 = 4.
@@ -94,7 +93,7 @@ public class GenocideCannonObject : EnemyObject, IMotherShipPartBody
 	{
 		// The armor is read before the damage, so the tenths band crossed by this hit can be
 		// compared afterwards.
-		float armor = Armor;
+		float previousArmor = Armor;
 		base.Damage(weapon, position, normal, forceMultiplier);
 		status.SendGameStateTaskMessage(BossGameStateTaskMessages.BossLifeChanged, weapon.AP, 0);
 		if (base.IsDead)
@@ -102,12 +101,11 @@ public class GenocideCannonObject : EnemyObject, IMotherShipPartBody
 			// On death, every part that is still alive is killed. The explosions then follow at 6,
 			// 7.5 and 10 seconds, each larger than the last, and damageEffects needs at least 3
 			// entries.
-			MotherShipPatrObject[] array = parts;
-			foreach (MotherShipPatrObject motherShipPatrObject in array)
+			foreach (MotherShipPatrObject part in parts)
 			{
-				if (!motherShipPatrObject.IsDead)
+				if (!part.IsDead)
 				{
-					motherShipPatrObject.Die(Vector3.up);
+					part.Die(Vector3.up);
 				}
 			}
 			deadEffect.SetActive(value: true);
@@ -138,9 +136,9 @@ public class GenocideCannonObject : EnemyObject, IMotherShipPartBody
 			damageFlash.Flash(0f, 0);
 			// These are tenths of HP. The damage sound plays only when a hit moves the value into
 			// a new tenth. Example: with HP 1000, going from 905 to 895 changes 9 to 8.
-			int num = (int)(armor / (float)enemyInfo.HP * 10f);
-			int num2 = (int)(Armor / (float)enemyInfo.HP * 10f);
-			if (num != num2)
+			int previousTenth = (int)(previousArmor / enemyInfo.HP * 10f);
+			int currentTenth = (int)(Armor / enemyInfo.HP * 10f);
+			if (previousTenth != currentTenth)
 			{
 				SingletonMonoBehaviour<SoundManager>.Instance.Play(enemyInfo.SoundGroup, SoundVerbs.Damage);
 			}
