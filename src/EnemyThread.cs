@@ -53,7 +53,7 @@ public class EnemyThread : ShotBase
 		/// </summary>
 		public void Init(float maxDistance = 6.5f)
 		{
-			this.t = UnityEngine.Random.Range(-3.14159274f, 3.14159274f);
+			this.t = UnityEngine.Random.Range(-Mathf.PI, Mathf.PI);
 		}
 
 		public void Move(Vector3 prevPos, float deltaTime)
@@ -61,8 +61,8 @@ public class EnemyThread : ShotBase
 			this.t += deltaTime;
 			this.Velocity += this.Acceleration * deltaTime;
 			this.Position += this.MoveDir * this.Velocity * deltaTime;
-			float num = Vector3.Distance(prevPos, this.Position);
-			if (num > this.MaxDistance)
+			float distanceToPrev = Vector3.Distance(prevPos, this.Position);
+			if (distanceToPrev > this.MaxDistance)
 			{
 				// Clamp to the sphere around the previous link so the chain cannot stretch; e.g.
 				// prev at origin, position (4,3,0), MaxDistance 2.5 gives (2,1.5,0).
@@ -149,7 +149,7 @@ public class EnemyThread : ShotBase
 
 	protected override void Update()
 	{
-		LineRenderer component = base.GetComponent<LineRenderer>();
+		LineRenderer lineRenderer = base.GetComponent<LineRenderer>();
 		this.lifeTime += Time.deltaTime;
 		this.Move(Time.deltaTime, 10f);
 		Color color = this.color;
@@ -163,7 +163,7 @@ public class EnemyThread : ShotBase
 				color = this.damageColor.Evaluate(this.lifeTime * 3f % 1f);
 				// Damage is applied every frame while latched, so the total drain scales with
 				// frame rate.
-				this.status.Damage((float)this.Damage);
+				this.status.Damage(this.Damage);
 			}
 			if (!this.ShotTransform.gameObject.activeInHierarchy)
 			{
@@ -176,11 +176,11 @@ public class EnemyThread : ShotBase
 		{
 			// Alpha runs from 1 to 0 over the last 0.1 s; e.g. LifeLength 2 and lifeTime 1.95 give
 			// 0.5.
-			float num = (this.LifeLength - this.lifeTime) / 0.1f;
-			color.a *= num;
+			float fadeAlpha = (this.LifeLength - this.lifeTime) / 0.1f;
+			color.a *= fadeAlpha;
 		}
-		component.startColor = color;
-		component.endColor = color;
+		lineRenderer.startColor = color;
+		lineRenderer.endColor = color;
 		if (this.lifeTime > this.LifeLength)
 		{
 			this.DestroyBullet();
@@ -193,16 +193,16 @@ public class EnemyThread : ShotBase
 		{
 			return;
 		}
-		LineRenderer component = base.GetComponent<LineRenderer>();
-		component.positionCount = 10;
-		int num = 0;
+		LineRenderer lineRenderer = base.GetComponent<LineRenderer>();
+		lineRenderer.positionCount = 10;
+		int firstMovedIndex = 0;
 		if (this.ShotTransform.gameObject.activeInHierarchy)
 		{
-			// Link 0 follows the shooter and is skipped by the Move loop below (num = 1).
+			// Link 0 follows the shooter and is skipped by the Move loop below (firstMovedIndex = 1).
 			this.tps[0].Position = base.transform.parent.worldToLocalMatrix.MultiplyPoint(this.ShotTransform.position);
-			num = 1;
+			firstMovedIndex = 1;
 		}
-		Vector3 position = Camera.main.transform.position;
+		Vector3 cameraPosition = Camera.main.transform.position;
 		Transform parent = base.transform.parent.parent;
 		Plane plane = new Plane(parent.up, parent.position);
 		Ray ray = new Ray();
@@ -213,7 +213,7 @@ public class EnemyThread : ShotBase
 			for (int i = 0; i < 9; i++)
 			{
 				ray.origin = base.transform.parent.localToWorldMatrix.MultiplyPoint(this.tps[i].Position);
-				ray.direction = (position - ray.origin).normalized;
+				ray.direction = (cameraPosition - ray.origin).normalized;
 				float distance;
 				if (plane.Raycast(ray, out distance))
 				{
@@ -250,7 +250,7 @@ public class EnemyThread : ShotBase
 		else
 		{
 			// Links up to the pinned one are placed here, so Move only runs for links past it.
-			num = Math.Min(this.hitPointIndex + 1, 9);
+			firstMovedIndex = Math.Min(this.hitPointIndex + 1, 9);
 			if (this.ShotTransform.gameObject.activeInHierarchy)
 			{
 				this.tps[0].Position = base.transform.parent.worldToLocalMatrix.MultiplyPoint(this.ShotTransform.position);
@@ -260,29 +260,29 @@ public class EnemyThread : ShotBase
 				// and swings once per second.
 				for (int k = Math.Min(9, this.hitPointIndex) - 1; k > 0; k--)
 				{
-					float num2 = Vector3.Distance(this.tps[0].Position, this.tps[k].Position);
-					Vector3 position2 = this.tps[0].Position;
-					if (num2 > 5f)
+					float distanceToShooter = Vector3.Distance(this.tps[0].Position, this.tps[k].Position);
+					Vector3 easeTarget = this.tps[0].Position;
+					if (distanceToShooter > 5f)
 					{
-						position2 = this.tps[k + 1].Position + (this.tps[0].Position - this.tps[k + 1].Position).normalized * 5f;
+						easeTarget = this.tps[k + 1].Position + (this.tps[0].Position - this.tps[k + 1].Position).normalized * 5f;
 					}
-					this.tps[k].Position = Vector3.Lerp(this.tps[k].Position, position2, 0.5f);
-					this.tps[k].Position += Mathf.Sin((float)k / (float)num * 3.14159274f) * Vector3.up * 1f * Mathf.Sin(this.lifeTime * 3.14159274f * 2f);
+					this.tps[k].Position = Vector3.Lerp(this.tps[k].Position, easeTarget, 0.5f);
+					this.tps[k].Position += Mathf.Sin((float)k / firstMovedIndex * Mathf.PI) * Vector3.up * 1f * Mathf.Sin(this.lifeTime * Mathf.PI * 2f);
 				}
 				if (this.PullPower != 0f)
 				{
-					Vector3 position3 = this.ShotTransform.position;
-					ray.origin = position3;
-					ray.direction = (position - position3).normalized;
-					float distance2;
-					if (plane.Raycast(ray, out distance2))
+					Vector3 shooterPosition = this.ShotTransform.position;
+					ray.origin = shooterPosition;
+					ray.direction = (cameraPosition - shooterPosition).normalized;
+					float shooterDistance;
+					if (plane.Raycast(ray, out shooterDistance))
 					{
-						Vector3 point = ray.GetPoint(distance2);
-						Vector3 vector = this.hitObject.position - point;
+						Vector3 shooterFieldPosition = ray.GetPoint(shooterDistance);
+						Vector3 toTarget = this.hitObject.position - shooterFieldPosition;
 						// The step never exceeds the remaining distance, so the pull stops on the
 						// target instead of overshooting.
-						float d = Mathf.Min(this.PullPower * Time.deltaTime, vector.magnitude);
-						this.hitObject.position -= vector.normalized * d;
+						float pullStep = Mathf.Min(this.PullPower * Time.deltaTime, toTarget.magnitude);
+						this.hitObject.position -= toTarget.normalized * pullStep;
 					}
 				}
 			}
@@ -292,13 +292,13 @@ public class EnemyThread : ShotBase
 			// Latched head stays where its link is; transform movement from Update is overridden.
 			base.transform.localPosition = this.tps[9].Position;
 		}
-		for (int l = num; l < 9; l++)
+		for (int l = firstMovedIndex; l < 9; l++)
 		{
 			this.tps[l].Move(this.tps[Math.Max(0, l - 1)].Position, Time.deltaTime);
 		}
 		for (int m = 0; m < 10; m++)
 		{
-			component.SetPosition(m, base.transform.parent.localToWorldMatrix.MultiplyPoint(this.tps[m].Position));
+			lineRenderer.SetPosition(m, base.transform.parent.localToWorldMatrix.MultiplyPoint(this.tps[m].Position));
 		}
 	}
 
@@ -306,19 +306,19 @@ public class EnemyThread : ShotBase
 	{
 		this.Velocity += this.Acceleration * deltaTime;
 		// Uses the deltaTime argument for velocity but Time.deltaTime for position.
-		Vector3 vector = base.transform.localPosition + this.moveDir * (this.Velocity * Time.deltaTime);
-		Vector3 vector2 = base.transform.parent.localToWorldMatrix.MultiplyPoint(vector);
-		Vector3 a = vector2 - base.transform.position;
-		float maxDistance = a.magnitude;
+		Vector3 nextLocalPosition = base.transform.localPosition + this.moveDir * (this.Velocity * Time.deltaTime);
+		Vector3 nextWorldPosition = base.transform.parent.localToWorldMatrix.MultiplyPoint(nextLocalPosition);
+		Vector3 step = nextWorldPosition - base.transform.position;
+		float maxDistance = step.magnitude;
 		RaycastHit raycastHit;
 		// A stage hit only cancels this frame's step, since Hit is empty; the head stops at the
 		// wall.
-		if (Physics.Raycast(base.transform.position, a.normalized, out raycastHit, maxDistance, this.stageLayerMask))
+		if (Physics.Raycast(base.transform.position, step.normalized, out raycastHit, maxDistance, this.stageLayerMask))
 		{
 			this.Hit(raycastHit.transform, raycastHit.point, raycastHit.normal);
 			return;
 		}
-		base.transform.localPosition = vector;
+		base.transform.localPosition = nextLocalPosition;
 	}
 
 	public void Init(float distance)
@@ -331,20 +331,20 @@ public class EnemyThread : ShotBase
 		{
 			// Links are spread linearly from shooter (0) to head; link i sits at i/10 of the way,
 			// so link 8 is 80% out.
-			float num = (float)i / 10f;
-			this.tps[i].Position = Vector3.Lerp(base.transform.parent.worldToLocalMatrix.MultiplyPoint(this.ShotTransform.position), base.transform.localPosition, num);
+			float fraction = i / 10f;
+			this.tps[i].Position = Vector3.Lerp(base.transform.parent.worldToLocalMatrix.MultiplyPoint(this.ShotTransform.position), base.transform.localPosition, fraction);
 			// Links nearer the shooter get more upward lean (0.25 at link 0) and less
 			// acceleration, so the line arcs.
-			this.tps[i].MoveDir = this.MoveDir + Vector3.up * (1f - num) * 0.25f;
-			this.tps[i].Acceleration = this.Acceleration * num;
+			this.tps[i].MoveDir = this.MoveDir + Vector3.up * (1f - fraction) * 0.25f;
+			this.tps[i].Acceleration = this.Acceleration * fraction;
 			this.tps[i].Velocity = this.Velocity;
 			// Each link may trail at most distance/10, capped at 6.5; e.g. distance 30 gives 3.
-			this.tps[i].MaxDistance = Mathf.Min(6.5f, distance / (float)this.tps.Length);
+			this.tps[i].MaxDistance = Mathf.Min(6.5f, distance / this.tps.Length);
 			this.tps[i].Init(6.5f);
 		}
-		LineRenderer component = base.GetComponent<LineRenderer>();
+		LineRenderer lineRenderer = base.GetComponent<LineRenderer>();
 		// Cleared so the pooled renderer draws nothing until UpdateThreadLine sets 10 points.
-		component.positionCount = 0;
+		lineRenderer.positionCount = 0;
 		this.lifeTime = 0f;
 		this.hitPointIndex = -1;
 		this.hitObject = null;
