@@ -75,33 +75,33 @@ public class EnemyThreadManager : BulleteManagerBase<EnemyThread>
 						yield break;
 					}
 					Vector3 fieldPos = fieldMatrix.inverse.MultiplyPoint(point);
-					float num = 0f;
+					float aimAngle = 0f;
 					if (info.Aim == EnemyShotAim.Player)
 					{
-						Vector3 lhs = (fieldPos - this.player.transform.localPosition).normalized;
-						num = MathUtil.Get2DAngle(lhs.x, lhs.z);
+						Vector3 playerToShot = (fieldPos - this.player.transform.localPosition).normalized;
+						aimAngle = MathUtil.Get2DAngle(playerToShot.x, playerToShot.z);
 					}
 					else
 					{
-						num = (MathUtil.GetRotation(transform.worldToLocalMatrix) * rotation).eulerAngles.y;
+						aimAngle = (MathUtil.GetRotation(transform.worldToLocalMatrix) * rotation).eulerAngles.y;
 					}
 					// Random spread in thousandths: Fluctuations 0.2 gives an integer in
 					// -100..100, i.e. ±0.1.
-					float num2 = (float)this.random.Range((int)(info.Fluctuations * -500f), (int)(info.Fluctuations * 500f)) / 1000f;
+					float angleOffset = this.random.Range((int)(info.Fluctuations * -500f), (int)(info.Fluctuations * 500f)) / 1000f;
 					if (info.WaveAmplitude != 0f && info.WaveFrequency != 0f)
 					{
-						float num3 = (float)count * (float)info.Interval / TimeManager.Fps;
+						float elapsedSeconds = (float)count * info.Interval / TimeManager.Fps;
 						// Cosine sweep over time (phase +π/2); e.g. Interval 6, Fps 60 gives
 						// count*0.1 s.
-						num2 += Mathf.Sin(num3 * info.WaveFrequency * 6.28318548f + 1.57079637f) * info.WaveAmplitude;
+						angleOffset += Mathf.Sin(elapsedSeconds * info.WaveFrequency * 6.28318548f + 1.57079637f) * info.WaveAmplitude;
 					}
 					if (info.CountAtOnce > 1)
 					{
 						// Fans CountAtOnce shots evenly across Angle centred on the aim; 3 shots
 						// over 30 give -15, 0, 15.
-						num2 += info.Angle * (float)i / (float)(info.CountAtOnce - 1) - info.Angle / 2f;
+						angleOffset += info.Angle * i / (info.CountAtOnce - 1) - info.Angle / 2f;
 					}
-					bullet.Angle = num + num2;
+					bullet.Angle = aimAngle + angleOffset;
 					bullet.Velocity = info.Velocity;
 					bullet.Acceleration = info.Acceleration;
 					bullet.transform.localPosition = fieldPos;
@@ -110,22 +110,22 @@ public class EnemyThreadManager : BulleteManagerBase<EnemyThread>
 					bullet.PullPower = info.PullPower;
 					bullet.Damage = info.Damage;
 					// Passed to Init to set the per-link length limit.
-					float num4 = Vector3.Distance(this.player.transform.position, transform.position);
-					bullet.Init(num4);
+					float playerDistance = Vector3.Distance(this.player.transform.position, transform.position);
+					bullet.Init(playerDistance);
 					// One frame's step right away so the head leaves the muzzle before the first
 					// Update.
 					bullet.Move(1f / TimeManager.Fps, 0f);
 				}
 			}
-			int num5 = 0;
-			while (num5 < info.Interval)
+			int framesWaited = 0;
+			while (framesWaited < info.Interval)
 			{
 				yield return null;
 				while (Pauser.IsPausing)
 				{
 					yield return null;
 				}
-				num5++;
+				framesWaited++;
 			}
 			// Stops once the shooter is deactivated; checked only after the wait.
 			if (!transform.gameObject.activeSelf)
