@@ -88,23 +88,23 @@ public class EnemyThunder : ShotBase
 			{
 				this.gameStatus = UiUtil.FindComponent<GameStatus>("MissionCommon:GameStatus");
 			}
-			this.gameStatus.Damage((float)this.shot.Damage);
+			this.gameStatus.Damage(this.shot.Damage);
 		}
-		ParticleSystem component = GameObject.Find("EnemyNormalShotEffect").GetComponent<ParticleSystem>();
+		ParticleSystem hitEffect = GameObject.Find("EnemyNormalShotEffect").GetComponent<ParticleSystem>();
 		if (target.gameObject.layer == CollisionUtil.PlayerLayer)
 		{
-			component.transform.position = position;
-			component.transform.rotation = Quaternion.LookRotation(normal);
+			hitEffect.transform.position = position;
+			hitEffect.transform.rotation = Quaternion.LookRotation(normal);
 		}
 		else
 		{
 			RaycastHit raycastHit;
-			Vector3 position2 = Camera.main.transform.position;
-			Vector3 a = (base.transform.position - position2).normalized;
-			if (Physics.Raycast(position2, a, out raycastHit, 1000f, CollisionUtil.PlayerMask))
+			Vector3 cameraPosition = Camera.main.transform.position;
+			Vector3 viewDir = (base.transform.position - cameraPosition).normalized;
+			if (Physics.Raycast(cameraPosition, viewDir, out raycastHit, 1000f, CollisionUtil.PlayerMask))
 			{
-				component.transform.position = raycastHit.point;
-				component.transform.rotation = Quaternion.LookRotation(raycastHit.normal);
+				hitEffect.transform.position = raycastHit.point;
+				hitEffect.transform.rotation = Quaternion.LookRotation(raycastHit.normal);
 			}
 			else
 			{
@@ -122,7 +122,7 @@ public class EnemyThunder : ShotBase
 				return;
 			}
 		}
-		component.Emit(20);
+		hitEffect.Emit(20);
 		this.DestroyBullet();
 	}
 
@@ -153,51 +153,51 @@ public class EnemyThunder : ShotBase
 		Plane plane = new Plane(this.player.transform.parent.up, this.player.transform.position);
 		Ray ray = new Ray();
 		ray.origin = Camera.main.transform.position;
-		Quaternion lhs = Quaternion.LookRotation(this.moveDir);
-		int num = 1;
-		for (int i = 0; i < num; i++)
+		Quaternion pathRotation = Quaternion.LookRotation(this.moveDir);
+		int substeps = 1;
+		for (int i = 0; i < substeps; i++)
 		{
-			float time = this.time + Time.deltaTime * (float)i / (float)num;
+			float time = this.time + Time.deltaTime * i / substeps;
 			// Sideways and vertical offsets use different periods (waveFrequency and 1.5x it) so
 			// the bolt zigzags instead of tracing a line.
-			Vector3 b = new Vector3(Mathf.Sin(3.14159274f / this.waveFrequency * time) * this.waveSize / (float)num, Mathf.Sin(3.14159274f / (this.waveFrequency * 1.5f) * time) * this.waveSize / (float)num, 0f);
-			this.Move(Time.deltaTime / (float)num, 0f);
+			Vector3 wobble = new Vector3(Mathf.Sin(Mathf.PI / this.waveFrequency * time) * this.waveSize / substeps, Mathf.Sin(Mathf.PI / (this.waveFrequency * 1.5f) * time) * this.waveSize / substeps, 0f);
+			this.Move(Time.deltaTime / substeps, 0f);
 			this.lineRenderer.positionCount++;
 			// Copy all points each frame to append the new one, so cost grows with the bolt's age.
-			Vector3[] array = new Vector3[this.lineRenderer.positionCount];
-			this.lineRenderer.GetPositions(array);
-			array[array.Length - 1] = base.transform.position + lhs * b;
-			float num2 = 0f;
+			Vector3[] positions = new Vector3[this.lineRenderer.positionCount];
+			this.lineRenderer.GetPositions(positions);
+			positions[positions.Length - 1] = base.transform.position + pathRotation * wobble;
+			float pathLength = 0f;
 			float distance;
-			ray.direction = (array[0] - ray.origin).normalized;
+			ray.direction = (positions[0] - ray.origin).normalized;
 			plane.Raycast(ray, out distance);
-			Vector3 point = ray.GetPoint(distance);
-			for (int k = 0; k < array.Length - 1; k++)
+			Vector3 prevProjected = ray.GetPoint(distance);
+			for (int k = 0; k < positions.Length - 1; k++)
 			{
-				num2 += Vector3.Distance(array[k], array[k + 1]);
-				ray.direction = (array[k + 1] - ray.origin).normalized;
+				pathLength += Vector3.Distance(positions[k], positions[k + 1]);
+				ray.direction = (positions[k + 1] - ray.origin).normalized;
 				plane.Raycast(ray, out distance);
-				Vector3 point2 = ray.GetPoint(distance);
+				Vector3 projected = ray.GetPoint(distance);
 				// Only segments behind the player plane as seen from the camera are tested, along
 				// their projections on that plane.
-				if (!plane.GetSide(array[k]) && !plane.GetSide(array[k + 1]))
+				if (!plane.GetSide(positions[k]) && !plane.GetSide(positions[k + 1]))
 				{
-					Vector3 a = point2 - point;
+					Vector3 segment = projected - prevProjected;
 					RaycastHit raycastHit;
-					if (Physics.Raycast(point, a.normalized, out raycastHit, a.magnitude, CollisionUtil.PlayerMask))
+					if (Physics.Raycast(prevProjected, segment.normalized, out raycastHit, segment.magnitude, CollisionUtil.PlayerMask))
 					{
 						this.Hit(raycastHit.collider.transform, raycastHit.point, raycastHit.normal);
 					}
 				}
-				point = point2;
+				prevProjected = projected;
 			}
-			this.lineRenderer.SetPositions(array);
+			this.lineRenderer.SetPositions(positions);
 			// Texture is stretched to the path length so its pattern does not smear as the bolt
 			// grows.
-			this.lineRenderer.material.mainTextureScale = new Vector2(-0.1f * num2 / this.shot.Scale, 1f);
-			Vector3 a2 = array[array.Length - 1] - array[0];
+			this.lineRenderer.material.mainTextureScale = new Vector2(-0.1f * pathLength / this.shot.Scale, 1f);
+			Vector3 tailToHead = positions[positions.Length - 1] - positions[0];
 			RaycastHit raycastHit2;
-			if (Physics.Raycast(array[0], a2.normalized, out raycastHit2, a2.magnitude, CollisionUtil.StageMask))
+			if (Physics.Raycast(positions[0], tailToHead.normalized, out raycastHit2, tailToHead.magnitude, CollisionUtil.StageMask))
 			{
 				this.Hit(raycastHit2.collider.transform, raycastHit2.point, raycastHit2.normal);
 			}
@@ -217,20 +217,20 @@ public class EnemyThunder : ShotBase
 			this.Velocity = Mathf.Min(this.Velocity, maxVelocity);
 		}
 		RaycastHit raycastHit;
-		float num = this.time + deltaTime;
-		// Position is computed from the record, not Velocity: d = v·t + a·t²; v 10, a 2 at t 0.5
+		float elapsed = this.time + deltaTime;
+		// Position is computed from the record, not Velocity: travel = v·t + a·t²; v 10, a 2 at t 0.5
 		// gives 5.5.
-		float d = this.shot.Velocity * num + this.shot.Acceleration * num * num;
-		Vector3 vector = this.startPos + this.moveDir * d;
-		Vector3 vector2 = vector - base.transform.position;
-		float maxDistance = vector2.magnitude;
-		if (Physics.Raycast(base.transform.position, vector2.normalized, out raycastHit, maxDistance, this.stageLayerMask))
+		float travel = this.shot.Velocity * elapsed + this.shot.Acceleration * elapsed * elapsed;
+		Vector3 nextPosition = this.startPos + this.moveDir * travel;
+		Vector3 step = nextPosition - base.transform.position;
+		float maxDistance = step.magnitude;
+		if (Physics.Raycast(base.transform.position, step.normalized, out raycastHit, maxDistance, this.stageLayerMask))
 		{
 			this.Hit(raycastHit.transform, raycastHit.point, raycastHit.normal);
 			return;
 		}
-		Debug.DrawLine(base.transform.position, vector);
-		base.transform.position = vector;
+		Debug.DrawLine(base.transform.position, nextPosition);
+		base.transform.position = nextPosition;
 	}
 
 	public override void Disappear()
