@@ -113,7 +113,7 @@ public class ShieldBearerThunder : EnemyLaserBeam {
             var calcAngle = angleH + Angle;
 
             //回転する方向ベクトル（x,zの2次元）
-            Vector3 velocity = new Vector3(Mathf.Cos(0.017453292f * calcAngle + (time * speed)), 0, Mathf.Sin(0.017453292f * calcAngle + (time * speed)));
+            Vector3 velocity = new Vector3(Mathf.Cos(Mathf.Deg2Rad * calcAngle + (time * speed)), 0, Mathf.Sin(Mathf.Deg2Rad * calcAngle + (time * speed)));
             //ベクトルの長さをVelocityに合わせる
             localPosition = originPosition + velocity * time * Velocity;
             // startPosition lags the tip by startDelay along the same direction.
