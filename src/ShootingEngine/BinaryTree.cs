@@ -214,16 +214,8 @@ namespace ShootingEngine
 				return;
 			}
 			// 自分・配下にあるユーザーオブジェクトをチェック
-			if (wholeLength)
-			{
-				GetRangeObjectsTreeWholeLength(ref list, node.Zero, startTime, endTime);
-				GetRangeObjectsTreeWholeLength(ref list, node.One, startTime, endTime);
-			}
-			else
-			{
-				GetRangeObjectsTree(ref list, node.Zero, startTime, endTime);
-				GetRangeObjectsTree(ref list, node.One, startTime, endTime);
-			}
+			GetRangeObjectsTree(ref list, node.Zero, startTime, endTime, wholeLength);
+			GetRangeObjectsTree(ref list, node.One, startTime, endTime, wholeLength);
 
 			// 先祖にあるユーザーオブジェクトをチェック
 			for (; node.IsNull == false; node = node.Parent)
@@ -307,7 +299,8 @@ namespace ShootingEngine
 		/// <param name="node">ノード</param>
 		/// <param name="startTime">範囲の開始</param>
 		/// <param name="endTime">範囲の終了</param>
-		private void GetRangeObjectsTree(ref List<OBJECTT> list, BinaryTreeNode<OBJECTT, NODET> node, int startTime, int endTime)
+		/// <param name="wholeLength">一部影響を含むか</param>
+		private void GetRangeObjectsTree(ref List<OBJECTT> list, BinaryTreeNode<OBJECTT, NODET> node, int startTime, int endTime, bool wholeLength)
 		{
 			//存在チェック
 			if (node.IsNull)
@@ -326,29 +319,16 @@ namespace ShootingEngine
 				return;
 			}
 
-			GetRangeObjects(ref list, node, startTime, endTime);
-			GetRangeObjectsTree(ref list, node.Zero, startTime, endTime);
-			GetRangeObjectsTree(ref list, node.One, startTime, endTime);
-		}
-
-		/// <summary>
-		/// 指定したノード以下のユーザーオブジェクトを全長で判定してリストに格納
-		/// </summary>
-		private void GetRangeObjectsTreeWholeLength(ref List<OBJECTT> list, BinaryTreeNode<OBJECTT, NODET> node, int startTime, int endTime)
-		{
-			if (node.IsNull)
+			if (wholeLength)
 			{
-				return;
+				GetRangeObjectsWholeLength(ref list, node, startTime, endTime);
 			}
-			int min, max;
-			node.GetRange(out min, out max);
-			if (endTime < min || startTime > max)
+			else
 			{
-				return;
+				GetRangeObjects(ref list, node, startTime, endTime);
 			}
-			GetRangeObjectsWholeLength(ref list, node, startTime, endTime);
-			GetRangeObjectsTreeWholeLength(ref list, node.Zero, startTime, endTime);
-			GetRangeObjectsTreeWholeLength(ref list, node.One, startTime, endTime);
+			GetRangeObjectsTree(ref list, node.Zero, startTime, endTime, wholeLength);
+			GetRangeObjectsTree(ref list, node.One, startTime, endTime, wholeLength);
 		}
 
 		/// <summary>
