@@ -300,11 +300,11 @@ public class PlayerActionBoost : PlayerActionNormal {
 			}
 		}
 		rippleDir = player.transform.parent.localToWorldMatrix.MultiplyVector(new Vector3(-dir.x, 0, -dir.y));
-		startPosition = player.transform.position + player.transform.parent.localToWorldMatrix.MultiplyVector(Vector3.down) * 1.5f + rippleDir * (player.BoostCurve.Evaluate(prev / status.BoostTime) * player.BoostDistance);
+		float easingOld = player.BoostCurve.Evaluate(prev / status.BoostTime);
+		startPosition = player.transform.position + player.transform.parent.localToWorldMatrix.MultiplyVector(Vector3.down) * 1.5f + rippleDir * (easingOld * player.BoostDistance);
         emitParams.rotation3D = MathUtil.LookVectorToEuler(rippleDir);
 
 		// イージングをかけて移動
-		float easingOld = player.BoostCurve.Evaluate(prev / status.BoostTime);
 		float easingNew = player.BoostCurve.Evaluate(time / status.BoostTime);
 		Vector3 prevPos = player.transform.position;
 		// Only the curve delta for this frame is applied. For example, going from 0.4 to 0.6 with
