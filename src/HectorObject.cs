@@ -380,11 +380,11 @@ public class HectorObject : GiantAntObject
             }
             else if (checkTwice)
             {
-                if (localTime <= timeObjects[0].StartTime)
+                if (timeObjects.Length > 0 && localTime <= timeObjects[0].StartTime)
                 {
                     GetPositionAtTime(tlo, timeObjects[0].StartTime, timeObjects[0].StartTime + 1, fieldMtx, out position, out rotation, checkTwice: false);
                 }
-                else if (localTime >= timeObjects[timeObjects.Length - 1].EndTime)
+                else if (timeObjects.Length > 0 && localTime >= timeObjects[timeObjects.Length - 1].EndTime)
                 {
                     // After the last rotation point, this samples just before its start so a
                     // heading still exists.
@@ -812,7 +812,7 @@ public class HectorObject : GiantAntObject
                 #region ホワイトアウト狙い待機状態
                 // At the start of a two-arm shot, the arm aim points are spread apart by the field
                 // width across the head's right axis, and the arms aim at them.
-                if (timeObject.StartTime >= fromTime && timeObject.StartTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
+                if (tlo.StartTime + timeObject.StartTime >= fromTime && tlo.StartTime + timeObject.StartTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     GameObject field = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/FieldBox");
                     Vector3 directionToPlayer = (player.transform.position - headIK.solver.transform.position).normalized;
@@ -821,7 +821,7 @@ public class HectorObject : GiantAntObject
                     leftAim.solver.target = leftAimPoint.transform;
                     rightAim.solver.target = rightAimPoint.transform;
                 }
-                else if (timeObject.StartTime + timeObject.TimeLength <= fromTime && timeObject.StartTime + timeObject.TimeLength >= toTime && hectorShotObject.Type == ShotPointType.Both)
+                else if (tlo.StartTime + timeObject.StartTime + timeObject.TimeLength >= fromTime && tlo.StartTime + timeObject.StartTime + timeObject.TimeLength <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     switch (HectorTLO.LeftWeaponType)
                     {

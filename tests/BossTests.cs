@@ -144,7 +144,7 @@ public class BossTests : StageTest
 		Assert.True(Singleton<SaveData>.Instance.IsQuestCleared(1026));
 	}
 
-	HectorObject LoadHector(bool boss = false)
+	HectorObject LoadHector(bool boss = false, bool turns = true)
 	{
 		HectorObject hector = null;
 		Load(5, s =>
@@ -164,8 +164,10 @@ public class BossTests : StageTest
 			Actors.Voice<Mission1Demo_Voice_NPC>(s, Second, 1f, "E01_001");
 			Actors.Text(s, TextTypes.Opening, Second, 1f, "E01_001");
 			var at = new Vector3(0, 0, 20);
-			hector = Actors.Hector(s, HectorWeaponType.PlasmaCannons, HectorWeaponType.SparkLaunchers, Second, Mission.Point(0, at, Vector3.zero),
-				Mission.Point(15 * Second, at, Vector3.zero), HectorShot(0, ShotPointType.Left, 2 * Second), HectorShot(5 * Second, ShotPointType.Both));
+			var stand = new[] { Mission.Point(0, at, Vector3.zero), Mission.Point(15 * Second, at, Vector3.zero) };
+			foreach (var point in stand) { point.RotationEnabled = turns; }
+			hector = Actors.Hector(s, HectorWeaponType.PlasmaCannons, HectorWeaponType.SparkLaunchers, Second, stand[0], stand[1],
+				HectorShot(0, ShotPointType.Left, 2 * Second), HectorShot(5 * Second, ShotPointType.Both));
 			hector.Set("boss", boss);   // the boss fight's Hector: its life is the boss task's
 		}, "Mission5", "MissionNPC", "beehive");
 		StepUntil(() => hector.gameObject.activeInHierarchy, 2 * Second);
@@ -206,10 +208,26 @@ public class BossTests : StageTest
 		var models = hector.GetComponentsInChildren<WeaponData>(true);   // left arm's, then right arm's, in HectorWeaponType order
 		Assert.Equal(new[] { false, true, false, false, false, true }, models.Select(m => m.gameObject.activeSelf));
 		var animator = hector.GetComponentInChildren<Animator>();
+		// as the attack starts, the left arm's aim point is put half the field's width to its left
+		var leftAim = hector.transform.Find("LeftAim");
+		var leftArmPoint = hector.transform.Find("LeftArmPoint");
+		StepUntil(() => Scene.TimeManager.Time >= Second + 5 * Second, 10 * Second);
+		float fieldWidth = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/FieldBox").transform.localScale.x;
+		Assert.Equal(fieldWidth / 2, Vector3.Distance(leftAim.position, leftArmPoint.position), 3);
 		StepUntil(() => Scene.TimeManager.Time >= Second + 5 * Second + 450 / 2 - 1, 10 * Second);
 		Assert.False(animator.GetBool("BothHead"));
 		EngineLoop.Step(2);
 		Assert.True(animator.GetBool("BothHead"));
+	}
+
+	[Fact]
+	public void HectorStandingWithoutTurnPointsKeepsItsFacing()
+	{
+		var hector = LoadHector(turns: false);
+		var facing = hector.transform.rotation;
+		EngineLoop.Step(Second);
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+		Assert.Equal(facing, hector.transform.rotation);
 	}
 
 	[Fact]
