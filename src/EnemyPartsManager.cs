@@ -56,9 +56,8 @@ public class EnemyPartsManager : MonoBehaviour {
                 p.transform.position = position;
                 p.transform.rotation = rotation;
                 p.transform.localScale = scale;
-                // The first child's local offset is cleared, because the pool may hand back a
-                // piece its last use moved.
-                p.transform.GetChild(0).localPosition = Vector3.zero;
+                // The first child's rotation is cleared, because the pool may hand back a piece its
+                // last use turned; Reset has put its offset back.
                 p.transform.GetChild(0).localRotation = Quaternion.identity;
                 if (material != null && p.DoNotChangeMaterial==false) {
                     p.GetComponentInChildren<Renderer>().material = material;

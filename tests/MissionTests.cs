@@ -160,6 +160,25 @@ public class MissionTests : MissionTest
 	}
 
 	[Fact]
+	public void AThrownPieceKeepsTheOffsetItsPartWasMadeWith()
+	{
+		StartMission();
+		var pool = new GameObject("Pool").transform;
+		var part = Mission.Child("Part", pool);
+		var piece = Mission.Child("Piece", part.transform);
+		piece.transform.localPosition = new Vector3(0, 0.5f, 0);
+		piece.AddComponent<MeshRenderer>();
+		piece.AddComponent<Rigidbody>();
+		part.AddComponent<EnemyPart>();
+		var parts = new GameObject("Parts").AddComponent<EnemyPartsManager>()
+			.Set("parts", new[] { pool }).Set("partsList", new[] { new PartList { partNo = new[] { 0 } } });
+		EngineLoop.Step();
+		parts.CreateParts(new Vector3(0, 0, 10), Quaternion.identity, Vector3.one, Vector3.zero, null);
+		Assert.True(part.activeSelf);
+		Assert.Equal(new Vector3(0, 0.5f, 0), piece.transform.localPosition);
+	}
+
+	[Fact]
 	public void SortieAtTheBossPeriodSkipsItsEventAndClearsTheMission()
 	{
 		StartMission(period: Periods.boss);
