@@ -521,10 +521,10 @@ public class MissionSelectViewModel : ViewModelBase
 
         ScrollList.ListSetup(TopIndex);
         Debug.Log("MissionSelect TopIndex:" + TopIndex);
-        SetMissionInfomationViewList(ViewReference.SelectedMissionMenuIndex);
         // Self-assignment re-clamps the mission cursor against the rebuilt mission list, which may
-        // be shorter than when the menu was last closed.
+        // be shorter than when the menu was last closed, before the info panel reads it.
         ViewReference.SelectedMissionMenuIndex = ViewReference.SelectedMissionMenuIndex;
+        SetMissionInfomationViewList(ViewReference.SelectedMissionMenuIndex);
         Subject.Notify(MenuEvent.OnEventMissionSelectMenuOpen, 0);
         
     }

@@ -104,7 +104,13 @@ public class MenuTests : EngineTest
 	public void TheExtraModeSkipsTheDifficultyAndStartsOnHell()
 	{
 		Save.SetProgress(Difficulties.Inferno, 6, Periods.missionClear);
-		var manager = OpenMenu();
+		// the mission list runs to mission 6, and the cursor is left on mission 5; the extra list holds missions 1 and 2
+		for (int stage = 1; stage <= 5; stage++) { Save.SetProgress(Difficulties.Easy, stage, Periods.missionClear); }
+		Save.SetProgress(Difficulties.Hell, 1, Periods.missionClear);
+		OpenMissionSelect();
+		for (int i = 0; i < 4; i++) { Tap("S"); }
+		Tap("Escape");
+		EngineLoop.Step(6);
 		Tap("S");
 		Assert.Equal(OperationsHeadquartersMenu.DifficultyHell, Find<OperationsHeadquartersMenuViewModel>().ViewReference.SelectedMenu);
 		Tap("Return");
@@ -112,6 +118,8 @@ public class MenuTests : EngineTest
 		StepUntil(() => select.GetComponent<CanvasGroup>().alpha == 1f, 120);
 		Assert.Equal("Extra Mission", Find<HeaderPanelViewModel>().ViewReference.HeaderText);
 		EngineLoop.Step(6);
+		Assert.Equal(0, select.ViewReference.SelectedMissionMenuIndex);
+		Assert.Equal(select.ViewReference.MissionInfomationList[0].MissionTitle, select.ViewReference.MissionTitle);
 		Tap("Return");
 		Assert.Equal(MissionSelectViewModel.MissionMenuMode.PeriodSelect, select.ViewReference.MenuMode);
 		Tap("Return");
