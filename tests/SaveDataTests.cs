@@ -161,6 +161,15 @@ public class SaveDataTests : EngineTest
 	}
 
 	[Fact]
+	public void ASaveToPlayerPrefsLoadsBackUnderItsKey()
+	{
+		SaveDataUtility.SaveToPlayerPrefs(new RecordV1 { score = 9 }, "Record", 1, "WDTMCommon", null, null);
+		var back = new RecordV1();
+		Assert.True(SaveDataUtility.LoadFromPlayerPrefs(back, "Record", 1, "WDTMCommon", null, null));
+		Assert.Equal(9, back.score);
+	}
+
+	[Fact]
 	public void AnEncryptedSaveRoundTripsOnlyWithItsKey()
 	{
 		const string iv = "0123456789abcdef", key = "fedcba9876543210";

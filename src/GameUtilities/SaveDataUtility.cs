@@ -84,7 +84,7 @@ namespace GameUtilities
 		/// </summary>
 		public static void SaveToPlayerPrefs(object data, string key, int version, string id, string aesIV, string aesKey)
 		{
-			SaveJson(data, version, id, aesIV, aesKey);
+			PlayerPrefs.SetString(key, ObjectToString(data, version, id, aesIV, aesKey));
 		}
 
         /// <summary>

@@ -33,6 +33,7 @@ namespace UnityEngine
 
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) { lock (s_Lock) return Data.strings.TryGetValue(key, out var v) ? v : defaultValue; }
+        public static void SetString(string key, string value) { lock (s_Lock) Data.strings[key] = value; }
         public static bool HasKey(string key) { lock (s_Lock) { var d = Data; return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key); } }
         public static void Save()
         {
