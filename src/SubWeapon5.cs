@@ -201,6 +201,11 @@ public class SubWeapon5 : ExplosionWeapon
         }
 
         Move();
+        // A hit on the way has already set off the blast.
+        if (destoryTime != 0.0f)
+        {
+            return;
+        }
 
         time += Time.deltaTime;
 
