@@ -735,7 +735,7 @@ public class WeaponSelectViewModel : ViewModelBase
 					WeaponItemManager LineWeaponItemManager = LineCloneObject.GetComponent<WeaponItemManager>();
 					LineWeaponItemManager.GenreIndex = genre;
 					LineWeaponItemManager.ItemIndex = item++;
-			        LinesObcect.Add(HeaderCloneObject);
+			        LinesObcect.Add(LineCloneObject);
 		        }
 
 				HeaderWeaponItemManager.GenreIndex = genre++;
