@@ -809,10 +809,12 @@ public class HectorObject : GiantAntObject
             {
                 HectorShotObject hectorShotObject = (HectorShotObject)timeObject;
                 int PlanEmitTime = tlo.StartTime + timeObject.StartTime + timeObject.EmitTime;
+                int shotStartTime = tlo.StartTime + timeObject.StartTime;
+                int shotEndTime = shotStartTime + timeObject.TimeLength;
                 #region ホワイトアウト狙い待機状態
                 // At the start of a two-arm shot, the arm aim points are spread apart by the field
                 // width across the head's right axis, and the arms aim at them.
-                if (tlo.StartTime + timeObject.StartTime >= fromTime && tlo.StartTime + timeObject.StartTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
+                if (shotStartTime >= fromTime && shotStartTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     GameObject field = UiUtil.Find("MissionCommon:EnemyTimeManager/Camera/Field/FieldBox");
                     Vector3 directionToPlayer = (player.transform.position - headIK.solver.transform.position).normalized;
@@ -821,7 +823,7 @@ public class HectorObject : GiantAntObject
                     leftAim.solver.target = leftAimPoint.transform;
                     rightAim.solver.target = rightAimPoint.transform;
                 }
-                else if (tlo.StartTime + timeObject.StartTime + timeObject.TimeLength >= fromTime && tlo.StartTime + timeObject.StartTime + timeObject.TimeLength <= toTime && hectorShotObject.Type == ShotPointType.Both)
+                else if (shotEndTime >= fromTime && shotEndTime <= toTime && hectorShotObject.Type == ShotPointType.Both)
                 {
                     switch (HectorTLO.LeftWeaponType)
                     {
